@@ -1,0 +1,20 @@
+using UnityEngine;
+using LuaInterface;
+
+namespace Framework
+{
+public class ShareSdkModule : Module
+{
+
+    public override void PrepareInstall()
+    {
+        base.PrepareInstall();
+    }
+
+    public void Init()
+    {
+    }
+
+	
+}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Framework;
+
+public class IphoneXFullScreenWrapper : MonoBehaviour
+{
+    void Awake()
+    {
+        CanvasScaler cs = GetComponent<CanvasScaler>();
+        // On these devices the scaler expands to fit the full screen rather than keeping its
+        // configured match mode.
+        bool isCorret = Driver.IsIphoneX();
+        if (isCorret)
+        {
+            cs.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
+        }
+    }
+}

@@ -1,0 +1,440 @@
+using System;
+using LuaInterface;
+using SLua;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Lua binding for the button. Properties are registered as getter/setter pairs, and methods take
+/// self at index 1.
+/// </summary>
+public class Lua_Framework_UILuaButtonHandle : LuaObject
+{
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int constructor(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle handle = new Framework.UILuaButtonHandle();
+            pushValue(l, true);
+            pushValue(l, (UnityEngine.Object)handle);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int SetImageButtonClicked(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            self.SetImageButtonClicked();
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int SetButtonEnabled(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            bool enabled;
+            checkType(l, 2, out enabled);
+            self.SetButtonEnabled(enabled);
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int OnPointerDown(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            PointerEventData eventData;
+            // The pointer event is read from Lua argument 2 and passed through unchanged to the
+            // handler.
+            checkType<PointerEventData>(l, 2, out eventData);
+            self.OnPointerDown(eventData);
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int OnPointerUp(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            PointerEventData eventData;
+            checkType<PointerEventData>(l, 2, out eventData);
+            self.OnPointerUp(eventData);
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int OnPointerDoubleClick(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            PointerEventData eventData;
+            checkType<PointerEventData>(l, 2, out eventData);
+            self.OnPointerDoubleClick(eventData);
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_ClickTimeInterval(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, self.ClickTimeInterval);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_ClickTimeInterval(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            float interval;
+            checkType(l, 2, out interval);
+            self.ClickTimeInterval = interval;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_m_SoundID(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, self.m_SoundID);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_m_SoundID(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            int soundId;
+            checkType(l, 2, out soundId);
+            self.m_SoundID = soundId;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_OnClick(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            // Handlers are pushed as plain objects, so Lua gets back the same function it set.
+            pushValue(l, (object)self.OnClick);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_OnClick(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            SLua.LuaFunction function;
+            checkType(l, 2, out function);
+            // Setting OnClick goes through the C# setter, which rebuilds the Button listener every
+            // time.
+            self.OnClick = function;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_OnDoubleClick(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, (object)self.OnDoubleClick);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_OnDoubleClick(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            SLua.LuaFunction function;
+            checkType(l, 2, out function);
+            // Needs a BetterButton on the GameObject, because the setter looks it up with
+            // GetComponent.
+            self.OnDoubleClick = function;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_CD(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            int cd;
+            checkType(l, 2, out cd);
+            // CD goes straight through to UIButtonCD; the button itself keeps no copy.
+            self.CD = cd;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_Interactable(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, self.Interactable);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_Interactable(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            bool interactable;
+            checkType(l, 2, out interactable);
+            // The setter also updates onOff, so Lua should use this property rather than touching
+            // the Button directly.
+            self.Interactable = interactable;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_RayCastRarget(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, self.RayCastRarget);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_RayCastRarget(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            bool raycastTarget;
+            checkType(l, 2, out raycastTarget);
+            self.RayCastRarget = raycastTarget;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_OnPointerUpHandler(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, (object)self.OnPointerUpHandler);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_OnPointerUpHandler(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            SLua.LuaFunction function;
+            checkType(l, 2, out function);
+            self.OnPointerUpHandler = function;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int get_OnPointerDownHandler(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            pushValue(l, true);
+            pushValue(l, (object)self.OnPointerDownHandler);
+            return 2;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    public static int set_OnPointerDownHandler(IntPtr l)
+    {
+        try
+        {
+            Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
+            SLua.LuaFunction function;
+            checkType(l, 2, out function);
+            self.OnPointerDownHandler = function;
+            pushValue(l, true);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return error(l, e);
+        }
+    }
+
+    public static void reg(IntPtr l)
+    {
+        getTypeTable(l, "Framework.UILuaButtonHandle");
+        addMember(l, (LuaCSFunction)SetImageButtonClicked);
+        addMember(l, (LuaCSFunction)SetButtonEnabled);
+        addMember(l, (LuaCSFunction)OnPointerDown);
+        addMember(l, (LuaCSFunction)OnPointerUp);
+        addMember(l, (LuaCSFunction)OnPointerDoubleClick);
+        // The last argument marks these as instance members.
+        addMember(l, "ClickTimeInterval", (LuaCSFunction)get_ClickTimeInterval, (LuaCSFunction)set_ClickTimeInterval, true);
+        addMember(l, "m_SoundID", (LuaCSFunction)get_m_SoundID, (LuaCSFunction)set_m_SoundID, true);
+        addMember(l, "OnClick", (LuaCSFunction)get_OnClick, (LuaCSFunction)set_OnClick, true);
+        addMember(l, "OnDoubleClick", (LuaCSFunction)get_OnDoubleClick, (LuaCSFunction)set_OnDoubleClick, true);
+        // CD has no getter, so reading it from Lua goes through the null getter passed here.
+        addMember(l, "CD", (LuaCSFunction)null, (LuaCSFunction)set_CD, true);
+        addMember(l, "Interactable", (LuaCSFunction)get_Interactable, (LuaCSFunction)set_Interactable, true);
+        // The spelling RayCastRarget is the name Lua sees, so scripts must use it exactly.
+        addMember(l, "RayCastRarget", (LuaCSFunction)get_RayCastRarget, (LuaCSFunction)set_RayCastRarget, true);
+        addMember(l, "OnPointerUpHandler", (LuaCSFunction)get_OnPointerUpHandler, (LuaCSFunction)set_OnPointerUpHandler, true);
+        addMember(l, "OnPointerDownHandler", (LuaCSFunction)get_OnPointerDownHandler, (LuaCSFunction)set_OnPointerDownHandler, true);
+        // The constructor and the parent type are registered after all members so the metatable
+        // sees them.
+        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaButtonHandle), typeof(Framework.UILuaControlHandle));
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// a Component with some transforms(two or more) to do local movment tween
+/// </summary>
+[ExecuteInEditMode]
+public class TweenTransforms : UITweener
+{
+    public List<Transform> m_ListNode = new List<Transform>();
+
+    static public TweenTransforms Begin(GameObject go, float duration)
+    {
+        TweenTransforms comp = UITweener.Begin<TweenTransforms>(go, duration);
+        // Reset before playing so a tween that already ran starts again from its first frame
+        // instead of staying at its end value.
+        comp.ResetToBeginning();
+        comp.PlayForward();
+        return comp;
+    }
+}
