@@ -1,0 +1,10 @@
+using System;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        Console.WriteLine("player");
+        return 0;
+    }
+}
