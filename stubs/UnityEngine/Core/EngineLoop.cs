@@ -298,6 +298,7 @@ namespace UnityEngine
             Coroutines.Clear();
             s_destroys.Clear();
             SceneManagement.SceneManager.ResetScenes();
+            Resources.ResetCache();
             PlayerPrefs.ResetCache();
             QuitRequested = false;
             s_started = false;
