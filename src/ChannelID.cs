@@ -1,0 +1,12 @@
+public enum ChannelID
+{
+    Official,
+    Qihoo360,
+    HeyiJoy,
+    YY,
+}
+
+public enum ChannelIDSuffix
+{
+    None,
+}
