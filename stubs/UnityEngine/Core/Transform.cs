@@ -230,6 +230,11 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition { get; set; }
 
+        private static Vector2 Mul(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x * b.x, a.y * b.y);
+        }
+
         private Rect ParentRect
         {
             get { return m_parent is RectTransform ? ((RectTransform)m_parent).rect : new Rect(0, 0, 0, 0); }
@@ -239,7 +244,7 @@ namespace UnityEngine
         {
             get
             {
-                var size = Vector2.Scale(ParentRect.size, m_anchorMax - m_anchorMin) + m_sizeDelta;
+                var size = Mul(ParentRect.size, m_anchorMax - m_anchorMin) + m_sizeDelta;
                 return new Rect(-m_pivot.x * size.x, -m_pivot.y * size.y, size.x, size.y);
             }
         }
@@ -250,8 +255,8 @@ namespace UnityEngine
             get
             {
                 var pr = ParentRect;
-                var a = m_anchorMin + Vector2.Scale(m_anchorMax - m_anchorMin, m_pivot);
-                return pr.position + Vector2.Scale(pr.size, a);
+                var a = m_anchorMin + Mul(m_anchorMax - m_anchorMin, m_pivot);
+                return pr.position + Mul(pr.size, a);
             }
         }
 
@@ -269,21 +274,22 @@ namespace UnityEngine
 
         public Vector2 offsetMin
         {
-            get { return anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
+            get { return anchoredPosition - Mul(m_sizeDelta, m_pivot); }
             set
             {
                 var d = value - offsetMin;
                 m_sizeDelta = m_sizeDelta - d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - m_pivot);
+                anchoredPosition += Mul(d, Vector2.one - m_pivot);
             }
         }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            int i = (int)axis;
-            var s = m_sizeDelta;
-            s[i] = size - ParentRect.size[i] * (m_anchorMax[i] - m_anchorMin[i]);
-            m_sizeDelta = s;
+            var fill = Mul(ParentRect.size, m_anchorMax - m_anchorMin);
+            if (axis == Axis.Horizontal)
+                m_sizeDelta.x = size - fill.x;
+            else
+                m_sizeDelta.y = size - fill.y;
         }
 
         internal override void CopyLocal(Transform src)
