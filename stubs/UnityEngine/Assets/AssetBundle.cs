@@ -88,8 +88,8 @@ namespace UnityEngine
 
         public AssetBundleRequest LoadAllAssetsAsync()
         {
-            var all = LoadAllAssets();
-            return new AssetBundleRequest { allAssets = all, asset = all.Length > 0 ? all[0] : null, isDone = true, progress = 1 };
+            LoadAllAssets();
+            return new AssetBundleRequest { isDone = true, progress = 1 };
         }
 
         public string[] GetAllAssetNames()
@@ -119,9 +119,6 @@ namespace UnityEngine
 
     public class AssetBundleRequest : AsyncOperation
     {
-        public Object asset { get; internal set; }
-
-        public Object[] allAssets { get; internal set; }
     }
 
     public struct Hash128

@@ -193,6 +193,14 @@ namespace UnityEngine
         public void MarkDynamic()
         {
         }
+
+        public void Clear()
+        {
+            m_vertices = m_normals = new Vector3[0];
+            m_uv = new Vector2[0];
+            m_colors = new Color[0];
+            m_triangles = new int[0];
+        }
     }
 }
 

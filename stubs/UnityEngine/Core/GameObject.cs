@@ -20,12 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components)
-                AddComponent(t);
-        }
-
         /// <summary>attach=false makes an object outside any scene (a prefab template or a clone being built).</summary>
         internal GameObject(string name, bool attach)
         {
@@ -113,7 +107,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
@@ -175,7 +169,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in m_components)
             {
@@ -188,18 +182,12 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
-            GetComponents(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
             foreach (var c in m_components)
             {
                 if (c is T)
-                    results.Add((T)(object)c);
+                    list.Add((T)(object)c);
             }
+            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -210,18 +198,10 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var list = new List<T>();
-            GetComponentsInChildren(includeInactive, list);
-            return list.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            if (!includeInactive && !ActiveChain)
-                return;
+            var result = new List<T>();
             var gos = new List<GameObject>();
-            CollectTree(gos, !includeInactive);
+            if (includeInactive || ActiveChain)
+                CollectTree(gos, !includeInactive);
             foreach (var go in gos)
             {
                 foreach (var c in go.m_components)
@@ -230,6 +210,7 @@ namespace UnityEngine
                         result.Add((T)(object)c);
                 }
             }
+            return result.ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -243,17 +224,6 @@ namespace UnityEngine
                     return c;
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = m_transform; (object)t != null; t = t.m_parent)
-            {
-                if (includeInactive || t.m_go.ActiveChain)
-                    list.AddRange(t.m_go.GetComponents<T>());
-            }
-            return list.ToArray();
         }
 
         /// <summary>An active object by name, or by path ("a/b/c"; a leading '/' anchors at a root).</summary>

@@ -111,49 +111,25 @@ namespace UnityEngine
                 go.transform.root.gameObject.m_dontDestroyOnLoad = true;
         }
 
+        /// <summary>The first object of type T on an active GameObject in the scenes (assets and inactive objects are skipped).</summary>
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (var go in EngineLoop.Objects)
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                if (go is T)
+                    return (T)(Object)go;
+                var c = go.GetComponent<T>();
+                if (c != null)
+                    return c;
+            }
+            return null;
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Clone(original, parent, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Clone(original, parent, instantiateInWorldSpace, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, false, t => { t.position = position; t.rotation = rotation; });
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Clone(original, parent, false, t => { t.position = position; t.rotation = rotation; });
+            return (T)Clone(original);
         }
 
         /// <summary>Asset types copy themselves; GameObjects and Components clone the whole tree.</summary>
@@ -165,7 +141,7 @@ namespace UnityEngine
             return copy;
         }
 
-        private static Object Clone(Object original, Transform parent, bool worldStays, Action<Transform> place)
+        private static Object Clone(Object original)
         {
             if (!original)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -180,9 +156,6 @@ namespace UnityEngine
                 if (pair.Key is Component)
                     CopySerialized(pair.Key, pair.Value, map, 0);
             }
-            if (parent != null)
-                go.transform.SetParent(parent, worldStays);
-            place?.Invoke(go.transform);
             go.AttachToScene();
             return map[original];
         }
@@ -200,7 +173,7 @@ namespace UnityEngine
                     ((Transform)copy).CopyLocal((Transform)c);
                 map[c] = copy;
             }
-            foreach (Transform child in src.transform)
+            foreach (var child in src.transform.m_children)
                 CloneTree(child.gameObject, map).transform.SetParent(go.transform, false);
             return go;
         }

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the hierarchy and its local/world maths.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -22,7 +21,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get { return (object)m_parent == null ? this : m_parent.root; }
         }
@@ -35,12 +34,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return m_children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < m_children.Count; i++)
-                yield return m_children[i];
         }
 
         public void SetParent(Transform p)
@@ -118,18 +111,6 @@ namespace UnityEngine
         {
             get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
             set { m_localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
