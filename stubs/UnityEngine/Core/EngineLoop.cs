@@ -53,10 +53,10 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var go in s_objects.ToArray())
+                for (int i = 0; i < s_objects.Count; i++)
                 {
-                    if (!go.m_destroyed)
-                        yield return go;
+                    if (!s_objects[i].m_destroyed)
+                        yield return s_objects[i];
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace UnityEngine.SceneManagement
             if (s_pending == null)
                 return;
             s_pending = null;
-            foreach (var go in EngineLoop.Objects)
+            foreach (var go in new List<GameObject>(EngineLoop.Objects))
             {
                 if ((object)go.transform.m_parent == null && !go.m_dontDestroyOnLoad)
                     Object.DestroyImmediate(go);
