@@ -212,7 +212,14 @@ namespace UnityEngine
             Call(behaviours, "Update");
             RunCoroutines();
             Call(behaviours, "LateUpdate");
-            EndOfFrame?.Invoke();
+            try
+            {
+                EndOfFrame?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             InEndOfFrame = true;
             RunCoroutines();
             InEndOfFrame = false;
