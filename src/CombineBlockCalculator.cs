@@ -169,7 +169,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 		{
 			TaskResult taskResult = new TaskResult();
 			taskResult.entityID = task.entityID;
-			if (task.taskType == enCalcType.Combine)
+			if (task.taskType == TaskType.CombineBlock)
 			{
 				CombineBlock(ref task, ref taskResult);
 			}

@@ -4,7 +4,7 @@ using UnityEngine;
 using BattleMSG;
 namespace BattleMSG
 {
-    public class Entity
+    public struct Entity
     {
         public uint entityId;
         /// <summary>
@@ -50,7 +50,12 @@ namespace BattleMSG
         public ushort IconLen;
         public string portrait;        
     }
-    public class GeneratedBlock
+    public struct EntityBlock
+    {
+        public short x;
+        public short y;
+    }
+    public struct GeneratedBlock
     {
         public short x;
         public short y;
