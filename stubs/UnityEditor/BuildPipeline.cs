@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace UnityEditor
 {
-    public struct AssetBundleBuild
+    public partial struct AssetBundleBuild
     {
         public string assetBundleName;
 
@@ -20,7 +20,7 @@ namespace UnityEditor
         public string[] dependencies;
     }
 
-    public static class BuildPipeline
+    public static partial class BuildPipeline
     {
         /// <summary>
         /// Writes each bundle to outputPath as "name__hash" (name lowercased, hash = MD5 of its entries), and the manifest

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public sealed class AssetBundle : Object
+    public sealed partial class AssetBundle : Object
     {
         private readonly List<KeyValuePair<string, byte[]>> m_entries = new List<KeyValuePair<string, byte[]>>();
         private readonly Dictionary<string, Object[]> m_loaded = new Dictionary<string, Object[]>();
@@ -117,11 +117,11 @@ namespace UnityEngine
         }
     }
 
-    public class AssetBundleRequest : AsyncOperation
+    public partial class AssetBundleRequest : AsyncOperation
     {
     }
 
-    public struct Hash128
+    public partial struct Hash128
     {
         private readonly string m_hex;
 
@@ -137,7 +137,7 @@ namespace UnityEngine
     }
 
     /// <summary>The manifest bundle's "AssetBundleManifest" entry: one line per bundle, "name\thash\tdep1,dep2" (direct dependencies).</summary>
-    public sealed class AssetBundleManifest : Object
+    public sealed partial class AssetBundleManifest : Object
     {
         private readonly List<string> m_names = new List<string>();
         private readonly Dictionary<string, KeyValuePair<string, string[]>> m_bundles = new Dictionary<string, KeyValuePair<string, string[]>>();
@@ -190,7 +190,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWWForm
+    public partial class WWWForm
     {
         private readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
         private readonly List<Tuple<string, byte[], string, string>> m_files = new List<Tuple<string, byte[], string, string>>();
@@ -224,7 +224,7 @@ namespace UnityEngine
     }
 
     /// <summary>File paths and file:// URLs are read at once; http(s):// goes out with HttpClient in the background.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public partial class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient s_http = new HttpClient();
         private volatile bool m_done;

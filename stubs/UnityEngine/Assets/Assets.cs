@@ -4,7 +4,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class TextAsset : Object
+    public partial class TextAsset : Object
     {
         private readonly byte[] m_bytes;
 
@@ -29,7 +29,7 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
+    public partial class Texture : Object
     {
         internal int m_width, m_height;
 
@@ -47,7 +47,7 @@ namespace UnityEngine
     }
 
     /// <summary>Blank: only its size is kept.</summary>
-    public class Texture2D : Texture
+    public partial class Texture2D : Texture
     {
         internal Texture2D(int width, int height)
         {
@@ -56,7 +56,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Sprite : Object
+    public sealed partial class Sprite : Object
     {
         internal Rect m_rect;
 
@@ -68,7 +68,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Shader : Object
+    public sealed partial class Shader : Object
     {
         private static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
 
@@ -86,7 +86,7 @@ namespace UnityEngine
     }
 
     /// <summary>Properties kept in a dictionary; _Color and _MainTex exist from the start, as in Unity's default shaders.</summary>
-    public class Material : Object
+    public partial class Material : Object
     {
         private Dictionary<string, object> m_props = new Dictionary<string, object> { { "_Color", new Color(1, 1, 1, 1) }, { "_MainTex", null } };
 
@@ -154,21 +154,21 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Font : Object
+    public sealed partial class Font : Object
     {
     }
 
-    public sealed class AnimationClip : Object
+    public sealed partial class AnimationClip : Object
     {
         public float length { get; internal set; }
     }
 
-    public class RuntimeAnimatorController : Object
+    public partial class RuntimeAnimatorController : Object
     {
     }
 
     /// <summary>Keeps the arrays the code computes; getters and setters copy, as Unity's do.</summary>
-    public sealed class Mesh : Object
+    public sealed partial class Mesh : Object
     {
         private Vector3[] m_vertices = new Vector3[0], m_normals = new Vector3[0];
         private Vector2[] m_uv = new Vector2[0];
@@ -206,7 +206,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Sprites
 {
-    public static class DataUtility
+    public static partial class DataUtility
     {
         /// <summary>The sprite's rectangle in its texture as (xMin, yMin, xMax, yMax) UVs.</summary>
         public static Vector4 GetOuterUV(Sprite sprite)

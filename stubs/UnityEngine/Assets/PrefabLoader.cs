@@ -20,7 +20,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    internal static class PrefabLoader
+    internal static partial class PrefabLoader
     {
         private static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public static class Resources
+    public static partial class Resources
     {
         private static string s_root;
         private static readonly Dictionary<string, Object[]> s_cache = new Dictionary<string, Object[]>();
@@ -69,7 +69,7 @@ namespace UnityEngine
     /// by name, .mat a Material (first line: shader name), .anim an AnimationClip (text: length in seconds),
     /// .controller a RuntimeAnimatorController, .ttf/.otf a Font, "AssetBundleManifest" the manifest, anything else a TextAsset.
     /// </summary>
-    internal static class AssetFiles
+    internal static partial class AssetFiles
     {
         internal static Object[] Create(string fileName, byte[] data, Dictionary<string, Texture2D> atlases)
         {

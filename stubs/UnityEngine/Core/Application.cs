@@ -14,7 +14,7 @@ namespace UnityEngine
         LinuxPlayer = 13,
     }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
@@ -113,7 +113,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Screen
+    public static partial class Screen
     {
         public static int width { get; private set; } = 1280;
 
@@ -128,7 +128,7 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in persistentDataPath/PlayerPrefs.txt, one "key=value" line each (escaped), saved on Quit.</summary>
-    public static class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         private static Dictionary<string, string> s_values;
 

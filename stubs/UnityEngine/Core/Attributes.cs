@@ -3,37 +3,37 @@ using System;
 
 namespace UnityEngine
 {
-    public sealed class SerializeField : Attribute
+    public sealed partial class SerializeField : Attribute
     {
     }
 
-    public sealed class HideInInspector : Attribute
+    public sealed partial class HideInInspector : Attribute
     {
     }
 
-    public sealed class ExecuteInEditMode : Attribute
+    public sealed partial class ExecuteInEditMode : Attribute
     {
     }
 
-    public sealed class ContextMenu : Attribute
+    public sealed partial class ContextMenu : Attribute
     {
         public ContextMenu(string itemName)
         {
         }
     }
 
-    public class PropertyAttribute : Attribute
+    public partial class PropertyAttribute : Attribute
     {
     }
 
-    public sealed class HeaderAttribute : PropertyAttribute
+    public sealed partial class HeaderAttribute : PropertyAttribute
     {
         public HeaderAttribute(string header)
         {
         }
     }
 
-    public sealed class RangeAttribute : PropertyAttribute
+    public sealed partial class RangeAttribute : PropertyAttribute
     {
         public RangeAttribute(float min, float max)
         {
@@ -42,7 +42,7 @@ namespace UnityEngine
 
     /// <summary>AddComponent adds the required component first when the object lacks it.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
+    public sealed partial class RequireComponent : Attribute
     {
         public Type m_Type0;
 
@@ -52,7 +52,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AddComponentMenu : Attribute
+    public sealed partial class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName, int order = 0)
         {
@@ -61,14 +61,14 @@ namespace UnityEngine
 
     /// <summary>Static methods the engine calls once at startup (on the first frame after start or EngineLoop.Reset).</summary>
     [AttributeUsage(AttributeTargets.Method)]
-    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    public sealed partial class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
     }
 }
 
 namespace UnityEngine.Serialization
 {
-    public sealed class FormerlySerializedAsAttribute : Attribute
+    public sealed partial class FormerlySerializedAsAttribute : Attribute
     {
         public FormerlySerializedAsAttribute(string oldName)
         {

@@ -17,7 +17,7 @@ namespace UnityEngine
         LogType filterLogType { get; set; }
     }
 
-    public class Logger : ILogger
+    public partial class Logger : ILogger
     {
         public LogType filterLogType { get; set; } = LogType.Log;
 
@@ -27,7 +27,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Debug
+    public static partial class Debug
     {
         private static readonly Logger s_logger = new Logger();
 

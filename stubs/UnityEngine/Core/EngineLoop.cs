@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static class Time
+    public static partial class Time
     {
         internal const float maximumDeltaTime = 1f / 3f;
         internal static Stopwatch s_clock = Stopwatch.StartNew();
@@ -31,7 +31,7 @@ namespace UnityEngine
     }
 
     /// <summary>Runs frames the way Unity's player loop does; the host (player, tests) calls it.</summary>
-    public static class EngineLoop
+    public static partial class EngineLoop
     {
         private static readonly List<GameObject> s_objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();

@@ -20,7 +20,7 @@ namespace UnityEngine
         HideAndDontSave = 61,
     }
 
-    public class Object
+    public partial class Object
     {
         private static int s_nextId;
         private int m_id = System.Threading.Interlocked.Increment(ref s_nextId);

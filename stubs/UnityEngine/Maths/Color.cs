@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Color and Color32 (float and byte RGBA colours).
 namespace UnityEngine
 {
-    public struct Color
+    public partial struct Color
     {
         public float r;
         public float g;
@@ -53,7 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Color32
+    public partial struct Color32
     {
         public byte r;
         public byte g;

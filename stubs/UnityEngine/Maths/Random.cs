@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Random (the engine's global random numbers).
 namespace UnityEngine
 {
-    public static class Random
+    public static partial class Random
     {
         static readonly System.Random s_Random = new System.Random();
 

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Rect (x, y, width, height; min/max setters keep the other edge).
 namespace UnityEngine
 {
-    public struct Rect
+    public partial struct Rect
     {
         float m_XMin;
         float m_YMin;

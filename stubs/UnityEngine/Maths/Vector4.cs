@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Vector4 (four floats, as the code reads UV rectangles).
 namespace UnityEngine
 {
-    public struct Vector4
+    public partial struct Vector4
     {
         public float x;
         public float y;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
+    public static partial class SceneManager
     {
         private static string s_pending;
         private static readonly List<AsyncOperation> s_waiting = new List<AsyncOperation>();
