@@ -44,9 +44,10 @@ public static class Boot
 
     /// <summary>
     /// Starts the stand-in afresh with its paths under workDir, and builds the bundles of
-    /// Assets/Bundles and the Lua code bundle of luaDir into StreamingAssets.
+    /// Assets/Bundles (and of extraBundlesDir, laid out the same way) and the Lua code bundle of
+    /// luaDir into StreamingAssets.
     /// </summary>
-    public static void Setup(string workDir, string luaDir)
+    public static void Setup(string workDir, string luaDir, string extraBundlesDir = null)
     {
         EngineLoop.Reset();
         var streaming = Path.Combine(workDir, "StreamingAssets");
@@ -58,15 +59,25 @@ public static class Boot
         Resources.SetRoot(Path.Combine(AssetsDir, "Resources"));
 
         var builds = new List<AssetBundleBuild>();
-        var bundlesDir = Path.Combine(AssetsDir, "Bundles");
-        if (Directory.Exists(bundlesDir))
+        foreach (var bundlesDir in new[] { Path.Combine(AssetsDir, "Bundles"), extraBundlesDir })
         {
+            if (bundlesDir == null || !Directory.Exists(bundlesDir))
+            {
+                continue;
+            }
             foreach (var dir in Directory.GetDirectories(bundlesDir, "*", SearchOption.AllDirectories))
             {
-                var files = Directory.GetFiles(dir);
+                // A ".dependencies" file lists, a line each, the bundles this one depends on.
+                var files = Array.FindAll(Directory.GetFiles(dir), f => Path.GetFileName(f) != ".dependencies");
+                var dependencies = Path.Combine(dir, ".dependencies");
                 if (files.Length > 0)
                 {
-                    builds.Add(new AssetBundleBuild { assetBundleName = Path.GetRelativePath(bundlesDir, dir).Replace('\\', '/'), assetNames = files });
+                    builds.Add(new AssetBundleBuild
+                    {
+                        assetBundleName = Path.GetRelativePath(bundlesDir, dir).Replace('\\', '/'),
+                        assetNames = files,
+                        dependencies = File.Exists(dependencies) ? File.ReadAllLines(dependencies) : null,
+                    });
                 }
             }
         }
