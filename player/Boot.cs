@@ -15,7 +15,7 @@ using UnityEngine;
 public static class Boot
 {
     /// <summary>The module components the boot scene carries on the Driver's GameObject.</summary>
-    public static readonly Type[] ModuleTypes =
+    public static Type[] ModuleTypes =
     {
         typeof(ResourceModule),
         typeof(SceneModule),

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Framework;
 using UnityEngine;
 using Xunit;
@@ -16,5 +17,68 @@ public class DriverTests
         Assert.NotNull(Driver.Query<SceneModule>());
         Assert.Equal("1.0", Driver.PackageVersion);
         Assert.Equal("0", Driver.BuildVersion);
+    }
+
+    [Fact]
+    public void PlatformFollowsThePlayersPlatform()
+    {
+        Assert.Equal("Default", Driver.Platform);
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+        try
+        {
+            Assert.Equal("Android", Driver.Platform);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+        }
+    }
+
+    [Fact]
+    public void UnInstallTakesTheModulesDownAndRebootBringsThemBack()
+    {
+        var driver = TestScene.Start();
+        driver.UnInstallAllModules();
+        Assert.Null(Driver.Query<ResourceModule>());
+        Assert.Empty(driver.Modules);
+
+        driver.Reboot("again");
+        Assert.True(TestScene.RunUntil(() => Driver.Query<ResourceModule>() != null));
+        Assert.Equal("again", driver.Arg);
+        Assert.True(TestScene.RunUntil(() => Driver.Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName) != null));
+    }
+
+    [Fact]
+    public void DebugOverlaysFollowTheConfig()
+    {
+        var driver = TestScene.Start();
+        Assert.True(driver.GetComponent<DebugFPSUI>().enabled);
+        Assert.True(driver.GetComponent<DebugMemoryUI>().enabled);
+        Assert.True(driver.transform.Find("__Console__").gameObject.activeSelf);
+
+        driver.Config._showFPS = false;
+        driver.Config._showMemory = false;
+        driver.Config._showDebugConsole = false;
+        driver.RefreshConfigState();
+        Assert.False(driver.GetComponent<DebugFPSUI>().enabled);
+        Assert.False(driver.GetComponent<DebugMemoryUI>().enabled);
+        Assert.False(driver.transform.Find("__Console__").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SceneSwitchLoadsTheSceneBundleAndReportsProgressToTheEnd()
+    {
+        TestScene.Start(bundlesDir: Path.Combine(TestScene.DataDir, "Framework", "Bundles"));
+        bool done = false;
+        float last = -1;
+        Driver.Query<SceneModule>().LoadScene("arena", (isDone, progress) =>
+        {
+            Assert.True(progress >= last);
+            last = progress;
+            done = isDone;
+        });
+        Assert.True(TestScene.RunUntil(() => done));
+        Assert.Equal(1, last);
+        Assert.Contains("scene/arena[DONE:True][REF:1]", Driver.Query<ResourceModule>().ToString());
     }
 }
