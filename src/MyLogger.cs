@@ -160,9 +160,12 @@ public class MyLogger
             return;
         }
         Application.logMessageReceivedThreaded -= LogCallback;
+        // The writer thread ends after its next pass once m_Thread is cleared; the writer is
+        // closed after that, so nothing writes to it once closed.
+        var thread = m_Thread;
+        m_Thread = null;
+        thread.Join();
         m_Writer.Close();
-        // The writer is closed first, so the aborted thread can no longer write to it.
-        m_Thread.Abort();
     }
 
     private static void WriteToFileLoop()
@@ -195,6 +198,10 @@ public class MyLogger
                     {
                         m_Writer.WriteLine(item.stackTrace);
                     }
+                }
+                if (m_Thread == null)
+                {
+                    break;
                 }
                 // Once both queues are empty, the thread sleeps 30 ms before checking again.
                 Thread.Sleep(30);
