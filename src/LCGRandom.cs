@@ -10,7 +10,8 @@ public class LCGRandom
     /// </summary>
     public LCGRandom()
     {
-        Seed = DateTime.Now.Ticks;
+        // Kept below 2^32 like every later state, so 1664525 * Seed cannot overflow.
+        Seed = DateTime.Now.Ticks % 4294967296;
     }
 
     public LCGRandom(long seed)

@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+public class SceneComponentTests
+{
+    private static float RunFrames(int n)
+    {
+        float elapsed = 0;
+        for (int i = 0; i < n; ++i)
+        {
+            EngineLoop.RunFrame();
+            elapsed += Time.deltaTime;
+        }
+        return elapsed;
+    }
+
+    [Fact]
+    public void MoveRotateAndKeepRotationFollowTheFrameTime()
+    {
+        EngineLoop.Reset();
+        var move = new GameObject("move").AddComponent<GameObjectMove>();
+        move.m_Speed = new Vector3(1, 2, 0);
+        var rotate = new GameObject("rotate").AddComponent<GameObjectRotate>();
+        rotate.m_IsRotate = true;
+        rotate.m_RotateSpeed = 10;
+        var parent = new GameObject("parent");
+        parent.transform.rotation = Quaternion.Euler(0, 0, 30);
+        var keep = new GameObject("keep").AddComponent<GameObjectKeepRotation>();
+        keep.transform.SetParent(parent.transform);
+        keep.m_Rotation = new Vector3(0, 0, 5);
+
+        float elapsed = RunFrames(5);
+        Assert.Equal(move.m_Speed * elapsed, move.transform.localPosition);
+        Assert.Equal(10 * elapsed, rotate.transform.localRotation.eulerAngles.z, 3);
+        Assert.True(Quaternion.Euler(0, 0, 5) == keep.transform.rotation);
+    }
+
+    [Fact]
+    public void RandomMoveAndRotationPickWithinTheirRangesAgainWhileLooping()
+    {
+        EngineLoop.Reset();
+        var moving = new GameObject("move");
+        moving.SetActive(false);
+        var move = moving.AddComponent<GameObjectRandomMove>();
+        move.m_SpeedMin = move.m_SpeedMax = new Vector3(0, 0, 2);
+        moving.SetActive(true);
+        var turn = new GameObject("turn");
+        turn.SetActive(false);
+        var rotation = turn.AddComponent<GameObjectRandomRotation>();
+        rotation.m_RotationMin = new Vector3(0, 0, 10);
+        rotation.m_RotationMax = new Vector3(0, 0, 20);
+        rotation.m_IsLoop = true;
+        rotation.m_LoopTime = 0.01f;
+        turn.SetActive(true);
+
+        float elapsed = RunFrames(3);
+        Assert.Equal(2 * elapsed, move.transform.localPosition.z, 4);
+        var first = turn.transform.localRotation.eulerAngles.z;
+        Assert.InRange(first, 10, 20);
+        Assert.True(TestScene.RunUntil(() => turn.transform.localRotation.eulerAngles.z != first, 2));
+        Assert.InRange(turn.transform.localRotation.eulerAngles.z, 10, 20);
+    }
+
+    [Fact]
+    public void UnActiveHidesItsTargetAfterTheDelay()
+    {
+        EngineLoop.Reset();
+        var target = new GameObject("target");
+        var host = new GameObject("host");
+        host.SetActive(false);
+        var unActive = host.AddComponent<GameObjectUnActive>();
+        unActive.m_Target = target;
+        unActive.m_DelayTime = 0.05f;
+        host.SetActive(true);
+        EngineLoop.RunFrame();
+        Assert.True(target.activeSelf);
+        Assert.True(TestScene.RunUntil(() => !target.activeSelf, 2));
+    }
+}
