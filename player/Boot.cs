@@ -19,6 +19,7 @@ public static class Boot
     {
         typeof(ResourceModule),
         typeof(SceneModule),
+        typeof(NetModule),
     };
 
     /// <summary>Set once the Driver has installed every module of the boot scene.</summary>

@@ -590,14 +590,14 @@ namespace MSG
 		/// items, so deserializing into a reused instance appends to whatever the list already
 		/// holds.
 		/// </summary>
-		private readonly global::System.Collections.Generic.List<MSG.Attrib> _Attribs = new global::System.Collections.Generic.List<MSG.Attrib>();
+		private readonly global::System.Collections.Generic.List<global::MSG.Attrib> _Attribs = new global::System.Collections.Generic.List<global::MSG.Attrib>();
 		/// <summary>
 		/// This field is repeated rather than required. An empty list writes nothing, and a reader
 		/// sees an empty list, never null. Duplicate attribIds are kept in arrival order, with no
 		/// merging.
 		/// </summary>
 		[global::ProtoBuf.ProtoMember(1, Name=@"Attribs", DataFormat = global::ProtoBuf.DataFormat.Default)]
-		public global::System.Collections.Generic.List<MSG.Attrib> Attribs
+		public global::System.Collections.Generic.List<global::MSG.Attrib> Attribs
 		{
 			get { return _Attribs; }
 		}
