@@ -649,6 +649,7 @@ public class NetManager
             byte[] msgData = null;
             UnPack(packetReq.data, out msgID, out msgData);
             HandleReceiveMsgImp(msgID, msgData);
+            s_ImportantDataAck++;
         }
 
         MemoryStream msStream = new MemoryStream();
