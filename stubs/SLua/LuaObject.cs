@@ -351,7 +351,7 @@ namespace SLua
             {
                 v = lua_tolstring(l, p, out _);
             }
-            else if (k.Type(p) == KType.LightUserData || k.Type(p) == KType.UserData)
+            else if (k.Type(p) == KType.LightUserData)
             {
                 v = k.ToUserData(p);
             }
@@ -760,6 +760,9 @@ namespace SLua
                 case Enum _:
                 case IConvertible _ when o.GetType().IsPrimitive:
                     k.PushInteger(Convert.ToInt64(o));
+                    break;
+                case IntPtr ip:
+                    k.PushLightUserData(ip);
                     break;
                 case Vector2 v2:
                     pushValue(l, v2);

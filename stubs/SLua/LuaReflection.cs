@@ -13,6 +13,8 @@ namespace SLua
 {
     public class LuaDelegation : LuaObject
     {
+        static readonly Dictionary<Type, Func<LuaDelegate, Delegate>> factories = new Dictionary<Type, Func<LuaDelegate, Delegate>>();
+
         // op: 0 = set, 1 = += ({"+=",f}), 2 = -= ({"-=",f}).
         public static int checkDelegate<T>(IntPtr l, int p, out T d) where T : class
         {
@@ -69,16 +71,22 @@ namespace SLua
             Delegate d;
             if (!ld.d.TryGetValue(t, out d))
             {
-                var inv = t.GetMethod("Invoke");
-                var ps = inv.GetParameters().Select(x => Expression.Parameter(x.ParameterType)).ToArray();
-                Expression body = Expression.Call(Expression.Constant(ld), typeof(LuaDelegate).GetMethod("invoke"),
-                    Expression.Constant(inv.ReturnType),
-                    Expression.NewArrayInit(typeof(object), ps.Select(x => Expression.Convert(x, typeof(object)))));
-                if (inv.ReturnType != typeof(void))
+                Func<LuaDelegate, Delegate> make;
+                if (!factories.TryGetValue(t, out make))
                 {
-                    body = Expression.Convert(body, inv.ReturnType);
+                    var inv = t.GetMethod("Invoke");
+                    var self = Expression.Parameter(typeof(LuaDelegate));
+                    var ps = inv.GetParameters().Select(x => Expression.Parameter(x.ParameterType)).ToArray();
+                    Expression body = Expression.Call(self, typeof(LuaDelegate).GetMethod("invoke"), Expression.Constant(inv.ReturnType),
+                        Expression.NewArrayInit(typeof(object), ps.Select(x => Expression.Convert(x, typeof(object)))));
+                    if (inv.ReturnType != typeof(void))
+                    {
+                        body = Expression.Convert(body, inv.ReturnType);
+                    }
+                    make = Expression.Lambda<Func<LuaDelegate, Delegate>>(Expression.Lambda(t, body, ps), self).Compile();
+                    factories[t] = make;
                 }
-                d = Expression.Lambda(t, body, ps).Compile();
+                d = make(ld);
                 ld.d[t] = d;
             }
             return d;
