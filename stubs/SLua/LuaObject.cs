@@ -180,8 +180,9 @@ namespace SLua
             k.Pop(1);
             k.SetField((int)Reg.Index, self.AssemblyQualifiedName);
             // static table
+            k.PushString("__fullname");
             k.PushString(self.AssemblyQualifiedName);
-            k.SetField(-3, "__fullname");
+            k.RawSet(-4);
             k.RawGetInteger(Reg.Index, st.indexRef);
             k.SetField(-2, "__index");
             k.RawGetInteger(Reg.Index, st.newindexRef);
