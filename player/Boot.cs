@@ -20,6 +20,8 @@ public static class Boot
         typeof(ResourceModule),
         typeof(SceneModule),
         typeof(NetModule),
+        typeof(ShareSdkModule),
+        typeof(ScriptModule),
     };
 
     /// <summary>Set once the Driver has installed every module of the boot scene.</summary>

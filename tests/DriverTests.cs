@@ -35,17 +35,18 @@ public class DriverTests
     }
 
     [Fact]
-    public void UnInstallTakesTheModulesDownAndRebootBringsThemBack()
+    public void RebootTakesTheModulesDownAndUpAndUnInstallTakesThemDown()
     {
         var driver = TestScene.Start();
+        var before = Driver.Query<ScriptModule>().State;
+        driver.Reboot("again");
+        Assert.True(TestScene.RunUntil(() => Driver.Query<ScriptModule>() != null && Driver.Query<ScriptModule>().State != before && Driver.Query<ScriptModule>().IsInstallingDone()));
+        Assert.Equal("again", driver.Arg);
+        Assert.NotNull(Driver.Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName));
+
         driver.UnInstallAllModules();
         Assert.Null(Driver.Query<ResourceModule>());
         Assert.Empty(driver.Modules);
-
-        driver.Reboot("again");
-        Assert.True(TestScene.RunUntil(() => Driver.Query<ResourceModule>() != null));
-        Assert.Equal("again", driver.Arg);
-        Assert.True(TestScene.RunUntil(() => Driver.Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName) != null));
     }
 
     [Fact]

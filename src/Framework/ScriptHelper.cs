@@ -91,7 +91,7 @@ namespace Framework
                }
             }, seconds);
 		} else {
-            error(l, "ScriptModule not exist!");
+            return error(l, "ScriptModule not exist!");
 		}
             return LuaDLL.lua_yield(l, 0);
 		}
@@ -131,7 +131,7 @@ namespace Framework
                }
             });
         } else {
-            error(l, "ScriptModule not exist!");
+            return error(l, "ScriptModule not exist!");
         }
             return LuaDLL.lua_yield(l, 0);
         }
@@ -154,8 +154,6 @@ namespace Framework
             IntPtr mainL = Driver.Query<ScriptModule>().State.L;
             LuaDLL.lua_xmove(l, mainL, 1);
             int threadRef = LuaDLL.luaL_ref(Driver.Query<ScriptModule>().State.L, LuaIndexes.LUA_REGISTRYINDEX);
-			float seconds = 0f;
-			checkType(l, 1, out seconds);
             checkType(l, 1, out string url);
             float timeout = -1f;
             checkType(l, 2, out timeout);
@@ -263,7 +261,7 @@ return error(l, e);
 			LuaDLL.lua_pushnumber(L, 2);
 			LuaDLL.lua_call(L, 2, 1);
 			LuaDLL.lua_remove(L, -2);
-            SLua.Logger.LogError(LuaDLL.lua_tostring(L, -2));
+            SLua.Logger.LogError(LuaDLL.lua_tostring(L, -1));
             LuaDLL.lua_pop(L, 1);
             return 0;
         }

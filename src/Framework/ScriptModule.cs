@@ -54,7 +54,10 @@ namespace Framework
                         {
                             byte[] sourceArray = new byte[fileSrc.Size];
 
-                            src.Read(sourceArray, (int)fileSrc.Offset, (int)fileSrc.Size);
+                            for (int read = 0; read < sourceArray.Length; )
+                            {
+                                read += src.Read(sourceArray, read, sourceArray.Length - read);
+                            }
 
                             string name = fileSrc.Name.Substring(0, fileSrc.Name.Length).ToLower();
                             if (!scriptBytesMap.ContainsKey(name))
@@ -120,9 +123,10 @@ namespace Framework
             holder.Release();
 
 		LuaState.loaderDelegate = (string fn) => {
-			string file = fn.Replace('.', '/').ToLower();
-			if (!file.EndsWith(".lua"))
-				file += ".lua";
+			string file = fn.ToLower();
+			if (file.EndsWith(".lua"))
+				file = file.Substring(0, file.Length - 4);
+			file = file.Replace('.', '/') + ".lua";
 
             if (!Driver.Instance.Config._loadLuaFromAssetBundle)
             {
@@ -146,7 +150,7 @@ namespace Framework
 			{
 				byte[] ret = null;
 				if (_hahaMap.TryGetValue(file, out ret))
-					return ret;
+					return LuaState.CleanUTF8Bom(ret);
 			}
 
             return null;
@@ -161,6 +165,14 @@ namespace Framework
         public override void Installing()
         {
             StartCoroutine(CoInstalling());
+        }
+
+        /// <summary>
+        /// Runs the Lua entry script once the state is ready.
+        /// </summary>
+        public override void Installed()
+        {
+            DoFile("main");
         }
 
         public override void UnInstalling()

@@ -1,0 +1,2 @@
+-- The game's Lua entry: ScriptModule runs it once the Lua state is ready.
+print("main: Lua started")

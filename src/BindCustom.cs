@@ -1,0 +1,22 @@
+using System;
+
+namespace SLua
+{
+    /// <summary>
+    /// The generated bindings the Lua state registers, parents before children.
+    /// </summary>
+    public class BindCustom
+    {
+        public static Action<IntPtr>[] GetBindList()
+        {
+            Action<IntPtr>[] list =
+            {
+                Lua_IosDeviceTypeWrapper.reg,
+                Lua_RegularExpression.reg,
+                Lua_ResourceHelper.reg,
+                Lua_UnityEngine_LogType.reg,
+            };
+            return list;
+        }
+    }
+}
