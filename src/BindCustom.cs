@@ -12,6 +12,7 @@ namespace SLua
             Action<IntPtr>[] list =
             {
                 Lua_IosDeviceTypeWrapper.reg,
+                Lua_NativeIOSDeviceID.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_UnityEngine_LogType.reg,
