@@ -32,11 +32,6 @@ namespace UnityEngine.UI
         private bool m_VertsDirty;
         private bool m_MaterialDirty;
 
-        static Graphic()
-        {
-            EngineLoop.EndOfFrame += RebuildDirty;
-        }
-
         protected bool useLegacyMeshGeneration { get; set; }
 
         public static Material defaultGraphicMaterial
@@ -120,6 +115,8 @@ namespace UnityEngine.UI
 
         public virtual void SetLayoutDirty()
         {
+            if (IsActive())
+                LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
         }
 
         public virtual void SetVerticesDirty()
@@ -136,6 +133,7 @@ namespace UnityEngine.UI
 
         private void Register()
         {
+            CanvasUpdate.Touch();
             if (IsActive() && !s_Dirty.Contains(this))
                 s_Dirty.Add(this);
         }
@@ -161,7 +159,7 @@ namespace UnityEngine.UI
             }
         }
 
-        private static void RebuildDirty()
+        internal static void RebuildDirty()
         {
             var dirty = s_Dirty.ToArray();
             s_Dirty.Clear();

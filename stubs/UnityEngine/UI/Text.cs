@@ -72,6 +72,21 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Widest line and total height, in pixels times scaleFactor.</summary>
+        internal static Vector2 Measure(string str, TextGenerationSettings settings)
+        {
+            float size = settings.fontSize * (settings.scaleFactor > 0 ? settings.scaleFactor : 1), width = 0;
+            var lines = (str ?? "").Split('\n');
+            foreach (var line in lines)
+            {
+                float w = 0;
+                foreach (var c in line)
+                    w += Advance(c, size);
+                width = Mathf.Max(width, w);
+            }
+            return new Vector2(width, lines.Length * size);
+        }
+
         private static float Advance(char c, float size)
         {
             return c < 0x80 ? size * 0.5f : size;
@@ -175,6 +190,16 @@ namespace UnityEngine.UI
         public float pixelsPerUnit
         {
             get { return 1f; }
+        }
+
+        public virtual float preferredWidth
+        {
+            get { return TextGenerator.Measure(m_Text, GetGenerationSettings(Vector2.zero)).x / pixelsPerUnit; }
+        }
+
+        public virtual float preferredHeight
+        {
+            get { return TextGenerator.Measure(m_Text, GetGenerationSettings(Vector2.zero)).y / pixelsPerUnit; }
         }
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
