@@ -15,10 +15,11 @@ using UnityEngine;
 public static class Boot
 {
     /// <summary>The module components the boot scene carries on the Driver's GameObject.</summary>
-    public static readonly Type[] ModuleTypes =
+    public static Type[] ModuleTypes =
     {
         typeof(ResourceModule),
         typeof(SceneModule),
+        typeof(NetModule),
     };
 
     /// <summary>Set once the Driver has installed every module of the boot scene.</summary>
