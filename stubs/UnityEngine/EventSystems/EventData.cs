@@ -45,5 +45,8 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
 
         public GameObject pointerPress { get; set; }
+
+        /// <summary>Set by whoever delivers the event, as Unity's input module takes it from the raycast (null for an overlay canvas).</summary>
+        public Camera pressEventCamera { get; set; }
     }
 }

@@ -21,6 +21,7 @@ namespace UnityEngine.UI
         private static Material s_DefaultUI;
         protected static Texture2D s_WhiteTexture = new Texture2D(4, 4) { name = "UnityWhite" };
         private static readonly List<Graphic> s_Dirty = new List<Graphic>();
+        private static readonly List<Graphic> s_Enabled = new List<Graphic>();
 
         [SerializeField]
         protected Material m_Material;
@@ -31,6 +32,7 @@ namespace UnityEngine.UI
 
         private bool m_VertsDirty;
         private bool m_MaterialDirty;
+        private Rect m_LastRect;
 
         protected bool useLegacyMeshGeneration { get; set; }
 
@@ -141,11 +143,13 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
+            s_Enabled.Add(this);
             SetAllDirty();
         }
 
         protected override void OnDisable()
         {
+            s_Enabled.Remove(this);
             canvasRenderer?.Clear();
             base.OnDisable();
         }
@@ -159,8 +163,14 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>Graphics whose rect changed since their last mesh get OnRectTransformDimensionsChange first, as Unity sends it.</summary>
         internal static void RebuildDirty()
         {
+            foreach (var g in s_Enabled.ToArray())
+            {
+                if (g != null && g.rectTransform != null && g.rectTransform.rect != g.m_LastRect)
+                    g.OnRectTransformDimensionsChange();
+            }
             var dirty = s_Dirty.ToArray();
             s_Dirty.Clear();
             foreach (var g in dirty)
@@ -179,6 +189,7 @@ namespace UnityEngine.UI
             if (m_VertsDirty)
             {
                 m_VertsDirty = false;
+                m_LastRect = rectTransform.rect;
                 var vh = new VertexHelper();
                 OnPopulateMesh(vh);
                 foreach (var m in GetComponents<IMeshModifier>())
