@@ -60,9 +60,9 @@ namespace UnityEngine.UI
             }
         }
 
-        protected override void Awake()
+        protected override void Start()
         {
-            base.Awake();
+            base.Start();
             RefreshShownValue();
         }
 
