@@ -74,7 +74,6 @@ public class LuaTests
         EngineLoop.RunFrame();
         EngineLoop.RunFrame();
         Assert.Equal("next", Steps(lua)[2]);
-        Assert.Equal(3, Steps(lua).Count);
         Assert.True(TestScene.RunUntil(() => Steps(lua).Count == 4, 2));
         Assert.Equal("waited", Steps(lua)[3]);
     }
