@@ -5,7 +5,7 @@ using Framework;
 
 [CustomLuaClass]
 [RequireComponent(typeof(ContentSizeAnchor))]
-public class UILuaContentSizeAnchorHandle : UILuaControlHandle {
+public partial class UILuaContentSizeAnchorHandle : UILuaControlHandle {
 
     private ContentSizeAnchor _control;
     private ContentSizeAnchor Control

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 namespace Framework
 {
 [CustomLuaClass]
-public class UILuaBattleStarPopHandle : UILuaControlHandle {
+public partial class UILuaBattleStarPopHandle : UILuaControlHandle {
 
 	[SerializeField]
 	UILuaAnimatorPlayerHandle _starBoomPlayer;

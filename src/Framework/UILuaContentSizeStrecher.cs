@@ -6,7 +6,7 @@ namespace Framework
 {
     [CustomLuaClass]
     [RequireComponent(typeof(ContentSizeStrecher))]
-    public class UILuaContentSizeStrecher : UILuaControlHandle
+    public partial class UILuaContentSizeStrecher : UILuaControlHandle
     {
 
         private ContentSizeStrecher _control;
