@@ -41,6 +41,11 @@ public class EffectMgr
         return EffectPlayer.PlayEffect(effectConfigID, parent, EffectPlayMode.Scene, onLoad);
     }
 
+    public int PlayEffect(int effectConfigID, Transform parent, Vector3 localPosition)
+    {
+        return PlayEffect(effectConfigID, parent, localPosition, null);
+    }
+
     public int PlayEffect(int effectConfigID, Transform parent, Vector3 localPosition, Action<GameObject> onLoad)
     {
         return EffectPlayer.PlayEffect(effectConfigID, parent, localPosition, EffectPlayMode.Scene, onLoad);

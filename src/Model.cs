@@ -1592,7 +1592,7 @@ public class Model : ResourceLoader
         {
             if (serverTime == 0)
             {
-                serverTime = BattleManager.CurrentBattle.GetPassMilliSecondFromBatteStart();
+                serverTime = (long)BattleManager.CurrentBattle.GetPassMilliSecondFromBatteStart();
             }
             //与服务器时间的偏差
             float diffTime = -(float)BattleManager.CurrentBattle.CalcIntervalMilliSecondWithBatteServerNow(serverTime) * 0.001f;
@@ -1716,7 +1716,7 @@ public class Model : ResourceLoader
     {
         if (serverTime == 0)
         {
-            serverTime = BattleManager.CurrentBattle.GetPassMilliSecondFromBatteStart();
+            serverTime = (long)BattleManager.CurrentBattle.GetPassMilliSecondFromBatteStart();
         }
 
         //改为可配置
