@@ -14,4 +14,21 @@ static public class NGUITools
         }
         return comp;
     }
+
+    /// <summary>
+    /// The first enabled camera whose culling mask draws the layer, or null.
+    /// </summary>
+    static public Camera FindCameraForLayer(int layer)
+    {
+        int layerMask = 1 << layer;
+        Camera[] cameras = Camera.allCameras;
+        for (int i = 0; i < cameras.Length; ++i)
+        {
+            if ((cameras[i].cullingMask & layerMask) != 0)
+            {
+                return cameras[i];
+            }
+        }
+        return null;
+    }
 }

@@ -57,7 +57,8 @@ namespace Framework
             // Example: mConstraintCount 2 and mSpacing_2 5 add 10 on top of the summed item
             // widths.
             行宽 += mConstraintCount * mSpacing_2;
-            return mContentRect.sizeDelta.x = 行宽;
+            mContentRect.sizeDelta = new Vector2(行宽, mContentRect.sizeDelta.y);
+            return 行宽;
         }
 
         /// <summary>
@@ -67,6 +68,9 @@ namespace Framework
         public override void Create(string path, int count, Action<int, Transform> onItemVisiable)
         {
             base.Create(path, count, onItemVisiable);
+            // The item prefab is still loading; the base calls Create again once it is in.
+            if (mLinePrefab == null)
+                return;
 
             // The padding is read before the content is recycled and is re-applied at the end,
             // after the sizes have been recomputed.
@@ -191,7 +195,7 @@ namespace Framework
                     // Short lists are stretched to the border height minus one row, with spacing
                     // added back.
                     if (len < repeatableWth)
-                        len = mContentRect.sizeDelta.y = repeatableWth + mConstraintCount * mSpacing_2;
+                        len = repeatableWth + mConstraintCount * mSpacing_2;
                     else if (emptyCount % mEachLineCount != 0)
                         len -= mLineModel.y;
                     mContentRect.sizeDelta = new Vector2(mBorderRect.sizeDelta.x, len);
@@ -205,7 +209,7 @@ namespace Framework
                     // spacing out.
                     repeatableWth = mBorderRect.sizeDelta.x - mLineModel.x;
                     if (len < repeatableWth)
-                        len = mContentRect.sizeDelta.x = repeatableWth + mConstraintCount * mSpacing_2;
+                        len = repeatableWth + mConstraintCount * mSpacing_2;
                     else if (emptyCount % mEachLineCount != 0)
                         len -= mLineModel.x;
                     mContentRect.sizeDelta = new Vector2(len, mBorderRect.sizeDelta.y);
