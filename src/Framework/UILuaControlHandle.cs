@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using SLua;
 
 namespace Framework
 {
@@ -17,6 +18,7 @@ namespace Framework
     /// effects, and the state of the fixed-cell list (UIFixedListHandle lays the rows out, this
     /// class loads the item prefab and calls the item callback for each index).
     /// </summary>
+    [CustomLuaClass]
     public partial class UILuaControlHandle : MonoBehaviour
     {
         /// <summary>
@@ -54,10 +56,12 @@ namespace Framework
             set { transform.localScale = value; }
         }
 
+        [DoNotToLua]
         public virtual void Start()
         {
         }
 
+        [DoNotToLua]
         public virtual void OnDestroy()
         {
             StopRotating();
