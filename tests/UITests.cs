@@ -199,4 +199,29 @@ public class UITests
         Assert.Equal(330f, list.GetComponent<RectTransform>().sizeDelta.y);
         Assert.Contains(9, visible);
     }
+
+    [Fact]
+    public void LuaMainDrivesAWindowsButtonAndInputField()
+    {
+        TestScene.Start(luaDir: Path.Combine(TestScene.DataDir, "UI", "Lua"), bundlesDir: Bundles);
+        var script = Driver.Query<ScriptModule>();
+        UIWindow window = null;
+        Assert.True(TestScene.RunUntil(() => (window = Object.FindObjectOfType<UIWindow>()) != null, 5));
+        EngineLoop.RunFrame();
+        var login = window.transform.Find("Login").gameObject;
+        var click = new PointerEventData(null);
+        ExecuteEvents.Execute(login, click, ExecuteEvents.pointerClickHandler);
+        ExecuteEvents.Execute(login, click, ExecuteEvents.pointerClickHandler);
+        Assert.Equal("Login", script.GetValue("clicked"));
+        Assert.Equal(1.0, script.GetValue("clicks"));
+
+        var name = window.transform.Find("Name").GetComponent<InputField>();
+        ExecuteEvents.Execute(name.gameObject, click, ExecuteEvents.pointerClickHandler);
+        foreach (var key in new[] { "a", "b", "c", "d", "return" })
+        {
+            name.ProcessEvent(UnityEngine.Event.KeyboardEvent(key));
+        }
+        Assert.Equal("***", script.GetValue("changed"));
+        Assert.Equal("***", script.GetValue("submitted"));
+    }
 }

@@ -81,9 +81,8 @@ namespace Framework
             {
                 if(OnValidate != null)
                 {
-                    // A script returning something other than a char-convertible value makes this
-                    // cast throw while the user is typing.
-                    return (char)OnValidate.call(text);
+                    // The script returns the character code to insert (a Lua number), 0 to refuse.
+                    return (char)System.Convert.ToInt32(OnValidate.call(text));
                 }
                 return addedChar;
             };

@@ -71,9 +71,8 @@ namespace Framework
             {
                 if (OnValidate != null)
                 {
-                    // The script result is cast to char, and the typed character is used only when
-                    // no validator is set.
-                    return (char)OnValidate.call(text);
+                    // The script returns the character code to insert (a Lua number), 0 to refuse.
+                    return (char)System.Convert.ToInt32(OnValidate.call(text));
                 }
                 return addedChar;
             };
