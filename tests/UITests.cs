@@ -224,4 +224,41 @@ public class UITests
         Assert.Equal("***", script.GetValue("changed"));
         Assert.Equal("***", script.GetValue("submitted"));
     }
+
+    [Fact]
+    public void TabClickPressesItAndReleasesTheOthersOfItsGroup()
+    {
+        EngineLoop.Reset();
+        var group = Ui<UITableBtnGroup>("Tabs");
+        Sprite normal = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), pressed = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+        var tabs = new UITableImageBtn[2];
+        for (int i = 0; i < 2; ++i)
+        {
+            Ui<Image>("Tab" + i, group.transform);
+            tabs[i] = group.transform.GetChild(i).gameObject.AddComponent<UITableImageBtn>();
+            tabs[i].m_NormalSprite = normal;
+            tabs[i].m_PressedSprite = pressed;
+        }
+        EngineLoop.RunFrame();
+
+        ExecuteEvents.Execute(tabs[1].gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+        Assert.Same(pressed, tabs[1].GetComponent<Image>().sprite);
+        tabs[0].InvokeClick();
+        Assert.Same(pressed, tabs[0].GetComponent<Image>().sprite);
+        Assert.Same(normal, tabs[1].GetComponent<Image>().sprite);
+    }
+
+    [Fact]
+    public void DoubleClickFiresOnlyForTwoClicksWithinTheInterval()
+    {
+        EngineLoop.Reset();
+        var handler = new GameObject("button").AddComponent<UIPointerDoubleClickHandler>();
+        int doubles = 0;
+        handler.OnDoubleClick = e => doubles++;
+        foreach (var time in new[] { 1f, 2f, 2.3f })
+        {
+            ExecuteEvents.Execute(handler.gameObject, new PointerEventData(null) { clickTime = time }, ExecuteEvents.pointerClickHandler);
+        }
+        Assert.Equal(1, doubles);
+    }
 }
