@@ -23,6 +23,7 @@ namespace SLua
                 Lua_UILuaGuideMaskHandler.reg,
                 Lua_UILuaResetTweenerHandle.reg,
                 Lua_UIProgressBarWithIndicatorHandle.reg,
+                Lua_NativeIOSDeviceID.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_UnityEngine_LogType.reg,
