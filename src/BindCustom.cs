@@ -12,6 +12,17 @@ namespace SLua
             Action<IntPtr>[] list =
             {
                 Lua_IosDeviceTypeWrapper.reg,
+                Lua_Framework_UIFixedListHandle.reg,
+                Lua_Framework_UILuaBattleStarPopHandle.reg,
+                Lua_Framework_UILuaButtonHandle.reg,
+                Lua_Framework_UILuaContentSizeStrecher.reg,
+                Lua_TweenTransforms.reg,
+                Lua_UILoginAnimationBehaviour.reg,
+                Lua_UILuaAnimatorPlayerHandle.reg,
+                Lua_UILuaContentSizeAnchorHandle.reg,
+                Lua_UILuaGuideMaskHandler.reg,
+                Lua_UILuaResetTweenerHandle.reg,
+                Lua_UIProgressBarWithIndicatorHandle.reg,
                 Lua_NativeIOSDeviceID.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
