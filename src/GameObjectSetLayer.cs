@@ -9,7 +9,13 @@ public class GameObjectSetLayer : MonoBehaviour
     void Start ()
 	{
         // Applied once in Start; children added later keep their own layer.
-        gameObject.layer = m_Layer;
+        // The mask names the layer by its bit; a GameObject takes the layer's index.
+        int layer = 0;
+        while ((m_Layer.value >> layer) > 1)
+        {
+            layer++;
+        }
+        gameObject.layer = layer;
 
         if (m_IsIncludeChild)
 		{
@@ -18,7 +24,7 @@ public class GameObjectSetLayer : MonoBehaviour
             Transform[] childList = GetComponentsInChildren<Transform>(true);
             for (int index = 0; index < childList.Length; index++)
 			{
-                childList[index].gameObject.layer = m_Layer;
+                childList[index].gameObject.layer = layer;
             }
         }
     }

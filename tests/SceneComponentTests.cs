@@ -77,3 +77,92 @@ public class SceneComponentTests
         Assert.True(TestScene.RunUntil(() => !target.activeSelf, 2));
     }
 }
+
+public class SceneLayerAndPlacementTests
+{
+    private static Camera SceneCamera()
+    {
+        var camera = new GameObject("SceneCamera").AddComponent<Camera>();
+        camera.cullingMask = 1 << Setting.LYAER_SCENE;
+        camera.orthographic = true;
+        camera.orthographicSize = 5;
+        camera.transform.position = new Vector3(100, 50, -10);
+        return camera;
+    }
+
+    private static bool InView(Vector3 pos)
+    {
+        float halfWidth = 5f * Screen.width / Screen.height;
+        return pos.x >= 100 - halfWidth && pos.x <= 100 + halfWidth && pos.y >= 45 && pos.y <= 55;
+    }
+
+    [Fact]
+    public void SetLayerPutsTheObjectAndItsChildrenOnTheMasksLayerAndKeepLayerRestoresItsOwn()
+    {
+        EngineLoop.Reset();
+        var parent = new GameObject("parent");
+        parent.SetActive(false);
+        var child = new GameObject("child");
+        child.transform.SetParent(parent.transform);
+        var kept = new GameObject("kept");
+        kept.layer = 3;
+        kept.AddComponent<KeepLayer>();
+        kept.transform.SetParent(parent.transform);
+        parent.AddComponent<GameObjectSetLayer>().m_Layer = 1 << Setting.LYAER_SCENE;
+        parent.SetActive(true);
+        EngineLoop.RunFrame();
+        Assert.Equal(Setting.LYAER_SCENE, parent.layer);
+        Assert.Equal(Setting.LYAER_SCENE, child.layer);
+        Assert.Equal(3, kept.layer);
+    }
+
+    [Fact]
+    public void RandomPositionPlacesItsTargetInTheCameraViewOnceOrInALoop()
+    {
+        EngineLoop.Reset();
+        SceneCamera();
+        var host = new GameObject("host");
+        host.SetActive(false);
+        var place = host.AddComponent<RandomPositionInCameraView>();
+        place.m_IsLoop = true;
+        place.m_LoopTime = 0.01f;
+        host.transform.position = new Vector3(0, 0, 3);
+        host.SetActive(true);
+        var first = host.transform.position;
+        Assert.True(InView(first));
+        Assert.Equal(3, first.z);
+        Assert.True(TestScene.RunUntil(() => host.transform.position != first, 2));
+        Assert.True(InView(host.transform.position));
+    }
+
+    [Fact]
+    public void DisplayWithRandomPositionShowsItsTargetAgainAndAgainWithItsFades()
+    {
+        EngineLoop.Reset();
+        SceneCamera();
+        var host = new GameObject("host");
+        host.SetActive(false);
+        var target = new GameObject("target");
+        target.SetActive(false);
+        var particles = new GameObject("particles").AddComponent<ParticleSystem>();
+        particles.transform.SetParent(target.transform);
+        var display = host.AddComponent<DisplayWithRandomPosition>();
+        display.m_Target = target;
+        display.m_IsLoop = true;
+        display.m_RandomTimeInterval = 0.3f;
+        display.m_DisplayDuration = 0.2f;
+        display.m_AppearAlphaTime = 0.05f;
+        display.m_DisappearAlphaTime = 0.05f;
+        host.SetActive(true);
+
+        Assert.True(target.activeSelf);
+        Assert.True(InView(target.transform.position));
+        Assert.True(particles.isPlaying);
+        Assert.NotNull(target.GetComponent<TweenAlphaGroup>());
+        var fade = particles.GetComponent<ParticleFadeoutByCount>();
+        Assert.NotNull(fade);
+        var first = target.transform.position;
+        Assert.True(TestScene.RunUntil(() => target.transform.position != first, 2));
+        Assert.True(InView(target.transform.position));
+    }
+}
