@@ -95,20 +95,22 @@ public class TCPClientWorker : SocketClientWorker
         }
     }
 
-    // The server went away or the socket failed: close it and tell once.
-    private void Lost(Socket socket)
+    // The server went away or the socket failed: close it and tell, once. False when the worker
+    // was closed meanwhile (or already lost it).
+    private bool Lost(Socket socket)
     {
         lock (m_SocketLocker)
         {
             if (m_Socket != socket)
             {
-                return;
+                return false;
             }
             m_Socket = null;
         }
         socket.Close();
         m_RunningSwitch = false;
         OnNetworkDisconnect();
+        return true;
     }
 
     protected override void DoSend()
@@ -159,11 +161,10 @@ public class TCPClientWorker : SocketClientWorker
         }
         catch (Exception e)
         {
-            if (m_Socket == socket)
+            if (Lost(socket))
             {
                 ThreadCommunicationServer.RunAction(() => Debug.LogException(e));
             }
-            Lost(socket);
         }
     }
 

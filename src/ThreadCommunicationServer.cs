@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Hands work from other threads to the main thread: actions queued by RunAction run in the
-/// Update of a hidden component that the server creates when the game starts.
+/// Update of a hidden component that the server creates when the game starts. A null action (a
+/// nil callback from Lua) is ignored.
 /// </summary>
 public static class ThreadCommunicationServer
 {
@@ -47,6 +48,10 @@ public static class ThreadCommunicationServer
 
     public static void RunAction(Action action)
     {
+        if (action == null)
+        {
+            return;
+        }
         lock (s_Actions)
         {
             s_Actions.Add(action);
@@ -55,6 +60,9 @@ public static class ThreadCommunicationServer
 
     public static void RunAction<T>(Action<T> action, T arg)
     {
-        RunAction(() => action(arg));
+        if (action != null)
+        {
+            RunAction(() => action(arg));
+        }
     }
 }
