@@ -11,8 +11,10 @@ namespace SLua
         {
             Action<IntPtr>[] list =
             {
+                Lua_HTTPTool.reg,
                 Lua_IosDeviceTypeWrapper.reg,
                 Lua_NativeIOSDeviceID.reg,
+                Lua_NetManager.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_UnityEngine_LogType.reg,
