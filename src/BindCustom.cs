@@ -11,6 +11,7 @@ namespace SLua
         {
             Action<IntPtr>[] list =
             {
+                Lua_HTTPTool.reg,
                 Lua_IosDeviceTypeWrapper.reg,
                 Lua_Framework_UIFixedListHandle.reg,
                 Lua_Framework_UILuaBattleStarPopHandle.reg,
@@ -24,6 +25,7 @@ namespace SLua
                 Lua_UILuaResetTweenerHandle.reg,
                 Lua_UIProgressBarWithIndicatorHandle.reg,
                 Lua_NativeIOSDeviceID.reg,
+                Lua_NetManager.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_UnityEngine_LogType.reg,
