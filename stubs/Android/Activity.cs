@@ -13,6 +13,9 @@ namespace AndroidNative
         /// <summary>Host settings: the ids from the APK's channel configuration.</summary>
         public static string ChannelId = "", AppId = "";
 
+        /// <summary>The push service's token for this install.</summary>
+        public static readonly string DeviceToken = Guid.NewGuid().ToString("N");
+
         /// <summary>Every call received, as "Method|arg|arg...".</summary>
         public static readonly List<string> Calls = new List<string>();
 
@@ -20,7 +23,6 @@ namespace AndroidNative
         public static readonly Dictionary<long, string> Notifications = new Dictionary<long, string>();
 
         private static readonly List<Action> s_outbox = new List<Action>();
-        private static readonly string s_deviceToken = Guid.NewGuid().ToString("N");
         private static string s_receiver;
         private static long s_lastNotification;
 
@@ -39,7 +41,7 @@ namespace AndroidNative
                 case "InitUnityGameObject":
                     // The push service registered at start; its token goes to the object Unity named.
                     s_receiver = (string)args[0];
-                    Reply("OnGetDeviceTokenSuccess", s_deviceToken);
+                    Reply("OnGetDeviceTokenSuccess", DeviceToken);
                     return null;
                 case "Login":
                     Reply(Account != null ? "N2L_LoginResp" : "N2L_LoginFailed", Account ?? "");

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+public class SdkTests
+{
+    /// <summary>Boots with the Lua main of tests/Data/Sdk/folder, the channel given and the native side's receiver object in the scene.</summary>
+    private static ScriptModule Start(string folder, ChannelID channel = ChannelID.Official)
+    {
+        typeof(ChannelSDK).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AndroidNative.Activity.Calls.Clear();
+        AndroidNative.Activity.Notifications.Clear();
+        TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", folder), c => c._channelID = channel, null, () =>
+        {
+            var receiver = new GameObject("NativeReceiver");
+            receiver.AddComponent<ChannelSDKNative2Local>();
+            receiver.AddComponent<RongCloud>();
+            receiver.AddComponent<PushNotificationReceiver>();
+        });
+        return Driver.Query<ScriptModule>();
+    }
+
+    private static string LuaLog(ScriptModule script)
+    {
+        return (string)script.GetValue("log");
+    }
+
+    [Fact]
+    public void DefaultChannelLogsInAtOnceAndKeepsItsCallsLocal()
+    {
+        var script = Start("Channel");
+        Assert.Equal("login:;support:true;ids:,;logout;", LuaLog(script));
+        var left = Assert.Single(AndroidNative.Activity.Notifications);
+        Assert.Equal("title2|body2|120", left.Value);
+        Assert.Equal(new[] { "InitUnityGameObject|NativeReceiver", "AddLocalNotification|title1|body1|60", "AddLocalNotification|title2|body2|120", "CancelLocalNotification|" + (left.Key - 1) },
+            AndroidNative.Activity.Calls);
+    }
+
+    [Fact]
+    public void HeyiJoyChannelGoesThroughTheNativeSideAndPurchasesGetNoAnswer()
+    {
+        AndroidNative.Activity.Account = null;
+        AndroidNative.Activity.ChannelId = "heyi";
+        AndroidNative.Activity.AppId = "app7";
+        var script = Start("Channel", ChannelID.HeyiJoy);
+        Assert.True(TestScene.RunUntil(() => LuaLog(script) == "support:true;ids:heyi,app7;failed;logout;"));
+        Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
+        Assert.Contains("UploadCustomData|level|3", AndroidNative.Activity.Calls);
+        Assert.Contains("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);
+        Assert.Contains("ShowAccountCenter", AndroidNative.Activity.Calls);
+        Assert.Contains("Share|title|content|img|icon|source|wx", AndroidNative.Activity.Calls);
+
+        // Account switch, quit and log lines are started on the device.
+        AndroidNative.Activity.UnitySendMessage("NativeReceiver", "N2L_SwitchLoginResp", "other");
+        AndroidNative.Activity.UnitySendMessage("NativeReceiver", "N2L_ApplicationQuit", "");
+        AndroidNative.Activity.UnitySendMessage("NativeReceiver", "N2L_OnPurchaseResponse", "");
+        string logged = null;
+        Application.LogCallback onLog = (text, stack, type) => logged = logged ?? (text == "from java" ? text : null);
+        Application.logMessageReceived += onLog;
+        AndroidNative.Activity.UnitySendMessage("NativeReceiver", "AndroidLogResp", "from java");
+        EngineLoop.RunFrame();
+        Application.logMessageReceived -= onLog;
+        Assert.Equal("support:true;ids:heyi,app7;failed;logout;logout;quit;", LuaLog(script));
+        Assert.Equal("from java", logged);
+    }
+
+    [Theory]
+    [InlineData(ChannelID.Qihoo360)]
+    [InlineData(ChannelID.YY)]
+    public void NativeLoginAnswersTheLuaCallback(ChannelID channel)
+    {
+        AndroidNative.Activity.Account = "{\"uid\":\"42\"}";
+        var script = Start("Channel", channel);
+        Assert.True(TestScene.RunUntil(() => LuaLog(script).EndsWith("logout;")));
+        Assert.Equal("support:true;ids:,;login:{\"uid\":\"42\"};logout;", LuaLog(script));
+        Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
+        Assert.DoesNotContain("UploadCustomData|level|3", AndroidNative.Activity.Calls);
+        Assert.DoesNotContain("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);
+        // The YY channel names its receiver a second time through YYSDK_Init.
+        Assert.Equal(channel == ChannelID.YY ? 2 : 1, AndroidNative.Activity.Calls.FindAll(c => c == "InitUnityGameObject|NativeReceiver").Count);
+    }
+
+    [Fact]
+    public void PushTokenFromTheNativeSideReachesLua()
+    {
+        var script = Start("Channel");
+        Assert.True(TestScene.RunUntil(() => script.GetValue("deviceToken") != null));
+        Assert.Equal(AndroidNative.Activity.DeviceToken, script.GetValue("deviceToken"));
+    }
+}
