@@ -90,4 +90,21 @@ public class SdkTests
         Assert.True(TestScene.RunUntil(() => script.GetValue("deviceToken") != null));
         Assert.Equal(AndroidNative.Activity.DeviceToken, script.GetValue("deviceToken"));
     }
+
+    [Fact]
+    public void RongCloudAnswersReachTheLuaHandlers()
+    {
+        var script = Start("RongCloud");
+        Assert.True(TestScene.RunUntil(() => LuaLog(script).Contains("J2U_OnJoinChatRoom")));
+        var lines = LuaLog(script).TrimEnd('\n').Split('\n');
+        Assert.Equal(12, lines.Length);
+        Assert.StartsWith("J2U_OnSendMessageSuccess={\"conversationType\":1,\"msgDir\":1,\"msgID\":", lines[0]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[2]);
+        Assert.DoesNotContain("hello", lines[2]);
+        Assert.Contains("\"msgContent\":\"hello\"", lines[3]);
+        Assert.DoesNotContain("again", lines[3]);
+        Assert.Equal(new[] { "J2U_OnGetUnReadCountByUserID=0", "J2U_OnClearMessagesUnreadStatus=u2", "J2U_OnGetTotalUnReadCount=0" }, lines[5..8]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[8]);
+        Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[9..]);
+    }
 }
