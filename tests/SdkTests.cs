@@ -107,4 +107,20 @@ public class SdkTests
         Assert.Contains("\"msgContent\":\"again\"", lines[8]);
         Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[9..]);
     }
+
+    [Fact]
+    public void VoiceCallbacksReachLuaFromPoll()
+    {
+        var script = Start("Voice");
+        Assert.True(TestScene.RunUntil(() => { script.CallLuaFunction("poll"); return LuaLog(script) != ""; }));
+        var joined = System.Text.RegularExpressions.Regex.Match(LuaLog(script), "^join:1:team1:(\\d+);voice:\\1:1:1;$");
+        Assert.True(joined.Success, LuaLog(script));
+        string member = joined.Groups[1].Value;
+
+        // Closing the mic is heard, a forbidden member is not; the join callback was one-shot and quitting only logs.
+        script.DoString("GCVoice.CloseMic() GCVoice.ForbidPlayerVoice(" + member + ", true) GCVoice.OpenMic()"
+            + " GCVoice.JoinNationalRoom('nation', 5000) GCVoice.QuitRoom('team1', 5000) poll()"
+            + " GCVoice.ClearOnMemberVoice() GCVoice.CloseMic() poll()");
+        Assert.Equal("join:1:team1:" + member + ";voice:" + member + ":1:1;voice:" + member + ":0:1;", LuaLog(script));
+    }
 }
