@@ -12,8 +12,12 @@ namespace SLua
             Action<IntPtr>[] list =
             {
                 Lua_IosDeviceTypeWrapper.reg,
+                Lua_IosMutex.reg,
+                Lua_NativeEmoji.reg,
+                Lua_NativeIOSDeviceID.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
+                Lua_ShareSdkWraper.reg,
                 Lua_UnityEngine_LogType.reg,
             };
             return list;

@@ -113,11 +113,11 @@ public class ScanQRCode : MonoBehaviour
 
 	void OnDestroy()
 	{
-		m_kQRThread.Abort();
+		m_bDoScaning = false;
+		m_kQRThread.Join();
 		m_kWebCamTexture.Stop();
 		m_kWebCamTexture = null;
 		m_kMatCamera = null;
-		m_bDoScaning = false;
 
 		Debug.Log("QRScane Destroy");
 	}

@@ -123,4 +123,17 @@ public class SdkTests
             + " GCVoice.ClearOnMemberVoice() GCVoice.CloseMic() poll()");
         Assert.Equal("join:1:team1:" + member + ";voice:" + member + ":1:1;voice:" + member + ":0:1;", LuaLog(script));
     }
+
+    [Fact]
+    public void ShareResultReachesLuaOnceAndNeverSucceedsOffline()
+    {
+        var script = Start("Share");
+        var set = cn.sharesdk.unity3d.ShareSDK.Shared.GetDevInfoSet();
+        Assert.True(set.wechat.Enable && set.wechat.AppId == "wx-app" && set.sinaweibo.type == 1);
+        Assert.NotNull(cn.sharesdk.unity3d.ShareSDK.Shared.authHandler);
+        Assert.NotNull(cn.sharesdk.unity3d.ShareSDK.Shared.showUserHandler);
+        Assert.Equal("10,21,www.baidu.com", script.GetValue("candy"));
+        EngineLoop.RunFrames(2);
+        Assert.Equal("2,22,error_msg=WeChat cannot be reached;", LuaLog(script));
+    }
 }
