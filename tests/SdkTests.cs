@@ -136,4 +136,42 @@ public class SdkTests
         EngineLoop.RunFrames(2);
         Assert.Equal("2,22,error_msg=WeChat cannot be reached;", LuaLog(script));
     }
+
+    [Fact]
+    public void AdsAreNotReadyUntilATestReadiesOneAndRewardOnce()
+    {
+        var script = Start("Ads");
+        Assert.Equal(false, script.GetValue("shownWithoutAd"));
+        Together.TGSDK.ReadyAds["level-end"] = true;
+        Together.TGSDK.ReadyAds["shop"] = false;
+        Assert.Equal(true, script.CallLuaFunction("show", "level-end"));
+        Assert.Equal(false, script.CallLuaFunction("show", "level-end"));
+        EngineLoop.RunFrames(2);
+        Assert.Equal(true, script.CallLuaFunction("show", "shop"));
+        EngineLoop.RunFrames(2);
+        Assert.Equal("level-end=true;shop=false;", LuaLog(script));
+    }
+
+    [Fact]
+    public void CrashReportsCatchTheSelfTestException()
+    {
+        BuglyAgent.Reports.Clear();
+        Start("CrashReport");
+        Assert.Contains("initCrashReport|bugly-app|True", AndroidNative.Activity.Calls);
+        Assert.Contains(BuglyAgent.Reports, r => r.StartsWith("Error: ") && r.Contains("KeyNotFoundException"));
+    }
+
+    [Fact]
+    public void DesktopPlayerAnswersForIosHelpersAndLoginRecordIsDeleted()
+    {
+        var script = Start("Device");
+        Assert.Equal("nil,nil,false,\U0001F1E8\U0001F1F3,nil", script.GetValue("answers"));
+
+        var prefs = System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+        System.IO.File.WriteAllLines(prefs, new[] { "Username=u", "Password=p", "LoginRecord=r", "Volume=1" });
+        new GameObject("Login").AddComponent<DeleteLoginRecord>();
+        EngineLoop.RunFrame();
+        Application.Quit();
+        Assert.Equal(new[] { "Volume=1" }, System.IO.File.ReadAllLines(prefs));
+    }
 }
