@@ -174,4 +174,34 @@ public class SdkTests
         Application.Quit();
         Assert.Equal(new[] { "Volume=1" }, System.IO.File.ReadAllLines(prefs));
     }
+
+    [Fact]
+    public void QrScanSetsTheResultInItsWindowAndClosingEndsTheScanThread()
+    {
+        var code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 160, Height = 160 } }.Write("room:4711");
+        var image = System.IO.Path.Combine(TestScene.NewWorkDir(), "camera.pgm");
+        var pgm = new List<byte>(System.Text.Encoding.ASCII.GetBytes("P5\n" + code.Width + " " + code.Height + "\n255\n"));
+        for (int i = 0; i < code.Pixels.Length; i += 4)
+            pgm.Add(code.Pixels[i]);
+        System.IO.File.WriteAllBytes(image, pgm.ToArray());
+        Environment.SetEnvironmentVariable("UNITY_WEBCAM", image);
+        try
+        {
+            TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", "Scan"), null, System.IO.Path.Combine(TestScene.DataDir, "Sdk", "Bundles"));
+            var script = Driver.Query<ScriptModule>();
+            Assert.True(TestScene.RunUntil(() => script.GetValue("scanWindow.QR_RESULT") != null));
+            Assert.Equal("room:4711", script.GetValue("scanWindow.QR_RESULT"));
+            var scan = UnityEngine.Object.FindObjectOfType<ScanQRCode>();
+            Assert.Equal(160, scan.GetComponent<UnityEngine.UI.OverrideImage>().material.mainTexture.width);
+
+            var thread = (System.Threading.Thread)typeof(ScanQRCode).GetField("m_kQRThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scan);
+            UnityEngine.Object.FindObjectOfType<UIWindow>().Close();
+            EngineLoop.RunFrame();
+            Assert.False(thread.IsAlive);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_WEBCAM", null);
+        }
+    }
 }
