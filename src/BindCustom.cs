@@ -26,6 +26,7 @@ namespace SLua
                 Lua_IosMutex.reg,
                 Lua_NativeEmoji.reg,
                 Lua_NativeIOSDeviceID.reg,
+                Lua_PushNotificationReceiver.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_ShareSdkWraper.reg,
