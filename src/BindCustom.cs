@@ -24,10 +24,14 @@ namespace SLua
                 Lua_UILuaGuideMaskHandler.reg,
                 Lua_UILuaResetTweenerHandle.reg,
                 Lua_UIProgressBarWithIndicatorHandle.reg,
+                Lua_IosMutex.reg,
+                Lua_NativeEmoji.reg,
                 Lua_NativeIOSDeviceID.reg,
                 Lua_NetManager.reg,
+                Lua_PushNotificationReceiver.reg,
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
+                Lua_ShareSdkWraper.reg,
                 Lua_UnityEngine_LogType.reg,
             };
             return list;
