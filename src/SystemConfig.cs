@@ -49,6 +49,9 @@ public static class SystemConfig
     public static float SteelGearDisappearTime = 1f;
     public static float SteelGearAppearTime = 1f;
 
+    // Satellites: seconds a satellite that drifts away takes to fade out.
+    public static float SatelliteFadeOutTime = 0.5f;
+
     // Thresholds in blocks.
     public static int AccelerateBlockNumThreshold = 30;
     public static int MoveEffectBlockNumThreshold = 10;
