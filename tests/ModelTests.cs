@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SLua;
+using UnityEngine;
+using Xunit;
+
+public class ModelTests
+{
+    /// <summary>The config tables handed over by Lua, as the game's config scripts do.</summary>
+    private static void LoadConfig()
+    {
+        using (var state = new LuaState())
+        {
+            LuaObject.init(state.L);
+            state.doString(File.ReadAllText(Path.Combine(TestScene.DataDir, "Models", "config.lua")), "config");
+        }
+    }
+
+    /// <summary>The boot scene with the configs, and the battle scene's own object with its background root.</summary>
+    private static void StartBattleScene()
+    {
+        TestScene.Start();
+        LoadConfig();
+        var go = new GameObject("MySceneManager");
+        new GameObject("SceneBgRoot").transform.SetParent(go.transform);
+        go.AddComponent<MySceneManager>();
+    }
+
+    [Fact]
+    public void ConfigTablesFromLuaAnswerEveryGetter()
+    {
+        LoadConfig();
+        Assert.Equal("prefab/model", ConfigManager.ModelPath);
+        Assert.Equal("prefab/teammateguide", ConfigManager.GetResPath("UITeammateGuide"));
+        Assert.Equal("atlas/skin", ConfigManager.GetSkinResPath(1));
+        Assert.Equal("block3", ConfigManager.GetSkinSpriteName(1, 3));
+        Assert.Equal("block4", ConfigManager.GetSkinSpriteName(1, 9));
+        Assert.Equal("gear2", ConfigManager.GetGearSpriteName(2, 7));
+        Assert.Equal("animbg", ConfigManager.GetSkinConfig(1).animationBgSpriteName);
+        string atlas, sprite;
+        ConfigManager.GetSkinHeartResPath(2, out atlas, out sprite);
+        Assert.Equal(new[] { "atlas/heart", "heart2" }, new[] { atlas, sprite });
+        var effect = ConfigManager.GetEffectConfig(5);
+        Assert.Equal("effect/kill", effect.filePath);
+        Assert.Equal(EffectLoopMode.LoopTime, effect.loopMode);
+        Assert.Equal(new Vector3(0, 0, -0.5f), effect.localPosition);
+        Assert.Equal(0.5f, effect.delayTime);
+        Assert.Equal(3, ConfigManager.GetAnimationConfig(1).animationThreshold);
+        Assert.Equal(7, ConfigManager.GetBuffConfig(1).effectID);
+        Assert.Equal(new[] { 1, 2, 3 }, ConfigManager.GetSkillConfig(1008).blockParams);
+        Assert.Equal(5, ConfigManager.GetSkillAttackEffectID(1008));
+        Assert.Equal(2000f, ConfigManager.GetSkillParamConfig(1).cd);
+        Assert.Equal(6u, ConfigManager.GetHeroConfig(1).battleIdentEffect);
+        Assert.Null(ConfigManager.GetHeroConfig(99, false));
+    }
+
+    [Fact]
+    public void SceneRootsAreFoundOrMadeAndTheMapSizeScalesTheMapRoot()
+    {
+        StartBattleScene();
+        var players = new GameObject("PlayerRoot");
+        Assert.Same(players.transform, MySceneManager.Instance.PlayerRoot);
+        Assert.Equal("FoodRoot", MySceneManager.Instance.FoodRoot.name);
+        Assert.Equal(new Vector3(5000, 5000, 0), MySceneManager.Instance.FoodCacheRoot.position);
+
+        Assert.False(MySceneManager.SetMapSize(0, 0, 200, 100));
+        var map = new GameObject("MapRoot");
+        Assert.True(MySceneManager.SetMapSize(-100, 0, 100, 50));
+        Assert.Equal(new Vector3(200 / SystemConfig.BattleSceneBaseSize, 50 / SystemConfig.BattleSceneBaseSize, 1), map.transform.localScale);
+        Assert.Equal(new Vector3(100, 50, 0), MySceneManager.m_MaxPosition);
+    }
+
+    [Fact]
+    public void EffectsPlayByConfigIdUnderTheirParentAndGoAwayByIdOrDuration()
+    {
+        StartBattleScene();
+        var parent = new GameObject("Parent").transform;
+        var effects = SingletonMonoBehaviour<EffectMgr>.Instance;
+        GameObject loaded = null;
+        int born = effects.PlayEffect(1, parent, go => loaded = go);
+        Assert.True(TestScene.RunUntil(() => loaded != null));
+        Assert.Same(parent, loaded.transform.parent);
+        Assert.Equal(new Vector3(0, 0, -0.5f), loaded.transform.localPosition);
+
+        GameObject ui = null;
+        int uiID = effects.PlayUIEffect(2, parent, new Vector3(3, 4, 0), go => ui = go);
+        GameObject death = null;
+        int deathID = effects.PlayEffect(3, go => death = go);
+        bool delayedArrived = false;
+        int delayed = effects.PlayEffect(5, parent, go => delayedArrived = true);
+        Assert.Equal(4, new HashSet<int> { born, uiID, deathID, delayed }.Count);
+        Assert.DoesNotContain(0, new[] { born, uiID, deathID, delayed });
+        effects.DestroyEffect(delayed);
+        Assert.True(TestScene.RunUntil(() => ui != null && death != null));
+        Assert.Equal(Setting.LAYER_UI, ui.layer);
+        Assert.Equal(new Vector3(3, 4, 0), ui.transform.localPosition);
+
+        effects.DestroyEffect(born);
+        Time.timeScale = 4;
+        Assert.True(TestScene.RunUntil(() => death == null && loaded == null, 3));
+        Assert.False(delayedArrived);
+        Assert.True(ui != null);
+    }
+
+    [Fact]
+    public void CellsMergeIntoTheLargestSquaresOnTheWorkerAndComeBackOnTheMainThread()
+    {
+        TestScene.Start();
+        var cells = new BetterList<Vector2>();
+        for (int x = 0; x < 5; x++)
+        {
+            for (int y = 0; y < 4; y++)
+            {
+                cells.Add(new Vector2(x, y));
+            }
+        }
+        TaskResult result = null;
+        int mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId, finishThread = 0;
+        var task = new TaskUnit
+        {
+            entityID = 1,
+            positionList = cells,
+            lastListBlockInfo = new LinkedList<BlockUnitInfo>(),
+            taskType = TaskType.CombineBlock,
+            onFinish = r => { result = r; finishThread = System.Threading.Thread.CurrentThread.ManagedThreadId; },
+        };
+        Singleton<CombineBlockCalculator>.Instance.AddTask(task);
+        Assert.True(TestScene.RunUntil(() => result != null));
+        Assert.Equal(mainThread, finishThread);
+        var blocks = result.listBlockInfo.Select(b => (b.position.x, b.position.y, b.scale.x)).OrderBy(b => b).ToList();
+        Assert.Equal(20, blocks.Sum(b => b.Item3 * b.Item3));
+        Assert.Contains((1.5f, 1.5f, 4f), blocks);
+        Assert.Equal(5, blocks.Count);
+        Assert.Equal(4f, result.maxBlockInfo.scale.x);
+        Assert.Same(result.maxBlockInfo, result.coreBlockInfo);
+        Assert.Equal(new Rect(0, 0, 4, 3), result.rectBlock);
+    }
+}
