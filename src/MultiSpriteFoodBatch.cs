@@ -25,17 +25,11 @@ public class MultiSpriteFoodBatch : ResourceLoader
             const float bottom = -0.5f;
             const float top = 0.5f;
 
-            vertices[0].x = left;
-            vertices[0].y = bottom;
-
-            vertices[1].x = left;
-            vertices[1].y = top;
-
-            vertices[2].x = right;
-            vertices[2].y = top;
-
-            vertices[3].x = right;
-            vertices[3].y = bottom;
+            // Whole corners, z included: the vertices hold the last placement, whose z must not add up.
+            vertices[0] = new Vector3(left, bottom);
+            vertices[1] = new Vector3(left, top);
+            vertices[2] = new Vector3(right, top);
+            vertices[3] = new Vector3(right, bottom);
 
             //旋转方向与顶点顺序（位置）有关，目前只用到了一个方向的旋转，现阶段不考虑旋转优化处理
             //绕Z轴逆时针旋转，屏幕坐标系原因

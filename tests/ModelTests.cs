@@ -104,6 +104,40 @@ public class ModelTests
     }
 
     [Fact]
+    public void FoodsAreDrawnAsOneMeshPerAtlasAddedRemovedAndFlownToTheirTarget()
+    {
+        StartBattleScene();
+        var foods = Singleton<FoodBatchManager>.Instance;
+        foods.Clear();
+        var batch = foods.GetFoodBatch(3);
+        Assert.Same(batch, foods.GetFoodBatch(3));
+        for (uint id = 1; id <= 3; id++)
+        {
+            batch.AddBlock(id, new Vector3(id * 2, 0, 0.05f), 0, 3);
+            foods.BindFoodBatch(id, batch.ID);
+        }
+        Assert.True(TestScene.RunUntil(() => batch.GetComponent<MeshFilter>() != null));
+        var mesh = batch.GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(4 * 4, mesh.vertexCount);
+        Assert.Equal(new[] { 0, 1, 2, 2, 3, 0 }, mesh.triangles.Take(6));
+        Assert.Equal(new int[6], mesh.triangles.Skip(18));
+        Assert.Contains(new Vector3(5.5f, 0.5f, 0.05f), mesh.vertices);
+        Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(0.25f, 1), new Vector2(0.25f, 0) }, mesh.uv.Take(4));
+        var material = batch.GetComponent<MeshRenderer>().sharedMaterial;
+        Assert.Equal("food", material.mainTexture.name);
+        Assert.Same(material, MaterialManager.GetMaterial(material.mainTexture));
+
+        Assert.True(foods.DestroyEntity(2));
+        Assert.False(foods.DestroyEntity(2));
+        batch.AddTweenBlock(10, new Vector3(0, 0, 0.05f), 0, new Vector3(10, 0, 0.05f), 0.5f, 3);
+        Time.timeScale = 4;
+        Assert.True(TestScene.RunUntil(() => batch.GetComponent<MeshFilter>().sharedMesh.vertices.Contains(new Vector3(10.5f, 0.5f, 0.05f)), 3));
+        EngineLoop.RunFrames(SystemConfig.MultiSpriteFoodBatchUpdateFrameCount);
+        Assert.Equal(3, batch.Count);
+        Assert.Equal(new int[6], batch.GetComponent<MeshFilter>().sharedMesh.triangles.Skip(18));
+    }
+
+    [Fact]
     public void CellsMergeIntoTheLargestSquaresOnTheWorkerAndComeBackOnTheMainThread()
     {
         TestScene.Start();
