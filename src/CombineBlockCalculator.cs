@@ -302,7 +302,8 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //计算矩阵的中心方块
-        if (SystemConfig.IsCoreBlockFirst)
+        // A server core already took the origin's place above.
+        if (SystemConfig.IsCoreBlockFirst && !task.isUseServerCoreBlockInfo)
         {
             // Cell (-minPosX, -minPosY) is world (0,0), which CalcBorder always keeps inside the
             // matrix, so the core search starts from the entity origin.
@@ -313,7 +314,9 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             int maxValueY = 0;
             FindCoreSquare(ref matrix, width, height, minX, minY, out value, out maxValueX, out maxValueY);
             //找到的正方形的大小和保存的中心块的大小一致
-            if (value == task.coreBlockInfo.scale.x)
+            // ...and in the same place: a last core elsewhere may lie off the cells now.
+            Vector2 lastCoreCorner = task.coreBlockInfo.position + (task.coreBlockInfo.scale - Vector3.one) * 0.5f;
+            if (value == task.coreBlockInfo.scale.x && lastCoreCorner == new Vector2(maxValueX + minPosX, maxValueY + minPosY))
             {
                 resultList.AddLast(task.coreBlockInfo);
                 //中心块的范围
@@ -377,7 +380,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             {
                 // This only tries to reuse a previous block of the same size. On a match the old
                 // position is kept so rendering does not jump; the bounds check below makes sure
-                // its cells still lie inside this matrix before it replaces the new square.
+                // its cells still lie inside this matrix, unmerged, before it replaces the new square.
                 var lastBlock = CheckSameWithLastResult(info, ref task.lastListBlockInfo);
                 if (lastBlock != null)
                 {
@@ -395,7 +398,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                         };
                         ThreadCommunicationServer.RunAction(act);
                     }
-                    else
+                    else if (IsAreaFree(matrix, (int)minIndexX, (int)minIndexY, (int)realIndexX, (int)realIndexY))
                     {
                         info = lastBlock;
                         maxIndexX = (int)realIndexX;
@@ -460,6 +463,22 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 		}
 
 		taskResult.listBlockInfo = resultList;
+	}
+
+	// A block of the last layout is kept only where all its cells are still unmerged.
+	private static bool IsAreaFree(int[,] matrix, int minIndexX, int minIndexY, int maxIndexX, int maxIndexY)
+	{
+		for (int i = minIndexX; i <= maxIndexX; i++)
+		{
+			for (int j = minIndexY; j <= maxIndexY; j++)
+			{
+				if (matrix[i, j] == 0)
+				{
+					return false;
+				}
+			}
+		}
+		return true;
 	}
 
 	//初始化矩阵
@@ -581,9 +600,10 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
     //寻找核心块，必须找到下一个最近的核心块
     private void FindCoreSquare(ref int[,] matrix, int width, int height, int coreIndexX, int coreIndexY, out int max, out int maxIndexX, out int maxIndexY)
     {
+        // With no square of side 2 or more, the core is the origin's own cell.
         max = 1;
-        maxIndexX = 0;
-        maxIndexY = 0;
+        maxIndexX = coreIndexX;
+        maxIndexY = coreIndexY;
 
         //中心轴线往左右两边扩展
         int findIndexX1 = coreIndexX;
@@ -606,7 +626,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         // If the filled run through the origin row is a single cell, there is no room for a square
-        // of side 2 or more, and the result stays max = 1 at (0,0).
+        // of side 2 or more, and the result stays max = 1 at the origin.
         if (findIndexX1 == findIndexX2)
         {
             return;

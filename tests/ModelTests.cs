@@ -137,6 +137,84 @@ public class ModelTests
         Assert.Equal(new int[6], batch.GetComponent<MeshFilter>().sharedMesh.triangles.Skip(18));
     }
 
+    private static BlockUnitInfo Block(float x, float y, int size)
+    {
+        return new BlockUnitInfo { position = new Vector3(x, y), scale = new Vector3(size, size, 1) };
+    }
+
+    /// <summary>Merges the cells as a model asks; every cell must lie in exactly one block.</summary>
+    private static TaskResult MergeCoveringEachCellOnce(List<Vector2> cells, BlockUnitInfo core, bool serverCore, params BlockUnitInfo[] last)
+    {
+        TaskResult result = null;
+        var list = new BetterList<Vector2>();
+        list.AddRange(cells);
+        Singleton<CombineBlockCalculator>.Instance.AddTask(new TaskUnit
+        {
+            entityID = 7,
+            positionList = list,
+            coreBlockInfo = core,
+            isUseServerCoreBlockInfo = serverCore,
+            lastListBlockInfo = new LinkedList<BlockUnitInfo>(last),
+            taskType = TaskType.CombineBlock,
+            onFinish = r => result = r,
+        });
+        Assert.True(TestScene.RunUntil(() => result != null, 2), "no result");
+        var covered = new List<Vector2>();
+        foreach (var b in result.listBlockInfo)
+        {
+            float half = (b.scale.x - 1) * 0.5f;
+            for (float x = b.position.x - half; x <= b.position.x + half; x++)
+            {
+                for (float y = b.position.y - half; y <= b.position.y + half; y++)
+                {
+                    covered.Add(new Vector2(x, y));
+                }
+            }
+        }
+        Assert.Equal(cells.OrderBy(c => c.x).ThenBy(c => c.y), covered.OrderBy(c => c.x).ThenBy(c => c.y));
+        return result;
+    }
+
+    private static List<Vector2> Cells(int minX, int minY, int maxX, int maxY, params Vector2[] without)
+    {
+        var cells = new List<Vector2>();
+        for (int x = minX; x <= maxX; x++)
+        {
+            for (int y = minY; y <= maxY; y++)
+            {
+                if (!without.Contains(new Vector2(x, y)))
+                {
+                    cells.Add(new Vector2(x, y));
+                }
+            }
+        }
+        return cells;
+    }
+
+    [Fact]
+    public void TheServerCoreIsMergedOnceAndTheCoreSquareSitsOnTheOrigin()
+    {
+        TestScene.Start();
+        var serverCore = Block(0.5f, 0.5f, 2);
+        var result = MergeCoveringEachCellOnce(Cells(0, 0, 3, 3), serverCore, true);
+        Assert.Same(serverCore, result.coreBlockInfo);
+        Assert.Equal(4, result.listBlockInfo.Count(b => b.scale.x == 2));
+
+        // The origin's row holds no second cell: the core is the origin cell, whatever the last core was.
+        result = MergeCoveringEachCellOnce(Cells(-1, 0, 0, 2, new Vector2(-1, 0)), Block(0.5f, 0.5f, 2), false);
+        Assert.Equal(Vector3.zero, result.coreBlockInfo.position);
+        // The last core had this size elsewhere, outside the cells now.
+        MergeCoveringEachCellOnce(Cells(0, 0, 2, 1), Block(5.5f, 5.5f, 2), false);
+    }
+
+    [Fact]
+    public void ABlockOfTheLastLayoutIsKeptOnlyOnCellsStillFree()
+    {
+        TestScene.Start();
+        var result = MergeCoveringEachCellOnce(Cells(0, 0, 3, 1), Block(0, 0, 1), false, Block(1.5f, 0.5f, 2));
+        Assert.Equal(2, result.listBlockInfo.Count);
+    }
+
     [Fact]
     public void CellsMergeIntoTheLargestSquaresOnTheWorkerAndComeBackOnTheMainThread()
     {
