@@ -137,6 +137,28 @@ public class ModelTests
         Assert.Equal(new int[6], batch.GetComponent<MeshFilter>().sharedMesh.triangles.Skip(18));
     }
 
+    [Fact]
+    public void MaterialManagerKeepsOneMaterialAndOneDepthStepPerTexture()
+    {
+        TestScene.Start();
+        MaterialManager.Clear();
+        var textures = new[] { "atlas/skin", "atlas/heart" }.Select(path =>
+        {
+            Framework.ResourceHolder holder = null;
+            Framework.Driver.Query<Framework.ResourceModule>().LoadResourceHolder(path, false, h => holder = h);
+            Assert.True(TestScene.RunUntil(() => holder != null));
+            return holder.As<Atlas>().texture;
+        }).ToArray();
+        var material = MaterialManager.GetMaterial(textures[0]);
+        Assert.Equal("Sprites/Default", material.shader.name);
+        Assert.Same(textures[0], material.mainTexture);
+        Assert.Same(material, MaterialManager.GetMaterial(textures[0]));
+        Assert.NotSame(material, MaterialManager.GetMaterial(textures[1]));
+        Assert.Equal(0f, MaterialManager.GetPositionZ(material));
+        Assert.Equal(0.1f, MaterialManager.GetPositionZ(textures[1]));
+        Assert.Equal(0f, MaterialManager.GetPositionZ(textures[0]));
+    }
+
     private static BlockUnitInfo Block(float x, float y, int size)
     {
         return new BlockUnitInfo { position = new Vector3(x, y), scale = new Vector3(size, size, 1) };
