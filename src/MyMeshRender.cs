@@ -103,8 +103,8 @@ public class MyMeshRender : MonoBehaviour
             curNode = curNode.Next;
         }
 
-        // This counts vertices, not quads: four per block, so 3 blocks give 12.
-        int quadCount = blockCount * 4;
+        // This counts vertices, not quads: four per block written, so 3 blocks give 12.
+        int quadCount = indexOfVerts;
         int indexOfTriangles = 0;
         // Each quad is split into two triangles, 0-1-2 and 2-3-0, matching the corner order
         // bottom-left, top-left, top-right, bottom-right.
@@ -118,10 +118,10 @@ public class MyMeshRender : MonoBehaviour
             m_TrianglesList[indexOfTriangles++] = i;
         }
 
-        // When this call has fewer blocks than the last one, the leftover quads are collapsed into
+        // When this call writes fewer blocks than the last one, the leftover quads are collapsed into
         // zero-area triangles at vertex 0 with zeroed corners, so they draw nothing. Slots past
         // the last count are still zero from allocation.
-        if (m_LastQuadCount > blockCount)
+        if (m_LastQuadCount * 4 > quadCount)
         {
             int boundary = m_LastQuadCount * 4;
 
@@ -146,7 +146,7 @@ public class MyMeshRender : MonoBehaviour
             }
         }
 
-        m_LastQuadCount = blockCount;
+        m_LastQuadCount = quadCount / 4;
 
         if (Filter.mesh == null)
         {
@@ -202,6 +202,10 @@ public class MyMeshRender : MonoBehaviour
     {
         try
         {
+            // The outer UV is the sprite's rectangle inside its atlas texture, as min x, min y,
+            // max x, max y. Read first, so a block without a sprite writes nothing at all.
+            Vector4 outerVector4 = DataUtility.GetOuterUV(unit.sprite);
+
             // The scale is the full size, so halving it centres the quad on the position. Scale
             // (2,1) at (5,3) spans x 4 to 6 and y 2.5 to 3.5.
             float scaleX = unit.scale.x / 2;
@@ -228,10 +232,6 @@ public class MyMeshRender : MonoBehaviour
             verticeList[indexVert++] = v2;
             verticeList[indexVert++] = v3;
 
-            // The outer UV is the sprite's rectangle inside its atlas texture, as min x, min y,
-            // max x, max y.
-            Vector4 outerVector4 = DataUtility.GetOuterUV(unit.sprite);
-
             Vector2 uv0 = new Vector2(outerVector4.x, outerVector4.y);
             Vector2 uv1 = new Vector2(outerVector4.x, outerVector4.w);
             Vector2 uv2 = new Vector2(outerVector4.z, outerVector4.w);
@@ -244,7 +244,7 @@ public class MyMeshRender : MonoBehaviour
         }
         catch (System.Exception ex)
         {
-            // A failing unit is logged and skipped. Indexes it already advanced stay advanced.
+            // A failing unit is logged and skipped.
             Debug.LogException(ex);
         }
     }

@@ -142,13 +142,7 @@ public class ModelTests
     {
         TestScene.Start();
         MaterialManager.Clear();
-        var textures = new[] { "atlas/skin", "atlas/heart" }.Select(path =>
-        {
-            Framework.ResourceHolder holder = null;
-            Framework.Driver.Query<Framework.ResourceModule>().LoadResourceHolder(path, false, h => holder = h);
-            Assert.True(TestScene.RunUntil(() => holder != null));
-            return holder.As<Atlas>().texture;
-        }).ToArray();
+        var textures = new[] { LoadAtlas("atlas/skin").texture, LoadAtlas("atlas/heart").texture };
         var material = MaterialManager.GetMaterial(textures[0]);
         Assert.Equal("Sprites/Default", material.shader.name);
         Assert.Same(textures[0], material.mainTexture);
@@ -269,5 +263,39 @@ public class ModelTests
         Assert.Equal(4f, result.maxBlockInfo.scale.x);
         Assert.Same(result.maxBlockInfo, result.coreBlockInfo);
         Assert.Equal(new Rect(0, 0, 4, 3), result.rectBlock);
+
+        var atlas = LoadAtlas("atlas/skin");
+        foreach (var block in result.listBlockInfo)
+        {
+            block.sprite = atlas.Get("block" + block.scale.x);
+        }
+        var render = new GameObject("RenderRoot").AddComponent<MyMeshRender>();
+        render.SetMeshInfo(result.listBlockInfo, false);
+        var mesh = render.GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(7 * 4, mesh.vertexCount);
+        Assert.Equal(7 * 4, mesh.uv.Length);
+        Assert.Equal(Enumerable.Range(0, 5).SelectMany(q => new[] { 0, 1, 2, 2, 3, 0 }.Select(i => q * 4 + i)), mesh.triangles.Take(30));
+        int big = result.listBlockInfo.TakeWhile(b => b.scale.x != 4).Count() * 4;
+        Assert.Equal(new Vector3(-0.5f, -0.5f, 0), mesh.vertices[big]);
+        Assert.Equal(new Vector3(3.5f, 3.5f, 0), mesh.vertices[big + 2]);
+        Assert.Equal(new Vector2(1f, 0.5f), mesh.uv[big + 2]);
+        Assert.Same(atlas.texture, render.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
+
+        // A block with no sprite is skipped; the blocks after it keep their own UVs.
+        var unmerged = new LinkedList<BlockUnitInfo>(new[] { Block(0, 0, 1), Block(1, 0, 1), Block(2.5f, 0.5f, 2) });
+        unmerged.First.Value.sprite = atlas.Get("block1");
+        unmerged.Last.Value.sprite = atlas.Get("block2");
+        render.SetMeshInfo(unmerged, false);
+        mesh = render.GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(new Vector2(0.25f, 0), mesh.uv[System.Array.IndexOf(mesh.vertices, new Vector3(1.5f, -0.5f, 0))]);
+        Assert.Equal(new int[6], mesh.triangles.Skip(12).Take(6));
+    }
+
+    private static Atlas LoadAtlas(string path)
+    {
+        Framework.ResourceHolder holder = null;
+        Framework.Driver.Query<Framework.ResourceModule>().LoadResourceHolder(path, false, h => holder = h);
+        Assert.True(TestScene.RunUntil(() => holder != null));
+        return holder.As<Atlas>();
     }
 }
