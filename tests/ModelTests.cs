@@ -153,6 +153,29 @@ public class ModelTests
         Assert.Equal(0f, MaterialManager.GetPositionZ(textures[0]));
     }
 
+    [Fact]
+    public void AColorModifierTintsAGraphicThroughOneCachedMaterialPerColour()
+    {
+        TestScene.Start();
+        UnityEngine.UI.Image Tinted(ColorMaterialModifierType type, Color color)
+        {
+            var go = new GameObject("Image");
+            var image = go.AddComponent<UnityEngine.UI.Image>();
+            var modifier = go.AddComponent<ColorMaterialModifier>();
+            modifier.m_ColorType = type;
+            modifier.m_Color = color;
+            return image;
+        }
+        var red = Tinted(ColorMaterialModifierType.BlendColor, Color.red).materialForRendering;
+        var baseShader = Tinted(ColorMaterialModifierType.None, Color.red).materialForRendering.shader.name;
+        Assert.Equal(baseShader + "_BlendColor", red.shader.name);
+        Assert.Equal(Color.red, red.GetColor("_ColorBlend"));
+        Assert.Same(red, Tinted(ColorMaterialModifierType.BlendColor, Color.red).materialForRendering);
+        var fixedGreen = Tinted(ColorMaterialModifierType.SetColor, Color.green).materialForRendering;
+        Assert.Equal(Color.green, fixedGreen.GetColor("_ColorFixed"));
+        Assert.NotSame(fixedGreen, Tinted(ColorMaterialModifierType.SetColor, Color.red).materialForRendering);
+    }
+
     private static BlockUnitInfo Block(float x, float y, int size)
     {
         return new BlockUnitInfo { position = new Vector3(x, y), scale = new Vector3(size, size, 1) };
