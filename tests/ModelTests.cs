@@ -255,6 +255,28 @@ public class ModelTests
     }
 
     [Fact]
+    public void EffectHolderSetsItsChildrensSpritesTextsAndActivity()
+    {
+        TestScene.Start();
+        var go = new GameObject("Effect");
+        var icon = new GameObject("Icon");
+        icon.transform.SetParent(go.transform);
+        var image = icon.AddComponent<UnityEngine.UI.Image>();
+        var label = new GameObject("Label");
+        label.transform.SetParent(icon.transform);
+        var text = label.AddComponent<UnityEngine.UI.Text>();
+        var holder = EffectHolder.GetEffectHolder(go);
+        Assert.Same(holder, EffectHolder.GetEffectHolder(go));
+        holder.SetImageSpriteByName("Icon", "atlas/skin", "block2");
+        holder.SetTextContentByName("Label", "x3");
+        holder.SetGameObjectAcive("Label", false);
+        Assert.True(TestScene.RunUntil(() => image.sprite != null));
+        Assert.Equal("block2", image.sprite.name);
+        Assert.Equal("x3", text.text);
+        Assert.False(label.activeSelf);
+    }
+
+    [Fact]
     public void CellsMergeIntoTheLargestSquaresOnTheWorkerAndComeBackOnTheMainThread()
     {
         TestScene.Start();
