@@ -32,6 +32,7 @@ namespace SLua
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_ShareSdkWraper.reg,
+                Lua_SingletonMonoBehaviour_1_EffectMgr.reg,
                 Lua_UnityEngine_LogType.reg,
             };
             return list;
