@@ -53,11 +53,11 @@ public class FlexibleCutoutMask : MaskableGraphic, ICanvasRaycastFilter, IPointe
     }
 
     /// <summary>
-    /// Only the size is applied; the center argument is ignored and the hole keeps cutoutRect's
-    /// position.
+    /// Moves the hole to center (from the overlay's centre) and gives it size.
     /// </summary>
     public void UpdateMaskArea(Vector2 center, Vector2 size)
     {
+        cutoutRect.anchoredPosition = center;
         cutoutRect.sizeDelta = size;
         SetAllDirty();
     }

@@ -138,6 +138,21 @@ namespace Framework
         }
         #endregion
 
+        #region effects
+        /// <summary>
+        /// Plays the effect of the given config id under parent, in the scene's layers or the UI's.
+        /// </summary>
+        public int PlayEffect(int effectID, Transform parent)
+        {
+            return SingletonMonoBehaviour<EffectMgr>.Instance.PlayEffect(effectID, parent);
+        }
+
+        public int PlayUIEffect(int effectID, Transform parent)
+        {
+            return SingletonMonoBehaviour<EffectMgr>.Instance.PlayUIEffect(effectID, parent);
+        }
+        #endregion
+
         #region rotation
         IEnumerator m_Rotating;
 
