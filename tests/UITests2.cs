@@ -235,19 +235,20 @@ public class UITests2
         var url = new Uri(Path.Combine(TestScene.DataDir, "Sdk", "portrait.png")).AbsoluteUri;
         Lua("win.Portrait:SetSocialPortraitImage('', '" + url + "')");
         Assert.True(TestScene.RunUntil(() => image.sprite != null, 5));
-        Assert.True(image.sprite.texture.width > 8);
+        Assert.Equal(48, image.sprite.texture.width);
     }
 
     [Fact]
     public void HandlePlaysEffectsByConfigIdUnderTheGivenParent()
     {
         var skill = OpenHandles().Find("Skill").GetComponent<UILuaButtonHandle>();
+        var count = skill.transform.Find("Count");
         Driver.Query<ScriptModule>().DoString(File.ReadAllText(Path.Combine(TestScene.DataDir, "Models", "config.lua")));
         skill.PlayUIEffect(2, skill.transform);
-        skill.PlayEffect(1, skill.transform);
-        Assert.True(TestScene.RunUntil(() => skill.transform.childCount == 4, 5));
+        skill.PlayEffect(1, count);
+        Assert.True(TestScene.RunUntil(() => skill.transform.childCount == 3 && count.childCount == 1, 5));
         Assert.Equal(Setting.LAYER_UI, skill.transform.GetChild(2).gameObject.layer);
-        Assert.Equal(new Vector3(0, 0, -0.5f), skill.transform.GetChild(3).localPosition);
+        Assert.Equal(new Vector3(0, 0, -0.5f), count.GetChild(0).localPosition);
     }
 
     [Fact]
@@ -371,9 +372,9 @@ public class UITests2
         background._size = new Vector2(2000, 1000);
         background._scaler = canvas;
         var wrapped = Ui<FullScreenWrapper>("Wrapped", canvas.transform).GetComponent<UILuaImageHandle>();
-        var tall = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-        wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "wide", sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) });
-        wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "tall", sprite = tall });
+        var wide = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+        wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "wide", sprite = wide });
+        wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "tall", sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) });
         EngineLoop.RunFrame();
 
         Assert.Equal(new Vector3(1152, 360, 0), anchor.transform.position);
@@ -381,7 +382,7 @@ public class UITests2
         Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), viewport.GetComponent<Camera>().rect);
         Assert.Equal(2.5f, viewport.GetComponent<Camera>().orthographicSize);
         Assert.Equal(new Vector2(1440, 720), ((RectTransform)background.transform).sizeDelta);
-        Assert.NotSame(tall, wrapped.sprite);
+        Assert.Same(wide, wrapped.sprite);
 
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "OSXEditor");
         Screen.SetResolution(2436, 1125, false);
