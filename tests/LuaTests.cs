@@ -56,6 +56,11 @@ public class LuaTests
         Assert.Equal(false, lua.GetValue("Results.iphoneX"));
         Assert.Null(lua.GetValue("Results.deviceID"));
         Assert.Equal(true, lua.GetValue("Results.wrongArgument"));
+        Assert.Equal(0.25, lua.GetValue("Results.interval"));
+        Assert.Equal(true, lua.GetValue("Results.enabled"));
+        Assert.Equal(false, lua.GetValue("Results.disabled"));
+        Assert.Equal(true, lua.GetValue("Results.reflected"));
+        Assert.Equal(true, lua.GetValue("Results.badSet"));
         Assert.True(TestScene.RunUntil(() => lua.GetValue("Results.loaded") != null));
         Assert.Equal("box(Clone)", lua.GetValue("Results.loaded"));
         Assert.Equal(1.0, lua.GetValue("Results.children"));
@@ -104,5 +109,29 @@ public class LuaTests
         Assert.Equal("秘密 text", lua.GetValue("Secret"));
         Assert.Equal(false, lua.GetValue("MissingOk"));
         Assert.Contains("guess failed!", (string)lua.GetValue("MissingMessage"));
+    }
+
+    [Fact]
+    public void GameObjectDoWithLuaCallsItsNamedLuaFunctions()
+    {
+        var lua = Start("dowithlua");
+        var go = new GameObject("hooked");
+        go.SetActive(false);
+        var hooks = go.AddComponent<GameObjectDoWithLua>();
+        hooks.m_LuaStartFunction = "Hooks.Start";
+        hooks.m_LuaOnEnableFunction = "Hooks.OnEnable";
+        hooks.m_LuaOnDisableFunction = "Hooks.OnDisable";
+        hooks.m_LuaOnDestroyFunction = "Hooks.OnDestroy";
+        hooks.m_LuaUpdateFunction = "Hooks.Update";
+        go.SetActive(true);
+        EngineLoop.RunFrames(2);
+        go.SetActive(false);
+        Object.DestroyImmediate(go);
+        Assert.Equal("hooked", lua.GetValue("Calls.name"));
+        Assert.Equal(1.0, lua.GetValue("Calls.Start"));
+        Assert.Equal(1.0, lua.GetValue("Calls.OnEnable"));
+        Assert.Equal(2.0, lua.GetValue("Calls.Update"));
+        Assert.Equal(1.0, lua.GetValue("Calls.OnDisable"));
+        Assert.Equal(1.0, lua.GetValue("Calls.OnDestroy"));
     }
 }

@@ -13,3 +13,11 @@ Results.id = helper:LoadGameObjectInstance("prefab/box", function(go)
     Results.loaded = go.name
     Results.children = go.transform.childCount
 end)
+local button = Framework.UILuaButtonHandle()
+button.ClickTimeInterval = 0.25
+Results.interval = button.ClickTimeInterval
+Results.enabled = button.enabled
+button.enabled = false
+Results.disabled = button.enabled
+Results.reflected = ConfigManager.GetResPath ~= nil and Framework.UILuaControlHandle ~= nil
+Results.badSet = not pcall(function() button.ClickTimeInterval = "slow" end)
