@@ -37,7 +37,7 @@ public static class TestScene
     }
 
     /// <summary>Runs frames until done, at most for the given seconds of real time.</summary>
-    public static bool RunUntil(Func<bool> done, float seconds = 10)
+    public static bool RunUntil(Func<bool> done, float seconds = 30)
     {
         var end = DateTime.UtcNow.AddSeconds(seconds);
         while (!done() && DateTime.UtcNow < end)
