@@ -93,8 +93,9 @@ public class UITests2
         Assert.False(at("Group2/B1").activeSelf);
         Assert.Equal(at("Group2/B2").transform.position, Lua("return win.Stars:StarBoom(2, 2)"));
         Assert.True(at("Boom").activeSelf);
-        // The stand-in's animator controllers hold no clips.
-        Assert.Equal(0.0, Lua("win.Boom:PlayAnimationByName('boom') return win.Boom.animPlayTime"));
+        Assert.True(TestScene.RunUntil(() => at("Boom").GetComponent<Animator>().runtimeAnimatorController != null, 2));
+        Assert.Equal(0.0, Lua("return win.Boom.animPlayTime"));
+        Assert.Equal(1.5, Lua("win.Boom:PlayAnimationByName('boom') return win.Boom.animPlayTime"));
         Assert.True(TestScene.RunUntil(() => !at("Fly").activeSelf && !at("Boom").activeSelf, 3));
     }
 

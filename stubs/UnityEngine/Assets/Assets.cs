@@ -165,6 +165,7 @@ namespace UnityEngine
 
     public partial class RuntimeAnimatorController : Object
     {
+        internal readonly System.Collections.Generic.Dictionary<string, AnimationClip> m_states = new System.Collections.Generic.Dictionary<string, AnimationClip>();
     }
 
     /// <summary>Keeps the arrays the code computes; getters and setters copy, as Unity's do.</summary>

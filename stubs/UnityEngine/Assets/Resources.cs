@@ -67,7 +67,7 @@ namespace UnityEngine
     /// Turns one asset file into its assets, main asset first: .prefab a GameObject template, .png/.jpg a Texture2D plus
     /// a Sprite of the whole image, .sprite ("texName texWidth texHeight x y w h") a Sprite in an atlas texture shared
     /// by name, .mat a Material (first line: shader name), .anim an AnimationClip (text: length in seconds),
-    /// .controller a RuntimeAnimatorController, .ttf/.otf a Font, "AssetBundleManifest" the manifest, anything else a TextAsset.
+    /// .controller a RuntimeAnimatorController (lines: state name and clip length), .ttf/.otf a Font, "AssetBundleManifest" the manifest, anything else a TextAsset.
     /// </summary>
     internal static partial class AssetFiles
     {
@@ -101,7 +101,14 @@ namespace UnityEngine
                     result = new Object[] { new AnimationClip { length = float.Parse(text.Trim(), CultureInfo.InvariantCulture) } };
                     break;
                 case ".controller":
-                    result = new Object[] { new RuntimeAnimatorController() };
+                    var controller = new RuntimeAnimatorController();
+                    foreach (var line in text.Split('\n'))
+                    {
+                        var state = line.Trim().Split(' ');
+                        if (state.Length == 2)
+                            controller.m_states[state[0]] = new AnimationClip { name = state[0], length = float.Parse(state[1], CultureInfo.InvariantCulture) };
+                    }
+                    result = new Object[] { controller };
                     break;
                 case ".ttf":
                 case ".otf":

@@ -34,18 +34,23 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
     }
 
-    /// <summary>Nothing plays: the stand-in's controllers hold no clips.</summary>
     public sealed partial class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
+        private AnimationClip m_clip;
+
+        /// <summary>Plays the controller's state of that name (its clip); nothing is animated.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            AnimationClip clip = null;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.m_states.TryGetValue(stateName, out clip))
+                m_clip = clip;
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return new AnimatorClipInfo[0];
+            return m_clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = m_clip } };
         }
 
         public void SetFloat(string name, float value)
