@@ -243,6 +243,8 @@ public class Battle
 		// target and method, so this matches the one added in AddMsgListener.
 		NetManager.RemoveListener(22, new Action<byte[]>(this.OnMsgStartGame));
 		NetManager.RemoveListener(41, new Action<byte[]>(this.OnMsgGameOver));
+		NetManager.RemoveListener(30, new Action<byte[]>(this.OnMsgMainDie));
+		NetManager.RemoveListener(81, new Action<byte[]>(this.OnMsgFrameUpdateSkillTimeClip));
 		NetManager.RemoveListener(53, new Action<byte[]>(this.GenerateFoods));
 		NetManager.RemoveListener(54, new Action<byte[]>(this.GenerateGear));
 		NetManager.RemoveListener(60, new Action<byte[]>(this.OnMsgFrameFood));
@@ -1467,8 +1469,6 @@ public class Battle
 		SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, sceneCameraOrthographicStartSize);
 		this.UpdateMainPlayerCameraOrthographicSize(false, 0f);
 		this.StartPlayerPositionGuide();
-		this.UpdateMainPlayerCameraOrthographicSize(false, 0f);
-		this.StartPlayerPositionGuide();
 	}
 	private void ClearMainPlayerLogic()
 	{
@@ -2173,10 +2173,10 @@ public class Battle
 	{
 		try
 		{
-			// Work is done only when something changed. The flag is not cleared here, so the
-			// refresh repeats each second once set.
+			// Work is done only when something changed.
 			if (this.m_IsRankListDirty)
 			{
+				this.m_IsRankListDirty = false;
 				if (this.IsTeamBattle())
 				{
 					List<Battle.RankItem> teamBattleSortedRankList = this.GetTeamBattleSortedRankList();

@@ -242,6 +242,8 @@ public class UIBattleManager : MonoBehaviour
             rankCount = SystemConfig.MaxBattleRankListItemNum;
         }
 
+        // The player's own row, after the ranked rows; with no item of the player's it never shows.
+        int mainRow = rankCount + 1;
         if (mainPlayerItem != null)
         {
             ++rankCount;
@@ -253,11 +255,11 @@ public class UIBattleManager : MonoBehaviour
         {
             Battle.RankItem item = null;
 
-            if (index < rankCount)
+            if (index < mainRow)
             {
                 item = listItem[index - 1];
             }
-            else if (index == rankCount)
+            else if (index == mainRow)
             {
                 item = mainPlayerItem;
             }
@@ -274,7 +276,7 @@ public class UIBattleManager : MonoBehaviour
 
             // The player's own row never gets a trophy or MVP icon, even when the player ranks in
             // the top three.
-            if (item.rank <= 3 && index != rankCount)
+            if (item.rank <= 3 && index != mainRow)
             {
                 imageRank.gameObject.SetActive(true);
                 SpriteContainer container = imageRank.GetComponent<SpriteContainer>();
@@ -306,7 +308,7 @@ public class UIBattleManager : MonoBehaviour
                 // The sprites differ in size, so the image is resized after each swap.
                 imageRank.SetNativeSize();
             }
-            else if (index != rankCount && item.entityID == mvpEntityID && mvpEntityID != 0)
+            else if (index != mainRow && item.entityID == mvpEntityID && mvpEntityID != 0)
             {
                 imageRank.gameObject.SetActive(true);
                 SpriteContainer container = imageRank.GetComponent<SpriteContainer>();
@@ -327,7 +329,7 @@ public class UIBattleManager : MonoBehaviour
             textMass.text = item.blockNum.ToString() ;
             textName.text = item.name;
            
-            if (index < rankCount)
+            if (index < mainRow)
             {
                 tranCuttingLine.gameObject.SetActive(false);
                 // Teammates of the player are coloured green in team battles, and this takes
@@ -369,7 +371,7 @@ public class UIBattleManager : MonoBehaviour
                     textRank.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
                 }
 
-                if (index != rankCount && item.entityID == mvpEntityID && mvpEntityID != 0)
+                if (index != mainRow && item.entityID == mvpEntityID && mvpEntityID != 0)
                 {
                     textRank.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
                 }
@@ -382,10 +384,10 @@ public class UIBattleManager : MonoBehaviour
                 }
             }
             // 倒数第一行,玩家自己
-            else if (index == rankCount)
+            else if (index == mainRow)
             {
                 // The divider above the player's row appears only when ranked rows are above it.
-                tranCuttingLine.gameObject.SetActive(rankCount > 1);
+                tranCuttingLine.gameObject.SetActive(mainRow > 1);
                 textRank.color = m_MainPlayerColor;
                 textName.color = m_MainPlayerColor;
                 textMass.color = m_MainPlayerColor;

@@ -7,9 +7,9 @@
 //                                   assembly (e.g. [Framework.Waiting]). [RectTransform] turns the Transform into one;
 //                                   [Transform] selects it. A component a RequireComponent already added is reused.
 //   field = value                   a field (public or private) or settable property of the component above;
-//                                   "a.b = v" reaches into a nested [Serializable] object. Values: numbers, true/false,
+//                                   "a.b = v" reaches into a nested [Serializable] object, "a.2.b = v" into element 2 of list a. Values: numbers, true/false,
 //                                   enum names, text (\n is a newline), "x y [z [w]]" for Vector2/3/4, Color, Quaternion,
-//                                   Rect; "@path" for the GameObject (or, by the field's type, its component) at that
+//                                   Rect; a Sprite as "name width height" (blank); "@path" for the GameObject (or, by the field's type, its component) at that
 //                                   path below the root ("@" alone is the root); "null"; arrays and lists split on ';'.
 // The result is a template outside any scene: no Awake runs on it; Object.Instantiate makes live copies.
 using System;
@@ -123,6 +123,18 @@ namespace UnityEngine
         private static void Member(object target, string name, out Type type, out Func<object> get, out Action<object> set)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            int index;
+            var list = target as IList;
+            if (list != null && int.TryParse(name, out index))
+            {
+                // "list.N.field = v": element N of a list, added (as a new element) when missing.
+                type = list.GetType().GetGenericArguments()[0];
+                while (list.Count <= index)
+                    list.Add(type.IsValueType ? Activator.CreateInstance(type) : null);
+                get = () => list[index];
+                set = v => list[index] = v;
+                return;
+            }
             for (var t = target.GetType(); t != null; t = t.BaseType)
             {
                 var f = t.GetField(name, flags);
@@ -167,6 +179,14 @@ namespace UnityEngine
                 var arr = Array.CreateInstance(element, list.Count);
                 list.CopyTo(arr, 0);
                 return arr;
+            }
+            if (type == typeof(Sprite) && !s.StartsWith("@"))
+            {
+                // A blank placeholder sprite: "name width height".
+                var w = s.Split(' ');
+                var sprite = Sprite.Create(new Texture2D(int.Parse(w[1]), int.Parse(w[2])), new Rect(0, 0, int.Parse(w[1]), int.Parse(w[2])), new Vector2(0.5f, 0.5f));
+                sprite.name = w[0];
+                return sprite;
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
