@@ -11,6 +11,7 @@ namespace SLua
         {
             Action<IntPtr>[] list =
             {
+                Lua_Battle.reg,
                 Lua_HTTPTool.reg,
                 Lua_IosDeviceTypeWrapper.reg,
                 Lua_Framework_UIFixedListHandle.reg,
@@ -32,6 +33,7 @@ namespace SLua
                 Lua_RegularExpression.reg,
                 Lua_ResourceHelper.reg,
                 Lua_ShareSdkWraper.reg,
+                Lua_SingletonMonoBehaviour_1_EffectMgr.reg,
                 Lua_UnityEngine_LogType.reg,
             };
             return list;

@@ -28,6 +28,7 @@ ConfigManager.SetEffectConfig({
     [6] = effect('effect/ident', 0, 1),
     [7] = effect('effect/halo', 0, 1),
     [8] = effect('effect/move', 0, 1),
+    [78] = effect('effect/halo', 0, 1),
 })
 ConfigManager.SetBuffConfig({
     [5] = {duration_ms = 5000, effectID = 7, show_buff_icon = 'buff1'},

@@ -45,7 +45,7 @@ end
 function StartGame(mainID, roomType, seed, skip)
     local now = os.time()
     Send(22, F.pb(1, 0, 2, mainID, 3, now * 1000, 4, now + 60, 5, now, 6, seed or 7, 7, skip or 0, 8, roomType or 0,
-        9, 11, 10, 100, 11, 80, 12, 0, 13, 0, 14, 1, 15, 3, 16, 4, 17, 0, 18, 4))
+        9, 11, 10, 100, 11, 80, 12, 0, 13, 0, 14, 1, 15, 1, 16, 1, 17, 0, 18, 4))
 end
 
 -- A player of cells x 0..n-1 at (x, y) in world units, standing still.

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Framework;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The battle jobs, each run by the Lua main of tests/Data/Battle/Lua (job and port named in a
+/// server.lua written here) against the game-server stand-in, which sends back the frames the job
+/// sends it; the battle scene (camera, scene roots, background) is made here, as its scene would.
+/// </summary>
+public class BattleTests : IDisposable
+{
+    private readonly NetworkTests.GameServer m_Server = new NetworkTests.GameServer();
+    private readonly List<string> m_Errors = new List<string>();
+
+    public BattleTests()
+    {
+        Application.logMessageReceivedThreaded += OnLog;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceivedThreaded -= OnLog;
+        if (BattleManager.CurrentBattle != null)
+        {
+            BattleManager.DestroyBattle(BattleManager.CurrentBattle);
+        }
+        NetManager.CloseAll();
+        m_Server.Dispose();
+    }
+
+    private void OnLog(string condition, string stack, LogType type)
+    {
+        if (type == LogType.Exception || type == LogType.Error)
+        {
+            lock (m_Errors)
+            {
+                m_Errors.Add(condition);
+            }
+        }
+    }
+
+    private ScriptModule Play(string job)
+    {
+        var dir = TestScene.NewWorkDir();
+        foreach (var file in Directory.GetFiles(Path.Combine(TestScene.DataDir, "Battle", "Lua")))
+        {
+            File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+        }
+        File.WriteAllText(Path.Combine(dir, "server.lua"), "return { job = '" + job + "', port = " + m_Server.Port + " }");
+        TestScene.Start(dir, null, null, BattleScene);
+        return Driver.Query<ScriptModule>();
+    }
+
+    /// <summary>The battle scene: the scene camera, the scene roots and the scrolling background.</summary>
+    private static void BattleScene()
+    {
+        var camera = new GameObject("SceneCamera").AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.cullingMask = 1 << Setting.LYAER_SCENE;
+        var scene = new GameObject("MySceneManager");
+        new GameObject("SceneBgRoot").transform.SetParent(scene.transform);
+        scene.AddComponent<MySceneManager>();
+    }
+
+    private static object Wait(ScriptModule lua, string name, float seconds = 10)
+    {
+        TestScene.RunUntil(() => lua.GetValue("Results." + name) != null, seconds);
+        return lua.GetValue("Results." + name);
+    }
+
+    [Fact]
+    public void CreateInitAndDestroyBattleRegisterAndRemoveItsListenersAndLoops()
+    {
+        var lua = Play("lifecycle");
+        Assert.NotNull(Wait(lua, "done"));
+        Assert.Equal(true, lua.GetValue("Results.current"));
+        Assert.Equal(1.0, lua.GetValue("Results.rank"));
+        Assert.Equal(true, lua.GetValue("Results.cleared"));
+        Assert.Equal(true, lua.GetValue("Results.destroyed"));
+        Assert.Equal(0.0, lua.GetValue("Results.mainAfterRelease"));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    [Fact]
+    public void StartGameSetsRoomDataSeededRandomMapSizeBattleTypeAndMainPlayer()
+    {
+        var lua = Play("start");
+        Assert.NotNull(Wait(lua, "done"));
+        var room = BattleManager.CurrentBattle.GetRoomData();
+        Assert.Equal(11.0, lua.GetValue("Results.room"));
+        Assert.Equal(42.0, lua.GetValue("Results.main"));
+        Assert.Equal(true, lua.GetValue("Results.team"));
+        Assert.Equal(true, lua.GetValue("Results.miniMap"));
+        Assert.Equal(new[] { 100u, 80u }, new[] { room.mapWidth, room.mapHeight });
+        var random = new LCGRandom(1234);
+        random.GetRandom();
+        random.GetRandom();
+        random.GetRandom();
+        Assert.Equal(random.GetRandom(), room.random.GetRandom());
+        Assert.Equal(new Vector3(100, 80, 0), MySceneManager.m_MaxPosition);
+        Assert.Equal(4, SystemConfig.MaxSingleBlockSize);
+        Assert.True(UIBattleManager.Instance.transform.Find("MiniMap/Root").gameObject.activeSelf);
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    /// <summary>The foods' places, "x,y", from the quads of every food batch's mesh.</summary>
+    private static List<string> FoodPositions()
+    {
+        var list = new List<string>();
+        foreach (var batch in MySceneManager.Instance.FoodBatchRoot.GetComponentsInChildren<MultiSpriteFoodBatch>())
+        {
+            var v = batch.GetComponent<MeshFilter>().mesh.vertices;
+            for (int i = 0; i < batch.Count * 4; i += 4)
+            {
+                list.Add(string.Format("{0:F2},{1:F2}", (v[i].x + v[i + 2].x) / 2, (v[i].y + v[i + 2].y) / 2));
+            }
+        }
+        list.Sort();
+        return list;
+    }
+
+    [Fact]
+    public void EntityFoodGearBulletBlockAndRemovalFramesReachTheModels()
+    {
+        var lua = Play("entities");
+        Assert.NotNull(Wait(lua, "done"));
+        var models = Singleton<ModelManager>.Instance;
+        Assert.Equal(new Vector3(10, 10, 0), (Vector3)(Vector2)models.GetModel(1).transform.position);
+        Assert.Equal(2f, models.GetModel(1).MaxBlockInfo.scale.x);
+        Assert.Equal(4, models.GetModelUnit(2).BlockNum);
+        Assert.Equal(new[] { "9.00,9.00" }, FoodPositions().ToArray());
+        Assert.Equal(1, models.GetModelUnit(200).m_GearProtectCount);
+        Assert.Equal(new Vector2(45, 46), (Vector2)models.GetSteelGearList()[0].transform.position);
+        Assert.False(models.IsModelUnitExsit(300));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    [Fact]
+    public void FoodsMadeLocallyFromTheSameSeedGetTheSamePlacesAndConsecutiveIds()
+    {
+        var lua = Play("localfood");
+        Assert.NotNull(Wait(lua, "generated"));
+        var positions = FoodPositions();
+        Assert.Equal(14, positions.Count);
+        for (int i = 0; i < positions.Count; i += 2)
+        {
+            Assert.Equal(positions[i], positions[i + 1]);
+        }
+        lua.DoString("Results.remove = true");
+        Assert.NotNull(Wait(lua, "done"));
+        Assert.Empty(FoodPositions());
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+}
