@@ -155,4 +155,24 @@ public class BattleTests : IDisposable
         Assert.Empty(FoodPositions());
         Assert.Equal("", string.Join("\n", m_Errors));
     }
+
+    [Fact]
+    public void MoveRotateAndStateFramesAttributesLocalRequestsAndLuaGetters()
+    {
+        var lua = Play("moves");
+        Assert.NotNull(Wait(lua, "done"));
+        var models = Singleton<ModelManager>.Instance;
+        Model other = models.GetModel(2);
+        Assert.Equal(new Vector2(0, 3), other.m_TaregMoveVelocity);
+        Assert.Equal(90f, other.m_RotationVelocity);
+        Assert.False(models.GetModelUnit(2).m_IsInCameraView);
+        Assert.Equal(1, models.GetModelUnit(2).m_ProtectState);
+        ModelUnit main = models.GetModelUnit(1);
+        Assert.Equal(new[] { 8f, 120f, 0.5f }, new[] { main.m_BaseMoveSpeed, main.m_BaseRotateSpeed, main.m_TurnSmoothTime });
+        Assert.True(main.m_bSilence);
+        Assert.Equal(1.5f, BattleManager.CurrentBattle.m_fViewAreaEffectCircleScale);
+        Assert.Equal("1.0,0.0,true", lua.GetValue("Results.moveReq"));
+        Assert.Equal("8.0 0.0 1.0 8.0 p2 1 red 7 false 1009 true", lua.GetValue("Results.getters"));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
 }

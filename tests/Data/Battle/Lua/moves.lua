@@ -1,0 +1,31 @@
+-- Move, rotate and state frames, the attributes, the main player's local requests with the Lua
+-- move callback, and the getters Lua reads.
+return function()
+    StartBattle()
+    Battle:SetMoveReqFunc(function(x, y, force) Results.moveReq = x .. "," .. y .. "," .. tostring(force) end)
+    StartGame(1)
+    Send(62, F.entities({ Player(1, 10, 10, 4, { team = 7, teamName = "red" }), Player(2, 30, 10, 2) }))
+    WaitFor(function() return Battle:IsMainPlayerExist() and Battle:GetPlayerPosition(2).x > 0 end)
+    Battle:MainPlayerLocalMoveReq(1, 0)
+    Battle:MainPlayerLocalRotateReq(1)
+    coroutine.wait(0.3)
+    local now = math.floor(Battle:GetPassMilliSecondFromBatteStart())
+    Send(67, F.moves({ { 2, 3000, 1000, 0, 200, now } }))
+    Send(68, F.rotates({ { 2, 9000, 4500, now } }))
+    Send(55, F.pb(1, 2, 2, 0, 3, 0, 4, 4500, 5, 9000, 6, 3100, 7, 1100, 8, now))
+    Send(73, F.pb(1, 2, 2, now, 3, 3000, 4, 1000, 5, 0, 6, 200, 7, 0, 8, 200, 9, now, 10, 9000, 11, 4500, 12, 0, 13, 0))
+    Send(56, F.pb(1, 2, 2, 0, 3, 0, 4, 1))
+    Send(57, F.pb(1, 1, 2, 3000))
+    Send(39, F.pb(1, true, 2, 2000))
+    Send(52, F.move({ 2, 3000, 1000, 0, 300, now }))
+    Send(72, F.pb(1, 1, 2, 50))
+    Send(70, F.pb(1, 2, 2, 1))
+    Send(69, F.pb(1, { F.pb(1, 1, 2, 800), F.pb(1, 2, 2, 12000), F.pb(1, 4, 2, 0), F.pb(1, 5, 2, 150) }))
+    WaitFor(function() return Results.moveReq ~= nil end)
+    Send(74, F.pb(1, 2))
+    coroutine.wait(0.5)
+    local v = Battle:GetMainPlayerVelocity()
+    Results.getters = table.concat({ v.x, v.y, Battle:GetMainPlayerRotateVelocity(), Battle:GetMainPlayerBaseMoveSpeed(),
+        Battle:GetEntityName(2), Battle:GetMainPlayerSkinID(), Battle:GetMainPlayerTeamName(), Battle:GetMainPlayerTeamID(),
+        tostring(Battle:IsSameTeamWithMainPlayer(2)), Battle:GetMainPlayerSkillID(), tostring(Battle:IsMainPlayerAccelerating()) }, " ")
+end
