@@ -43,14 +43,14 @@ public class BattleTests : IDisposable
         }
     }
 
-    private ScriptModule Play(string job)
+    private ScriptModule Play(string job, string extra = "")
     {
         var dir = TestScene.NewWorkDir();
         foreach (var file in Directory.GetFiles(Path.Combine(TestScene.DataDir, "Battle", "Lua")))
         {
             File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
         }
-        File.WriteAllText(Path.Combine(dir, "server.lua"), "return { job = '" + job + "', port = " + m_Server.Port + " }");
+        File.WriteAllText(Path.Combine(dir, "server.lua"), "return { job = '" + job + "', port = " + m_Server.Port + extra + " }");
         TestScene.Start(dir, null, null, BattleScene);
         return Driver.Query<ScriptModule>();
     }
@@ -174,5 +174,44 @@ public class BattleTests : IDisposable
         Assert.Equal("1.0,0.0,true", lua.GetValue("Results.moveReq"));
         Assert.Equal("8.0 0.0 1.0 8.0 p2 1 red 7 false 1009 true", lua.GetValue("Results.getters"));
         Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    /// <summary>The HUD's rank rows as shown (the list's blank row holder aside): names, "*icon" when one shows.</summary>
+    private static string RankRows()
+    {
+        var rows = new List<string>();
+        foreach (var name in UIBattleManager.Instance.transform.Find("RankList").GetComponentsInChildren<Text>())
+        {
+            if (name.name == "TextName" && name.text != "")
+            {
+                var icon = name.transform.parent.Find("ImageRank").GetComponent<OverrideImage>();
+                rows.Add(name.text + (icon.gameObject.activeSelf ? "*" + (icon.sprite == null ? "null" : icon.sprite.name) : ""));
+            }
+        }
+        return string.Join(" ", rows);
+    }
+
+    [Fact]
+    public void RanksGoToTheHudEverySecondWithMvpTopTwoGuidesAndTheAccelerateThreshold()
+    {
+        var lua = Play("ranks");
+        Assert.NotNull(Wait(lua, "done"));
+        Assert.Equal("p2*first p3*mvp p1*third p1", RankRows());
+        Assert.Equal(3, BattleManager.CurrentBattle.GetMainPlayerRank());
+        Assert.Equal(true, lua.GetValue("Results.canAccelerate"));
+        var guides = UIBattleManager.Instance.transform.Find("TeammateGuideRoot");
+        Assert.Equal(1, guides.childCount);
+        Assert.Equal("2_p2", guides.GetChild(0).name);
+        Assert.True(guides.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    [Fact]
+    public void RankListIsRebuiltOnlyWhenRanksChangeAndKeepsEveryRankedRowWithoutThePlayers()
+    {
+        var lua = Play("ranks", ", main = 9");
+        Assert.NotNull(Wait(lua, "done"));
+        Assert.Equal(1.0, lua.GetValue("Results.notified"));
+        Assert.Equal("p2*first p3*mvp p1*third", RankRows());
     }
 }
