@@ -214,4 +214,27 @@ public class BattleTests : IDisposable
         Assert.Equal(1.0, lua.GetValue("Results.notified"));
         Assert.Equal("p2*first p3*mvp p1*third", RankRows());
     }
+
+    [Fact]
+    public void CameraFollowsTheMainPlayerAndZoomsWithItsRadiusAndTheViewArea()
+    {
+        var lua = Play("camera");
+        Camera camera = SingletonMonoBehaviour<CameraManager>.Instance.SceneCamera;
+        Model main = null;
+        var sizes = new List<float>();
+        foreach (var step in new[] { "spawned", "grown", "expanded", "restored" })
+        {
+            Assert.NotNull(Wait(lua, step));
+            main = Singleton<ModelManager>.Instance.GetMainPlayerModel();
+            sizes.Add(camera.orthographicSize - main.GetRadiusFromRotationCenterToBorder());
+            lua.DoString("Results.go = '" + step + "'");
+        }
+        Assert.Same(main.transform, camera.transform.parent);
+        Assert.Equal(new Vector2(0, 0), (Vector2)camera.transform.localPosition);
+        Assert.Equal(5f, sizes[0], 3);
+        Assert.Equal(5f, sizes[1], 3);
+        Assert.Equal(5f + (5f + main.GetRadiusFromRotationCenterToBorder()) * 0.5f, sizes[2], 3);
+        Assert.Equal(5f, sizes[3], 3);
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
 }
