@@ -237,4 +237,34 @@ public class BattleTests : IDisposable
         Assert.Equal(5f, sizes[3], 3);
         Assert.Equal("", string.Join("\n", m_Errors));
     }
+
+    [Fact]
+    public void PingServerTimeTimeLeftMissedPingsAndGameOver()
+    {
+        var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        var lua = Play("ping", ", silent = " + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
+        Assert.NotNull(Wait(lua, "answered"));
+        var hud = UIBattleManager.Instance.transform;
+        Assert.Matches("^[0-9]+ms$", hud.Find("TextPing").GetComponent<Text>().text);
+        Assert.Equal("green", hud.Find("ImageWiFi").GetComponent<OverrideImage>().sprite.name);
+        Assert.Equal(6, m_Server.Count("-> 103"));
+        Assert.InRange((double)lua.GetValue("Results.left"), 55, 60);
+        Assert.Matches("^00:5[5-9]|01:00$", hud.Find("TextLeftTime").GetComponent<Text>().text);
+        lua.DoString("Results.go = 'answered'");
+
+        Assert.NotNull(Wait(lua, "timedOut"));
+        Assert.Equal(true, lua.GetValue("Results.netException"));
+        Assert.Equal("500ms", hud.Find("TextPing").GetComponent<Text>().text);
+        Assert.True(hud.Find("BadNetTips").gameObject.activeSelf);
+        lua.DoString("Results.go = 'timedOut'");
+        Assert.NotNull(Wait(lua, "done"));
+        silent.Stop();
+        Assert.Equal(true, lua.GetValue("Results.gameOver"));
+        TestScene.RunUntil(() => false, 0.5f);
+        int pings = m_Server.Count("-> 101");
+        TestScene.RunUntil(() => false, 1f);
+        Assert.Equal(pings, m_Server.Count("-> 101"));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
 }
