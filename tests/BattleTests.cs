@@ -267,4 +267,15 @@ public class BattleTests : IDisposable
         Assert.Equal(pings, m_Server.Count("-> 101"));
         Assert.Equal("", string.Join("\n", m_Errors));
     }
+
+    [Fact]
+    public void AShortBattlePlaysFromStartToGameOverWithNoErrorInTheLog()
+    {
+        var lua = Play("play");
+        Assert.NotNull(Wait(lua, "done", 20));
+        Assert.Equal(2.0, lua.GetValue("Results.rank"));
+        Assert.Equal(true, lua.GetValue("Results.gameOver"));
+        Assert.True(m_Server.Count("-> 101") > 0);
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
 }
