@@ -45,6 +45,8 @@ public class ModelUnit
             }
             if (m_EffectInstanceID == 0)
             {
+                // Marked as playing first: an effect already loaded calls back (and Draw) at once.
+                m_EffectInstanceID = -1;
                 m_EffectInstanceID = SingletonMonoBehaviour<EffectMgr>.Instance.PlayEffect(m_iCfgId, master.m_RotationCenter, (go) =>
                 {
                     m_Go = go;

@@ -278,4 +278,32 @@ public class BattleTests : IDisposable
         Assert.True(m_Server.Count("-> 101") > 0);
         Assert.Equal("", string.Join("\n", m_Errors));
     }
+
+    [Fact]
+    public void SkillsBuffsKillsTeamNoticesSatellitesAndTheIceBulletChargeReachTheHud()
+    {
+        var lua = Play("skills");
+        Assert.NotNull(Wait(lua, "done"));
+        var hud = UIBattleManager.Instance.transform;
+        Func<string, bool> shown = name => MyUnityTool.FindChild(hud, name).gameObject.activeSelf;
+        Func<string, string> text = name => MyUnityTool.FindChild(hud, name).GetComponent<Text>().text;
+        Assert.True(shown("ImageAccelerateCD"));
+        Assert.True(shown("SkillCDBg"));
+        Assert.Equal("4s", text("SkillTextCD"));
+        Assert.False(MyUnityTool.FindChild(hud, "BtnSkill").GetComponent<Button>().interactable);
+        Assert.True(shown("ImgForbidenSkill"));
+        Assert.False(shown("ImgForbidenMove"));
+        Assert.Equal(new[] { "3", "1" }, new[] { text("TextKillCnt"), text("TextDeadCnt") });
+        Assert.Equal(3.0, lua.GetValue("Results.kills"));
+        Assert.True(shown("NotifyText"));
+        Assert.Equal("[blue]p2:text1", text("TextNotify"));
+        Assert.Equal("gather", MyUnityTool.FindChild(hud, "NotifyIcon").GetComponent<OverrideImage>().sprite.name);
+        Assert.Equal("1", lua.GetValue("Results.sounds"));
+        var satellites = Singleton<ModelManager>.Instance.GetModelUnit(1).m_kListSatelliteInfo;
+        Assert.Equal(2, satellites.Count);
+        Assert.False(satellites[0].m_bShouldDestroy);
+        Assert.True(satellites[1].m_bShouldDestroy);
+        Assert.Equal("2", text("TextNowIceBulletCount"));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
 }
