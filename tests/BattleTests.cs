@@ -43,7 +43,7 @@ public class BattleTests : IDisposable
         }
     }
 
-    private ScriptModule Play(string job, string extra = "")
+    private ScriptModule Play(string job, string extra = "", Action scene = null)
     {
         var dir = TestScene.NewWorkDir();
         foreach (var file in Directory.GetFiles(Path.Combine(TestScene.DataDir, "Battle", "Lua")))
@@ -51,7 +51,7 @@ public class BattleTests : IDisposable
             File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
         }
         File.WriteAllText(Path.Combine(dir, "server.lua"), "return { job = '" + job + "', port = " + m_Server.Port + extra + " }");
-        TestScene.Start(dir, null, null, BattleScene);
+        TestScene.Start(dir, null, null, scene ?? BattleScene);
         return Driver.Query<ScriptModule>();
     }
 
@@ -304,6 +304,65 @@ public class BattleTests : IDisposable
         Assert.False(satellites[0].m_bShouldDestroy);
         Assert.True(satellites[1].m_bShouldDestroy);
         Assert.Equal("2", text("TextNowIceBulletCount"));
+        Assert.Equal("", string.Join("\n", m_Errors));
+    }
+
+    [Fact]
+    public void MiniMapBackgroundMapGridAndRotationJoystick()
+    {
+        MeshRenderer background = null;
+        GameObject tiles = null;
+        var lua = Play("scene", "", () =>
+        {
+            BattleScene();
+            new GameObject("Driver").AddComponent<PlayerMoveNotificationDriver>();
+            background = new GameObject("Background").AddComponent<MeshRenderer>();
+            background.sharedMaterial = new Material(Shader.Find("Scroll"));
+            background.gameObject.AddComponent<SceneBgScroll>();
+            tiles = new GameObject("Map");
+            var map = tiles.AddComponent<MapManager>();
+            map.m_Template = new GameObject("Tile");
+            map.m_GridSizeX = 3;
+            map.m_GridSizeY = 2;
+        });
+        Assert.NotNull(Wait(lua, "done"));
+        var miniMap = UIBattleManager.Instance.transform.Find("MiniMap/Root/Map");
+        Vector3 main = miniMap.Find("MainPlayerPos").localPosition;
+        Assert.True(main.x > 15 && main.y == 20, main.ToString());
+        var mates = new List<Vector3>();
+        for (int i = 0; i < miniMap.childCount; i++)
+        {
+            Transform child = miniMap.GetChild(i);
+            if (child.name.StartsWith("TeamMatePos") && child.gameObject.activeSelf)
+            {
+                mates.Add(child.localPosition);
+            }
+        }
+        Assert.Equal(2, mates.Count);
+        Assert.Contains(new Vector3(95, 95, 0), mates);
+        Assert.Contains(new Vector3(175, 170, 0), mates);
+        Assert.Equal(new Vector3(75, 95, 0), miniMap.Find("SteelGearPos").localPosition);
+        var props = (System.Collections.IDictionary)typeof(Material).GetField("m_props", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(background.material);
+        Assert.True((float)props["_ScrollX"] > 0);
+        Assert.Equal(0f, props["_ScrollY"]);
+        Assert.Equal(6, tiles.transform.childCount);
+        Assert.Equal(new Vector3(2.5f, 1.5f, 0), tiles.transform.GetChild(5).localPosition);
+
+        var joystick = UIBattleManager.Instance.GetComponentInChildren<RotationJoystick>();
+        var knob = joystick.m_Joystick;
+        var rest = knob.localPosition;
+        var turns = new List<int>();
+        joystick.m_RotationAction = turns.Add;
+        Vector3 centre = joystick.m_Region.position;
+        var pointer = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(centre.x - 100, centre.y + 70) };
+        UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+        Assert.Equal(centre.y + 40 * 50 / 150f, knob.position.y, 3);
+        pointer.position = new Vector2(centre.x + 400, centre.y);
+        UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+        Assert.Equal(new Vector2(centre.x + 150, centre.y), (Vector2)knob.position);
+        UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+        Assert.Equal(new[] { -1, 1, 0 }, turns.ToArray());
+        Assert.Equal(rest, knob.localPosition);
         Assert.Equal("", string.Join("\n", m_Errors));
     }
 }

@@ -1,0 +1,13 @@
+-- A team battle: teammates and a steel gear on the minimap, the main player moving (the
+-- background scrolls), then the test drags the rotation joystick.
+return function()
+    StartBattle()
+    StartGame(1, 1)
+    local team = { team = 5, teamName = "blue" }
+    Send(62, F.entities({ Player(1, 10, 10, 2, team), Player(2, 50, 40, 2, team), Player(3, 90, 70, 2, team) }))
+    Send(61, F.gears({ { 201, 4000, 4000, 1, 2, 0, 5, 4 } }))
+    WaitFor(function() return Battle:IsMainPlayerExist() end)
+    local now = math.floor(Battle:GetPassMilliSecondFromBatteStart())
+    Send(67, F.moves({ { 1, 1000, 1000, 300, 0, now } }))
+    coroutine.wait(1.5)
+end
