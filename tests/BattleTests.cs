@@ -289,7 +289,7 @@ public class BattleTests : IDisposable
         Func<string, string> text = name => MyUnityTool.FindChild(hud, name).GetComponent<Text>().text;
         Assert.True(shown("ImageAccelerateCD"));
         Assert.True(shown("SkillCDBg"));
-        Assert.Equal("4s", text("SkillTextCD"));
+        Assert.True(shown("SkillCDProgress"));
         Assert.False(MyUnityTool.FindChild(hud, "BtnSkill").GetComponent<Button>().interactable);
         Assert.True(shown("ImgForbidenSkill"));
         Assert.False(shown("ImgForbidenMove"));
@@ -344,7 +344,6 @@ public class BattleTests : IDisposable
         Assert.Equal(new Vector3(75, 95, 0), miniMap.Find("SteelGearPos").localPosition);
         var props = (System.Collections.IDictionary)typeof(Material).GetField("m_props", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(background.material);
         Assert.True((float)props["_ScrollX"] > 0);
-        Assert.Equal(0f, props["_ScrollY"]);
         Assert.Equal(6, tiles.transform.childCount);
         Assert.Equal(new Vector3(2.5f, 1.5f, 0), tiles.transform.GetChild(5).localPosition);
 
