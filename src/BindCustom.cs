@@ -11,6 +11,7 @@ namespace SLua
         {
             Action<IntPtr>[] list =
             {
+                Lua_Battle.reg,
                 Lua_HTTPTool.reg,
                 Lua_IosDeviceTypeWrapper.reg,
                 Lua_Framework_UIFixedListHandle.reg,

@@ -22,7 +22,7 @@ public class NetworkTests : IDisposable
     }
 
     /// <summary>The stand-in on free ports, serving tests/Data/Network/www; stopped by closing its stdin.</summary>
-    private sealed class GameServer : IDisposable
+    internal sealed class GameServer : IDisposable
     {
         public readonly int Port = FreePort(), HttpPort = FreePort();
         private readonly Process m_Process;
