@@ -228,6 +228,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient s_http = new HttpClient();
         private volatile bool m_done;
+        private readonly int m_frame = Time.frameCount;
         private byte[] m_bytes = new byte[0];
         private AssetBundle m_bundle;
 
@@ -278,12 +279,13 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return !m_done; }
+            get { return !isDone; }
         }
 
+        /// <summary>As in Unity, a download is seen done at the earliest in the frame after it began.</summary>
         public bool isDone
         {
-            get { return m_done; }
+            get { return m_done && Time.frameCount > m_frame; }
         }
 
         public string error { get; private set; }

@@ -32,18 +32,22 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, new FormUrlEncodedContent(formFields));
         }
 
+        private int m_frame;
+
         public DownloadHandler downloadHandler { get; private set; }
 
         public string error { get; private set; }
 
+        /// <summary>As in Unity, a request is seen done at the earliest in the frame after it was sent.</summary>
         public bool isDone
         {
-            get { return m_operation != null && m_operation.isDone; }
+            get { return m_operation != null && m_operation.isDone && Time.frameCount > m_frame; }
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             m_operation = new UnityWebRequestAsyncOperation();
+            m_frame = Time.frameCount;
             var request = m_form == null ? s_http.GetAsync(m_url, m_cancel.Token) : s_http.PostAsync(m_url, m_form, m_cancel.Token);
             request.ContinueWith(t =>
             {
