@@ -327,8 +327,8 @@ public class BattleTests : IDisposable
         });
         Assert.NotNull(Wait(lua, "done"));
         var miniMap = UIBattleManager.Instance.transform.Find("MiniMap/Root/Map");
-        Vector3 main = miniMap.Find("MainPlayerPos").localPosition;
-        Assert.True(main.x > 15 && main.y == 20, main.ToString());
+        Assert.True(TestScene.RunUntil(() => miniMap.Find("MainPlayerPos").localPosition.x > 15, 5));
+        Assert.Equal(20, miniMap.Find("MainPlayerPos").localPosition.y);
         var mates = new List<Vector3>();
         for (int i = 0; i < miniMap.childCount; i++)
         {

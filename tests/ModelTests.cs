@@ -56,6 +56,52 @@ public class ModelTests
     }
 
     [Fact]
+    public void ModelManagerCreatesMovesAndDestroysModelsDefersTheDestroyOfOneLoadingAndPoolsFood()
+    {
+        StartBattleScene();
+        var manager = Singleton<ModelManager>.Instance;
+        var loading = new BattleMSG.Entity { entityId = 72, skinId = 1, heroID = 1 };
+        loading.blocks = new BattleMSG.EntityBlock[0];
+        manager.CreateEntityModelUnit(loading);
+        manager.CreateModel(72, null);
+        manager.DestroyModel(72);
+        Assert.Equal(ModelState.DestroyWhenLoading, manager.GetModelUnit(72).state);
+        Assert.True(TestScene.RunUntil(() => !manager.IsModelUnitExsit(72)));
+        EngineLoop.RunFrame();
+        Assert.Empty(MySceneManager.Instance.PlayerRoot.GetComponentsInChildren<Model>());
+
+        var entity = new BattleMSG.Entity { entityId = 71, skinId = 1, heroID = 1, roleName = "cell" };
+        entity.blocks = new[] { new BattleMSG.EntityBlock { x = 0, y = 0 }, new BattleMSG.EntityBlock { x = 1, y = 0 } };
+        manager.CreateEntityModelUnit(entity);
+        bool created = false;
+        manager.CreateModel(71, () => created = true);
+        Assert.True(TestScene.RunUntil(() => created));
+        var model = manager.GetModel(71);
+        Assert.Same(MySceneManager.Instance.PlayerRoot, model.transform.parent);
+        Assert.Equal(ModelState.Loaded, manager.GetModelUnit(71).state);
+        manager.SetModelPosition(71, 3, 4, 0, false);
+        Assert.Equal(new Vector3(3, 4), (Vector3)(Vector2)manager.GetModelPosition(71));
+        Assert.Single(MySceneManager.Instance.PlayerRoot.GetComponentsInChildren<Model>());
+
+        manager.DestroyModel(71);
+        EngineLoop.RunFrame();
+        Assert.False(model);
+        Assert.False(manager.IsModelUnitExsit(71));
+
+        manager.CreateModelUnit(73, EntityType.Food, EntityType.Food);
+        created = false;
+        manager.CreateModel(73, () => created = true);
+        Assert.True(TestScene.RunUntil(() => created));
+        var food = manager.GetModel(73).gameObject;
+        manager.DestroyModel(73);
+        Assert.Equal(MySceneManager.Instance.FoodCacheRoot.position, food.transform.position);
+        manager.CreateModelUnit(74, EntityType.Food, EntityType.Food);
+        manager.CreateModel(74, null);
+        Assert.Same(food, manager.GetModel(74).gameObject);
+        manager.DestroyAllModel();
+    }
+
+    [Fact]
     public void SceneRootsAreFoundOrMadeAndTheMapSizeScalesTheMapRoot()
     {
         StartBattleScene();

@@ -6,7 +6,7 @@ return function()
     local team = { team = 5, teamName = "blue" }
     Send(62, F.entities({ Player(1, 10, 10, 2, team), Player(2, 50, 40, 2, team), Player(3, 90, 70, 2, team) }))
     Send(61, F.gears({ { 201, 4000, 4000, 1, 2, 0, 5, 4 } }))
-    WaitFor(function() return Battle:IsMainPlayerExist() end)
+    WaitFor(function() return Battle:IsMainPlayerExist() and Battle:GetPlayerPosition(1).x > 0 end)
     local now = math.floor(Battle:GetPassMilliSecondFromBatteStart())
     Send(67, F.moves({ { 1, 1000, 1000, 300, 0, now } }))
     coroutine.wait(1.5)
