@@ -51,19 +51,8 @@ public class BattleTests : IDisposable
             File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
         }
         File.WriteAllText(Path.Combine(dir, "server.lua"), "return { job = '" + job + "', port = " + m_Server.Port + extra + " }");
-        TestScene.Start(dir, null, null, scene ?? BattleScene);
+        TestScene.Start(dir, null, null, scene);
         return Driver.Query<ScriptModule>();
-    }
-
-    /// <summary>The battle scene: the scene camera, the scene roots and the scrolling background.</summary>
-    private static void BattleScene()
-    {
-        var camera = new GameObject("SceneCamera").AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.cullingMask = 1 << Setting.LYAER_SCENE;
-        var scene = new GameObject("MySceneManager");
-        new GameObject("SceneBgRoot").transform.SetParent(scene.transform);
-        scene.AddComponent<MySceneManager>();
     }
 
     private static object Wait(ScriptModule lua, string name, float seconds = 10)
@@ -219,12 +208,13 @@ public class BattleTests : IDisposable
     public void CameraFollowsTheMainPlayerAndZoomsWithItsRadiusAndTheViewArea()
     {
         var lua = Play("camera");
-        Camera camera = SingletonMonoBehaviour<CameraManager>.Instance.SceneCamera;
+        Camera camera = null;
         Model main = null;
         var sizes = new List<float>();
         foreach (var step in new[] { "spawned", "grown", "expanded", "restored" })
         {
             Assert.NotNull(Wait(lua, step));
+            camera = SingletonMonoBehaviour<CameraManager>.Instance.SceneCamera;
             main = Singleton<ModelManager>.Instance.GetMainPlayerModel();
             sizes.Add(camera.orthographicSize - main.GetRadiusFromRotationCenterToBorder());
             lua.DoString("Results.go = '" + step + "'");
@@ -314,7 +304,6 @@ public class BattleTests : IDisposable
         GameObject tiles = null;
         var lua = Play("scene", "", () =>
         {
-            BattleScene();
             new GameObject("Driver").AddComponent<PlayerMoveNotificationDriver>();
             background = new GameObject("Background").AddComponent<MeshRenderer>();
             background.sharedMaterial = new Material(Shader.Find("Scroll"));

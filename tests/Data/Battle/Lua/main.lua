@@ -27,6 +27,8 @@ end
 
 -- Connects, opens the HUD and starts a battle on the connection.
 function StartBattle()
+    ResourceHelper.Instance:LoadGameObjectInstance("prefab/battlescene", function(go) Scene = go end)
+    WaitFor(function() return Scene ~= nil end)
     Net = NetManager.Create()
     local connected
     Net:AsyncConnect("127.0.0.1", Server.port, function(ok) connected = ok end, nil, nil, 2000)
