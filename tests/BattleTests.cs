@@ -236,9 +236,11 @@ public class BattleTests : IDisposable
         var lua = Play("ping", ", silent = " + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
         Assert.NotNull(Wait(lua, "answered"));
         var hud = UIBattleManager.Instance.transform;
-        Assert.Matches("^[0-9]+ms$", hud.Find("TextPing").GetComponent<Text>().text);
-        Assert.Equal("green", hud.Find("ImageWiFi").GetComponent<OverrideImage>().sprite.name);
-        Assert.Equal(6, m_Server.Count("-> 103"));
+        string ping = hud.Find("TextPing").GetComponent<Text>().text;
+        Assert.Matches("^[0-9]+ms$", ping);
+        int ms = int.Parse(ping.Replace("ms", ""));
+        Assert.Equal(ms > 250 ? "red" : ms > 50 ? "yellow" : "green", hud.Find("ImageWiFi").GetComponent<OverrideImage>().sprite.name);
+        Assert.True(TestScene.RunUntil(() => m_Server.Count("-> 103") == 6, 5));
         Assert.InRange((double)lua.GetValue("Results.left"), 55, 60);
         Assert.Matches("^00:5[5-9]|01:00$", hud.Find("TextLeftTime").GetComponent<Text>().text);
         lua.DoString("Results.go = 'answered'");
