@@ -24,11 +24,24 @@ public class NetworkTests : IDisposable
     /// <summary>The stand-in on free ports, serving tests/Data/Network/www; stopped by closing its stdin.</summary>
     internal sealed class GameServer : IDisposable
     {
-        public readonly int Port = FreePort(), HttpPort = FreePort();
-        private readonly Process m_Process;
+        public int Port, HttpPort;
+        private Process m_Process;
         private readonly List<string> m_Lines = new List<string>();
 
-        public GameServer(string rc4 = null)
+        /// <summary>Starts again on other ports when a port was taken (the UDP one is not checked beforehand).</summary>
+        public GameServer(string rc4 = null, string www = null)
+        {
+            for (int attempt = 0; attempt < 3 && Count("listening") == 0; ++attempt)
+            {
+                Port = FreePort();
+                HttpPort = FreePort();
+                Start(rc4, www ?? Path.Combine(TestScene.DataDir, "Network", "www"));
+                TestScene.RunUntil(() => Count("listening") == 1 || m_Process.HasExited);
+            }
+            Assert.True(Count("listening") == 1, "server did not start");
+        }
+
+        private void Start(string rc4, string www)
         {
             var config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
             var info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
@@ -38,7 +51,7 @@ public class NetworkTests : IDisposable
                 UseShellExecute = false,
             };
             info.ArgumentList.Add(Path.Combine(Boot.RepoRoot, "stubs", "GameServer", "bin", config, "net10.0", "GameServer.dll"));
-            foreach (var arg in new[] { "--port", Port.ToString(), "--http", HttpPort.ToString(), "--www", Path.Combine(TestScene.DataDir, "Network", "www") })
+            foreach (var arg in new[] { "--port", Port.ToString(), "--http", HttpPort.ToString(), "--www", www })
             {
                 info.ArgumentList.Add(arg);
             }
@@ -56,7 +69,6 @@ public class NetworkTests : IDisposable
                 }
             };
             m_Process.BeginOutputReadLine();
-            Assert.True(TestScene.RunUntil(() => Count("listening") == 1), "server did not start");
         }
 
         public int Count(string text)

@@ -205,59 +205,36 @@ public class SdkTests
         }
     }
 
-    private static int FreePort()
-    {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     [Fact]
     public void PortraitDownloadsOnceServesWaitingCallersAndReleasesItsCache()
     {
         var www = TestScene.NewWorkDir();
         System.IO.File.Copy(System.IO.Path.Combine(TestScene.DataDir, "Sdk", "portrait.png"), System.IO.Path.Combine(www, "portrait.png"));
-        int http = FreePort();
-        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "run --project " + System.IO.Path.Combine(Boot.RepoRoot, "stubs", "GameServer")
-            + " -- --port " + FreePort() + " --http " + http + " --www " + www) { RedirectStandardInput = true, RedirectStandardOutput = true };
-        using (var server = System.Diagnostics.Process.Start(start))
+        using (var server = new NetworkTests.GameServer(www: www))
         {
-            try
-            {
-                while (!server.StandardOutput.ReadLine().StartsWith("listening"))
-                {
-                }
-                TestScene.Start();
-                new GameObject("Portraits").AddComponent<SocialPlatformPortraitLoader>();
-                string url = "http://127.0.0.1:" + http + "/portrait.png";
-                var got = new List<Sprite>();
-                Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);
-                SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
-                SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
-                Assert.Empty(got);
-                Assert.True(TestScene.RunUntil(() => got.Count == 2));
-                Assert.Same(got[0], got[1]);
-                Assert.Equal(48, got[0].texture.width);
+            TestScene.Start();
+            new GameObject("Portraits").AddComponent<SocialPlatformPortraitLoader>();
+            string url = "http://127.0.0.1:" + server.HttpPort + "/portrait.png";
+            var got = new List<Sprite>();
+            Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            Assert.Empty(got);
+            Assert.True(TestScene.RunUntil(() => got.Count == 2));
+            Assert.Same(got[0], got[1]);
+            Assert.Equal(48, got[0].texture.width);
 
-                // Served from the cache: the file is no longer needed.
-                System.IO.File.Delete(System.IO.Path.Combine(www, "portrait.png"));
-                SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
-                Assert.Same(got[0], got[2]);
+            // Served from the cache: the file is no longer needed.
+            System.IO.File.Delete(System.IO.Path.Combine(www, "portrait.png"));
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            Assert.Same(got[0], got[2]);
 
-                SocialPlatformPortraitLoader.Release();
-                EngineLoop.RunFrame();
-                Assert.True(got[0] == null);
-                SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
-                Assert.True(TestScene.RunUntil(() => got.Count == 4));
-                Assert.Null((object)got[3]);
-            }
-            finally
-            {
-                server.StandardInput.Close();
-                server.WaitForExit(10000);
-            }
+            SocialPlatformPortraitLoader.Release();
+            EngineLoop.RunFrame();
+            Assert.True(got[0] == null);
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            Assert.True(TestScene.RunUntil(() => got.Count == 4));
+            Assert.Null((object)got[3]);
         }
     }
 }
