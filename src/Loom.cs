@@ -20,16 +20,11 @@ public static class Loom
 
         private void Update()
         {
+            Predicate<DelayedAction> due = delayed => delayed.time <= Time.time;
             lock (s_Actions)
             {
-                for (int i = s_Actions.Count - 1; i >= 0; --i)
-                {
-                    if (s_Actions[i].time <= Time.time)
-                    {
-                        m_Running.Add(s_Actions[i]);
-                        s_Actions.RemoveAt(i);
-                    }
-                }
+                m_Running.AddRange(s_Actions.FindAll(due));
+                s_Actions.RemoveAll(due);
             }
             for (int i = 0; i < m_Running.Count; ++i)
             {
@@ -83,7 +78,7 @@ public static class Loom
     {
         lock (s_Actions)
         {
-            s_Actions.Insert(0, new DelayedAction { action = action, time = Time.time + seconds });
+            s_Actions.Add(new DelayedAction { action = action, time = Time.time + seconds });
         }
     }
 }
