@@ -119,8 +119,8 @@ public static class Boot
     }
 
     /// <summary>
-    /// The boot scene: the Driver's GameObject with its serialized DriverConfig and the module
-    /// components, woken up together as a loaded scene would be.
+    /// The boot scene: the Driver's GameObject with its serialized DriverConfig, the module
+    /// components and the native side's receiver, woken up together as a loaded scene would be.
     /// </summary>
     public static Driver CreateScene(Action<Driver.DriverConfig> configure = null)
     {
@@ -139,6 +139,12 @@ public static class Boot
         {
             last = (Framework.Module)go.AddComponent(type);
         }
+        // The object the native side answers (named to it by Lua), kept across scenes with the Driver.
+        var receiver = new GameObject("NativeReceiver");
+        receiver.transform.SetParent(go.transform);
+        receiver.AddComponent<ChannelSDKNative2Local>();
+        receiver.AddComponent<RongCloud>();
+        receiver.AddComponent<PushNotificationReceiver>();
         Installed = false;
         last.OnInstalledEvent += () =>
         {

@@ -7,19 +7,13 @@ using Xunit;
 
 public class SdkTests
 {
-    /// <summary>Boots with the Lua main of tests/Data/Sdk/folder, the channel given and the native side's receiver object in the scene.</summary>
+    /// <summary>Boots with the Lua main of tests/Data/Sdk/folder and the channel given.</summary>
     private static ScriptModule Start(string folder, ChannelID channel = ChannelID.Official)
     {
         typeof(ChannelSDK).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         AndroidNative.Activity.Calls.Clear();
         AndroidNative.Activity.Notifications.Clear();
-        TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", folder), c => c._channelID = channel, null, () =>
-        {
-            var receiver = new GameObject("NativeReceiver");
-            receiver.AddComponent<ChannelSDKNative2Local>();
-            receiver.AddComponent<RongCloud>();
-            receiver.AddComponent<PushNotificationReceiver>();
-        });
+        TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", folder), c => c._channelID = channel);
         return Driver.Query<ScriptModule>();
     }
 
@@ -42,11 +36,11 @@ public class SdkTests
     [Fact]
     public void HeyiJoyChannelGoesThroughTheNativeSideAndPurchasesGetNoAnswer()
     {
-        AndroidNative.Activity.Account = null;
+        AndroidNative.Activity.Account = "{\"uid\":\"7\"}";
         AndroidNative.Activity.ChannelId = "heyi";
         AndroidNative.Activity.AppId = "app7";
         var script = Start("Channel", ChannelID.HeyiJoy);
-        Assert.True(TestScene.RunUntil(() => LuaLog(script) == "support:true;ids:heyi,app7;failed;logout;"));
+        Assert.True(TestScene.RunUntil(() => LuaLog(script) == "support:true;ids:heyi,app7;login:{\"uid\":\"7\"};logout;"));
         Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
         Assert.Contains("UploadCustomData|level|3", AndroidNative.Activity.Calls);
         Assert.Contains("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);
@@ -63,19 +57,19 @@ public class SdkTests
         AndroidNative.Activity.UnitySendMessage("NativeReceiver", "AndroidLogResp", "from java");
         EngineLoop.RunFrame();
         Application.logMessageReceived -= onLog;
-        Assert.Equal("support:true;ids:heyi,app7;failed;logout;logout;quit;", LuaLog(script));
+        Assert.Equal("support:true;ids:heyi,app7;login:{\"uid\":\"7\"};logout;logout;quit;", LuaLog(script));
         Assert.Equal("from java", logged);
     }
 
     [Theory]
-    [InlineData(ChannelID.Qihoo360)]
-    [InlineData(ChannelID.YY)]
-    public void NativeLoginAnswersTheLuaCallback(ChannelID channel)
+    [InlineData(ChannelID.Qihoo360, "{\"uid\":\"42\"}", "login:{\"uid\":\"42\"}")]
+    [InlineData(ChannelID.YY, null, "failed")]
+    public void NativeLoginAnswersTheLuaCallback(ChannelID channel, string account, string login)
     {
-        AndroidNative.Activity.Account = "{\"uid\":\"42\"}";
+        AndroidNative.Activity.Account = account;
         var script = Start("Channel", channel);
         Assert.True(TestScene.RunUntil(() => LuaLog(script).EndsWith("logout;")));
-        Assert.Equal("support:true;ids:,;login:{\"uid\":\"42\"};logout;", LuaLog(script));
+        Assert.Equal("support:true;ids:,;" + login + ";logout;", LuaLog(script));
         Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
         Assert.DoesNotContain("UploadCustomData|level|3", AndroidNative.Activity.Calls);
         Assert.DoesNotContain("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);

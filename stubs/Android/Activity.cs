@@ -7,11 +7,11 @@ namespace AndroidNative
 {
     public static class Activity
     {
-        /// <summary>Host setting: the login answer of the channel's login screen (its account data); null means login fails.</summary>
-        public static string Account;
+        /// <summary>Host setting (ANDROID_ACCOUNT): the login answer of the channel's login screen (its account data); null means login fails.</summary>
+        public static string Account = Environment.GetEnvironmentVariable("ANDROID_ACCOUNT");
 
-        /// <summary>Host settings: the ids from the APK's channel configuration.</summary>
-        public static string ChannelId = "", AppId = "";
+        /// <summary>Host settings (ANDROID_CHANNEL_ID, ANDROID_APP_ID): the ids from the APK's channel configuration.</summary>
+        public static string ChannelId = Environment.GetEnvironmentVariable("ANDROID_CHANNEL_ID") ?? "", AppId = Environment.GetEnvironmentVariable("ANDROID_APP_ID") ?? "";
 
         /// <summary>The push service's token for this install.</summary>
         public static readonly string DeviceToken = Guid.NewGuid().ToString("N");
