@@ -18,6 +18,7 @@ public static class Boot
     public static Type[] ModuleTypes =
     {
         typeof(ResourceModule),
+        typeof(PatchModule),
         typeof(SceneModule),
         typeof(NetModule),
         typeof(ShareSdkModule),
@@ -120,7 +121,8 @@ public static class Boot
 
     /// <summary>
     /// The boot scene: the Driver's GameObject with its serialized DriverConfig, the module
-    /// components and the native side's receiver, woken up together as a loaded scene would be.
+    /// components, the portrait loader and the native side's receiver, woken up together as a
+    /// loaded scene would be.
     /// </summary>
     public static Driver CreateScene(Action<Driver.DriverConfig> configure = null)
     {
@@ -139,6 +141,7 @@ public static class Boot
         {
             last = (Framework.Module)go.AddComponent(type);
         }
+        go.AddComponent<SocialPlatformPortraitLoader>();
         // The object the native side answers (named to it by Lua), kept across scenes with the Driver.
         var receiver = new GameObject("NativeReceiver");
         receiver.transform.SetParent(go.transform);

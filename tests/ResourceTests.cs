@@ -93,23 +93,14 @@ public class ResourceTests
     [Fact]
     public void ACachedListLackingABundleFallsBackToThePackagedList()
     {
-        var modules = Boot.ModuleTypes;
-        Boot.ModuleTypes = new List<Type>(modules) { typeof(PatchModule) }.ToArray();
-        try
+        TestScene.Start(bundlesDir: Bundles, beforeScene: () =>
         {
-            TestScene.Start(bundlesDir: Bundles, beforeScene: () =>
-            {
-                // A cached list that names a bundle the cache lacks.
-                Directory.CreateDirectory(Setting.CacheBundleRoot);
-                var extra = Path.Combine(TestScene.NewWorkDir(), "Bundles");
-                UnityEditor.BuildPipeline.BuildAssetBundles(extra, new[] { new UnityEditor.AssetBundleBuild { assetBundleName = "text/patched", assetNames = new[] { Path.Combine(Bundles, "text", "hello", "hello.txt") } } });
-                File.Copy(Path.Combine(extra, "Bundles"), Setting.CacheListFilePath);
-            });
-        }
-        finally
-        {
-            Boot.ModuleTypes = modules;
-        }
+            // A cached list that names a bundle the cache lacks.
+            Directory.CreateDirectory(Setting.CacheBundleRoot);
+            var extra = Path.Combine(TestScene.NewWorkDir(), "Bundles");
+            UnityEditor.BuildPipeline.BuildAssetBundles(extra, new[] { new UnityEditor.AssetBundleBuild { assetBundleName = "text/patched", assetNames = new[] { Path.Combine(Bundles, "text", "hello", "hello.txt") } } });
+            File.Copy(Path.Combine(extra, "Bundles"), Setting.CacheListFilePath);
+        });
         Assert.False(File.Exists(Setting.CacheListFilePath));
         Assert.Equal(Driver.LuaStateStartParam.CheckResFail.ToString(), Driver.Instance.Arg);
         var patch = Driver.Query<PatchModule>();

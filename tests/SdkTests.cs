@@ -207,7 +207,6 @@ public class SdkTests
         using (var server = new NetworkTests.GameServer(www: www))
         {
             TestScene.Start();
-            new GameObject("Portraits").AddComponent<SocialPlatformPortraitLoader>();
             string url = "http://127.0.0.1:" + server.HttpPort + "/portrait.png";
             var got = new List<Sprite>();
             Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);

@@ -232,7 +232,6 @@ public class UITests2
     public void ImageHandleFromLuaShowsThePortraitAtAUrl()
     {
         var image = OpenHandles().Find("Portrait").GetComponent<OverrideImage>();
-        new GameObject("Portraits").AddComponent<SocialPlatformPortraitLoader>();
         var url = new Uri(Path.Combine(TestScene.DataDir, "Sdk", "portrait.png")).AbsoluteUri;
         Lua("win.Portrait:SetSocialPortraitImage('', '" + url + "')");
         Assert.True(TestScene.RunUntil(() => image.sprite != null, 5));
