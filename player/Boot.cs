@@ -158,7 +158,7 @@ public static class Boot
         return driver;
     }
 
-    /// <summary>Runs frames until Application.Quit or the frame limit (0: none).</summary>
+    /// <summary>Runs frames until Application.Quit or the frame limit (0: none), then quits as Unity's player does.</summary>
     public static void Run(int frameLimit)
     {
         if (Application.targetFrameRate <= 0)
@@ -169,5 +169,6 @@ public static class Boot
         {
             EngineLoop.RunFrame();
         }
+        Application.Quit();
     }
 }

@@ -164,13 +164,12 @@ public class SdkTests
         var prefs = System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
         System.IO.File.WriteAllLines(prefs, new[] { "Username=u", "Password=p", "LoginRecord=r", "Volume=1" });
         new GameObject("Login").AddComponent<DeleteLoginRecord>();
-        EngineLoop.RunFrame();
-        Application.Quit();
+        Boot.Run(1);
         Assert.Equal(new[] { "Volume=1" }, System.IO.File.ReadAllLines(prefs));
     }
 
     [Fact]
-    public void QrScanSetsTheResultInItsWindowAndClosingEndsTheScanThread()
+    public void QrScanSetsTheResultInItsWindowAndTheRunsEndEndsTheScanThread()
     {
         var code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 160, Height = 160 } }.Write("room:4711");
         var image = System.IO.Path.Combine(TestScene.NewWorkDir(), "camera.pgm");
@@ -189,8 +188,7 @@ public class SdkTests
             Assert.Equal(160, scan.GetComponent<UnityEngine.UI.OverrideImage>().material.mainTexture.width);
 
             var thread = (System.Threading.Thread)typeof(ScanQRCode).GetField("m_kQRThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scan);
-            UnityEngine.Object.FindObjectOfType<UIWindow>().Close();
-            EngineLoop.RunFrame();
+            Boot.Run(1);
             Assert.False(thread.IsAlive);
         }
         finally

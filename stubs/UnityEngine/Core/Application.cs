@@ -98,7 +98,7 @@ namespace UnityEngine
                 logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 
-        /// <summary>Sends OnApplicationQuit, saves PlayerPrefs and sets EngineLoop.QuitRequested.</summary>
+        /// <summary>Sends OnApplicationQuit, destroys every object, saves PlayerPrefs and sets EngineLoop.QuitRequested.</summary>
         public static void Quit()
         {
             if (EngineLoop.QuitRequested)
@@ -108,6 +108,7 @@ namespace UnityEngine
                 if (b.m_awake && !b.m_destroyed && b.gameObject.activeInHierarchy)
                     EngineLoop.Send(b, "OnApplicationQuit");
             }
+            EngineLoop.DestroyAll();
             PlayerPrefs.Save();
             EngineLoop.QuitRequested = true;
         }

@@ -292,14 +292,20 @@ namespace UnityEngine
             return done();
         }
 
-        /// <summary>For tests and reboots of the host: destroys every object now, clears scenes and registries, resets Time.</summary>
-        public static void Reset()
+        /// <summary>Destroys every object of the scenes now (OnDisable, OnDestroy), as a quitting player does.</summary>
+        internal static void DestroyAll()
         {
             foreach (var go in Objects)
             {
                 if ((object)go.transform.m_parent == null)
                     Object.DestroyImmediate(go);
             }
+        }
+
+        /// <summary>For tests and reboots of the host: destroys every object now, clears scenes and registries, resets Time.</summary>
+        public static void Reset()
+        {
+            DestroyAll();
             s_objects.Clear();
             s_behaviours.Clear();
             Coroutines.Clear();
