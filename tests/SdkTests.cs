@@ -91,15 +91,17 @@ public class SdkTests
         var script = Start("RongCloud");
         Assert.True(TestScene.RunUntil(() => LuaLog(script).Contains("J2U_OnJoinChatRoom")));
         var lines = LuaLog(script).TrimEnd('\n').Split('\n');
-        Assert.Equal(12, lines.Length);
+        Assert.Equal(14, lines.Length);
         Assert.StartsWith("J2U_OnSendMessageSuccess={\"conversationType\":1,\"msgDir\":1,\"msgID\":", lines[0]);
-        Assert.Contains("\"msgContent\":\"again\"", lines[2]);
-        Assert.DoesNotContain("hello", lines[2]);
-        Assert.Contains("\"msgContent\":\"hello\"", lines[3]);
-        Assert.DoesNotContain("again", lines[3]);
-        Assert.Equal(new[] { "J2U_OnGetUnReadCountByUserID=0", "J2U_OnClearMessagesUnreadStatus=u2", "J2U_OnGetTotalUnReadCount=0" }, lines[5..8]);
-        Assert.Contains("\"msgContent\":\"again\"", lines[8]);
-        Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[9..]);
+        Assert.StartsWith("J2U_OnReceiveMessage={\"conversationType\":1,\"msgDir\":2,", lines[3]);
+        Assert.Contains("\"msgContent\":\"note\"", lines[3]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[4]);
+        Assert.DoesNotContain("hello", lines[4]);
+        Assert.Contains("\"msgContent\":\"hello\"", lines[5]);
+        Assert.DoesNotContain("again", lines[5]);
+        Assert.Equal(new[] { "J2U_OnGetUnReadCountByUserID=1", "J2U_OnClearMessagesUnreadStatus=u1", "J2U_OnGetTotalUnReadCount=0" }, lines[7..10]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[10]);
+        Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[11..]);
     }
 
     [Fact]

@@ -14,6 +14,11 @@ namespace Framework
         private static int testMsgId = 1;
         public static void AndroidRongCloudInit(string appKey, string receiveObj)
         {
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                currentActivity.Call("AndroidRongCloudInit", new object[] { appKey, receiveObj });
+            }
         }
 
         /// <summary>

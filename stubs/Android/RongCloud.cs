@@ -1,4 +1,4 @@
-// Stand-in for the RongCloud chat client on the Android side: a local message store answering the activity's RongCloud methods with J2U_*/N2L_* replies.
+// Stand-in for the RongCloud chat client on the Android side: a local message store answering the activity's RongCloud methods with J2U_*/N2L_* replies to the receiver named at init; a message to oneself comes back as received.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -8,8 +8,10 @@ namespace AndroidNative
     internal static class RongCloud
     {
         private static readonly List<Dictionary<string, object>> s_messages = new List<Dictionary<string, object>>();
-        private static bool s_connected;
+        private static readonly HashSet<Dictionary<string, object>> s_unread = new HashSet<Dictionary<string, object>>();
+        private static bool s_connected, s_listening;
         private static int s_lastId;
+        private static string s_receiver;
 
         private static IEnumerable<Dictionary<string, object>> With(string target)
         {
@@ -21,12 +23,23 @@ namespace AndroidNative
             return JsonSerializer.Serialize(o);
         }
 
+        private static void Reply(string method, string message)
+        {
+            if (s_receiver == null)
+                UnityEngine.Debug.LogWarning("RongCloud reply " + method + " dropped: AndroidRongCloudInit was not called");
+            else
+                Activity.UnitySendMessage(s_receiver, method, message);
+        }
+
         internal static bool Call(string method, object[] a)
         {
             lock (s_messages)
             {
                 switch (method)
                 {
+                    case "AndroidRongCloudInit":
+                        s_receiver = (string)a[1];
+                        break;
                     case "AndroidRongCloudConnect":
                         s_connected = true;
                         break;
@@ -34,6 +47,7 @@ namespace AndroidNative
                         s_connected = false;
                         break;
                     case "AndroidRongCloudSetOnReceiveMsgListener":
+                        s_listening = true;
                         break;
                     case "AndroidRongCloudSendMessage":
                         if (!s_connected)
@@ -44,37 +58,48 @@ namespace AndroidNative
                             { "senderName", a[4] }, { "senderHeadIcon", a[5] }, { "sendTime", System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }, { "targetID", a[3] },
                         };
                         s_messages.Add(msg);
-                        Activity.Reply("J2U_OnSendMessageSuccess", Json(msg));
+                        Reply("J2U_OnSendMessageSuccess", Json(msg));
+                        if ((string)a[3] == (string)a[2])
+                        {
+                            // Sent to the connected user's own id: the server delivers it back, unread until read.
+                            var got = new Dictionary<string, object>(msg) { ["msgDir"] = 2, ["msgID"] = ++s_lastId };
+                            s_messages.Add(got);
+                            s_unread.Add(got);
+                            if (s_listening)
+                                Reply("J2U_OnReceiveMessage", Json(got));
+                        }
                         break;
                     case "AndroidRongCloudGetLastestMessage":
-                        Activity.Reply("J2U_OnGetLastestMessageByUserID", Json(With((string)a[0]).Take((int)a[1])));
+                        Reply("J2U_OnGetLastestMessageByUserID", Json(With((string)a[0]).Take((int)a[1])));
                         break;
                     case "AndroidRongCloudGetHistoryMessage":
-                        Activity.Reply("J2U_OnGetHistoryMessageByUserID", Json(With((string)a[0]).Where(m => (int)m["msgID"] < (int)a[1]).Take((int)a[2])));
+                        Reply("J2U_OnGetHistoryMessageByUserID", Json(With((string)a[0]).Where(m => (int)m["msgID"] < (int)a[1]).Take((int)a[2])));
                         break;
                     case "AndroidRongCloudGetConversationLastestMsgIDByUserID":
-                        Activity.Reply("J2U_OnGetConversationLastestMsgIDByUserID", (With((string)a[0]).Select(m => (int)m["msgID"]).FirstOrDefault(-1)).ToString());
+                        Reply("J2U_OnGetConversationLastestMsgIDByUserID", (With((string)a[0]).Select(m => (int)m["msgID"]).FirstOrDefault(-1)).ToString());
                         break;
                     case "AndroidRongCloudGetUnReadCountByUserID":
+                        Reply("J2U_OnGetUnReadCountByUserID", With((string)a[0]).Count(s_unread.Contains).ToString());
+                        break;
                     case "AndroidRongCloudGetTotalUnReadCount":
-                        // Only sent messages are stored (nothing arrives from a server), and those are never unread.
-                        Activity.Reply(method == "AndroidRongCloudGetTotalUnReadCount" ? "J2U_OnGetTotalUnReadCount" : "J2U_OnGetUnReadCountByUserID", "0");
+                        Reply("J2U_OnGetTotalUnReadCount", s_messages.Count(s_unread.Contains).ToString());
                         break;
                     case "AndroidRongCloudClearMessagesUnreadStatus":
-                        Activity.Reply("J2U_OnClearMessagesUnreadStatus", (string)a[0]);
+                        s_unread.ExceptWith(With((string)a[0]));
+                        Reply("J2U_OnClearMessagesUnreadStatus", (string)a[0]);
                         break;
                     case "AndroidRongCloudClearMessagesByUserID":
                     case "L2N_RongClouDeleteConversationByUserID":
                         s_messages.RemoveAll(m => (string)m["targetID"] == (string)a[0]);
                         if (method == "AndroidRongCloudClearMessagesByUserID")
-                            Activity.Reply("J2U_OnClearMessagesByUserID", (string)a[0]);
+                            Reply("J2U_OnClearMessagesByUserID", (string)a[0]);
                         break;
                     case "L2N_RongCloudGetConversationList":
                         var latest = s_messages.AsEnumerable().Reverse().GroupBy(m => (string)m["targetID"]).Select(g => g.First());
-                        Activity.Reply("N2L_OnGetConversationList", Json(latest));
+                        Reply("N2L_OnGetConversationList", Json(latest));
                         break;
                     case "joinChatRoom":
-                        Activity.Reply("J2U_OnJoinChatRoom", (string)a[0]);
+                        Reply("J2U_OnJoinChatRoom", (string)a[0]);
                         break;
                     default:
                         return false;
