@@ -121,7 +121,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void ShareResultReachesLuaOnceAndNeverSucceedsOffline()
+    public void ShareResultReachesLuaOnceAndSucceedsOnlyOnASetUpPlatform()
     {
         var script = Start("Share");
         var set = cn.sharesdk.unity3d.ShareSDK.Shared.GetDevInfoSet();
@@ -130,7 +130,11 @@ public class SdkTests
         Assert.NotNull(cn.sharesdk.unity3d.ShareSDK.Shared.showUserHandler);
         Assert.Equal("10,21,www.baidu.com", script.GetValue("candy"));
         EngineLoop.RunFrames(2);
-        Assert.Equal("2,22,error_msg=WeChat cannot be reached;", LuaLog(script));
+        Assert.Equal("1,6,;", LuaLog(script));
+        Assert.Equal("url", cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1]["titleUrl"]);
+        script.DoString("ShareSdkWraper.OnShareResultHandler(onShare) ShareSdkWraper.DoShare(23, '', '', '', '', '', '', '', '', '')");
+        EngineLoop.RunFrames(2);
+        Assert.Equal("1,6,;2,23,error_msg=WeChatMoments is not set up;", LuaLog(script));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the ShareSDK Unity plugin (cn.sharesdk.unity3d): platform set-up and the share editor; posting needs the platform's servers, out of reach here, so a share answers Fail.
+// Stand-in for the ShareSDK Unity plugin (cn.sharesdk.unity3d): platform set-up and the share editor; a share to an enabled, set-up platform succeeds and is kept in Shares, one not set up fails.
 using System.Collections;
+using System.Collections.Generic;
 
 namespace cn.sharesdk.unity3d
 {
@@ -97,6 +98,9 @@ namespace cn.sharesdk.unity3d
 
         public EventHandler shareHandler, authHandler, showUserHandler;
 
+        /// <summary>The content of every share that succeeded, in order.</summary>
+        public readonly List<Hashtable> Shares = new List<Hashtable>();
+
         private readonly DevInfoSet m_devInfo = new DevInfoSet();
         private string m_manager;
         private int m_lastReqID;
@@ -118,8 +122,11 @@ namespace cn.sharesdk.unity3d
             var d = m_devInfo;
             DevInfo info = System.Array.Find(new DevInfo[] { d.facebook, d.twitter, d.wechat, d.wechatMoments, d.qzone, d.sinaweibo },
                 i => i != null && i.Enable && i.type == (int)platform);
-            string error = m_manager == null ? "ShareSDK is not initialised" : info == null ? platform + " is not set up" : platform + " cannot be reached";
-            AndroidNative.Activity.Post(() => shareHandler?.Invoke(reqID, ResponseState.Fail, platform, new Hashtable { { "error_msg", error } }));
+            string error = m_manager == null ? "ShareSDK is not initialised" : info == null ? platform + " is not set up" : null;
+            if (error == null)
+                Shares.Add(content.m_params);
+            var data = error == null ? new Hashtable() : new Hashtable { { "error_msg", error } };
+            AndroidNative.Activity.Post(() => shareHandler?.Invoke(reqID, error == null ? ResponseState.Success : ResponseState.Fail, platform, data));
             return reqID;
         }
     }
