@@ -18,6 +18,7 @@ public static class Boot
     public static Type[] ModuleTypes =
     {
         typeof(ResourceModule),
+        typeof(PatchModule),
         typeof(SceneModule),
         typeof(NetModule),
         typeof(ShareSdkModule),
@@ -119,8 +120,9 @@ public static class Boot
     }
 
     /// <summary>
-    /// The boot scene: the Driver's GameObject with its serialized DriverConfig and the module
-    /// components, woken up together as a loaded scene would be.
+    /// The boot scene: the Driver's GameObject with its serialized DriverConfig, the module
+    /// components, the portrait loader and the native side's receiver, woken up together as a
+    /// loaded scene would be.
     /// </summary>
     public static Driver CreateScene(Action<Driver.DriverConfig> configure = null)
     {
@@ -139,6 +141,13 @@ public static class Boot
         {
             last = (Framework.Module)go.AddComponent(type);
         }
+        go.AddComponent<SocialPlatformPortraitLoader>();
+        // The object the native side answers (named to it by Lua), kept across scenes with the Driver.
+        var receiver = new GameObject("NativeReceiver");
+        receiver.transform.SetParent(go.transform);
+        receiver.AddComponent<ChannelSDKNative2Local>();
+        receiver.AddComponent<RongCloud>();
+        receiver.AddComponent<PushNotificationReceiver>();
         Installed = false;
         last.OnInstalledEvent += () =>
         {
@@ -149,7 +158,7 @@ public static class Boot
         return driver;
     }
 
-    /// <summary>Runs frames until Application.Quit or the frame limit (0: none).</summary>
+    /// <summary>Runs frames until Application.Quit or the frame limit (0: none), then quits as Unity's player does.</summary>
     public static void Run(int frameLimit)
     {
         if (Application.targetFrameRate <= 0)
@@ -160,5 +169,6 @@ public static class Boot
         {
             EngineLoop.RunFrame();
         }
+        Application.Quit();
     }
 }

@@ -7,19 +7,13 @@ using Xunit;
 
 public class SdkTests
 {
-    /// <summary>Boots with the Lua main of tests/Data/Sdk/folder, the channel given and the native side's receiver object in the scene.</summary>
+    /// <summary>Boots with the Lua main of tests/Data/Sdk/folder and the channel given.</summary>
     private static ScriptModule Start(string folder, ChannelID channel = ChannelID.Official)
     {
         typeof(ChannelSDK).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         AndroidNative.Activity.Calls.Clear();
         AndroidNative.Activity.Notifications.Clear();
-        TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", folder), c => c._channelID = channel, null, () =>
-        {
-            var receiver = new GameObject("NativeReceiver");
-            receiver.AddComponent<ChannelSDKNative2Local>();
-            receiver.AddComponent<RongCloud>();
-            receiver.AddComponent<PushNotificationReceiver>();
-        });
+        TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", folder), c => c._channelID = channel);
         return Driver.Query<ScriptModule>();
     }
 
@@ -42,11 +36,11 @@ public class SdkTests
     [Fact]
     public void HeyiJoyChannelGoesThroughTheNativeSideAndPurchasesGetNoAnswer()
     {
-        AndroidNative.Activity.Account = null;
+        AndroidNative.Activity.Account = "{\"uid\":\"7\"}";
         AndroidNative.Activity.ChannelId = "heyi";
         AndroidNative.Activity.AppId = "app7";
         var script = Start("Channel", ChannelID.HeyiJoy);
-        Assert.True(TestScene.RunUntil(() => LuaLog(script) == "support:true;ids:heyi,app7;failed;logout;"));
+        Assert.True(TestScene.RunUntil(() => LuaLog(script) == "support:true;ids:heyi,app7;login:{\"uid\":\"7\"};logout;"));
         Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
         Assert.Contains("UploadCustomData|level|3", AndroidNative.Activity.Calls);
         Assert.Contains("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);
@@ -63,19 +57,19 @@ public class SdkTests
         AndroidNative.Activity.UnitySendMessage("NativeReceiver", "AndroidLogResp", "from java");
         EngineLoop.RunFrame();
         Application.logMessageReceived -= onLog;
-        Assert.Equal("support:true;ids:heyi,app7;failed;logout;logout;quit;", LuaLog(script));
+        Assert.Equal("support:true;ids:heyi,app7;login:{\"uid\":\"7\"};logout;logout;quit;", LuaLog(script));
         Assert.Equal("from java", logged);
     }
 
     [Theory]
-    [InlineData(ChannelID.Qihoo360)]
-    [InlineData(ChannelID.YY)]
-    public void NativeLoginAnswersTheLuaCallback(ChannelID channel)
+    [InlineData(ChannelID.Qihoo360, "{\"uid\":\"42\"}", "login:{\"uid\":\"42\"}")]
+    [InlineData(ChannelID.YY, null, "failed")]
+    public void NativeLoginAnswersTheLuaCallback(ChannelID channel, string account, string login)
     {
-        AndroidNative.Activity.Account = "{\"uid\":\"42\"}";
+        AndroidNative.Activity.Account = account;
         var script = Start("Channel", channel);
         Assert.True(TestScene.RunUntil(() => LuaLog(script).EndsWith("logout;")));
-        Assert.Equal("support:true;ids:,;login:{\"uid\":\"42\"};logout;", LuaLog(script));
+        Assert.Equal("support:true;ids:,;" + login + ";logout;", LuaLog(script));
         Assert.Contains("UploadRoleData|{\"role\":1}", AndroidNative.Activity.Calls);
         Assert.DoesNotContain("UploadCustomData|level|3", AndroidNative.Activity.Calls);
         Assert.DoesNotContain("Purchase|{\"product\":\"gems\"}", AndroidNative.Activity.Calls);
@@ -97,15 +91,17 @@ public class SdkTests
         var script = Start("RongCloud");
         Assert.True(TestScene.RunUntil(() => LuaLog(script).Contains("J2U_OnJoinChatRoom")));
         var lines = LuaLog(script).TrimEnd('\n').Split('\n');
-        Assert.Equal(12, lines.Length);
+        Assert.Equal(14, lines.Length);
         Assert.StartsWith("J2U_OnSendMessageSuccess={\"conversationType\":1,\"msgDir\":1,\"msgID\":", lines[0]);
-        Assert.Contains("\"msgContent\":\"again\"", lines[2]);
-        Assert.DoesNotContain("hello", lines[2]);
-        Assert.Contains("\"msgContent\":\"hello\"", lines[3]);
-        Assert.DoesNotContain("again", lines[3]);
-        Assert.Equal(new[] { "J2U_OnGetUnReadCountByUserID=0", "J2U_OnClearMessagesUnreadStatus=u2", "J2U_OnGetTotalUnReadCount=0" }, lines[5..8]);
-        Assert.Contains("\"msgContent\":\"again\"", lines[8]);
-        Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[9..]);
+        Assert.StartsWith("J2U_OnReceiveMessage={\"conversationType\":1,\"msgDir\":2,", lines[3]);
+        Assert.Contains("\"msgContent\":\"note\"", lines[3]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[4]);
+        Assert.DoesNotContain("hello", lines[4]);
+        Assert.Contains("\"msgContent\":\"hello\"", lines[5]);
+        Assert.DoesNotContain("again", lines[5]);
+        Assert.Equal(new[] { "J2U_OnGetUnReadCountByUserID=1", "J2U_OnClearMessagesUnreadStatus=u1", "J2U_OnGetTotalUnReadCount=0" }, lines[7..10]);
+        Assert.Contains("\"msgContent\":\"again\"", lines[10]);
+        Assert.Equal(new[] { "J2U_OnJoinChatRoom=7", "J2U_OnClearMessagesByUserID=u2", "J2U_OnGetConversationLastestMsgIDByUserID=-1" }, lines[11..]);
     }
 
     [Fact]
@@ -125,7 +121,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void ShareResultReachesLuaOnceAndNeverSucceedsOffline()
+    public void ShareResultReachesLuaOnceAndSucceedsOnlyOnASetUpPlatform()
     {
         var script = Start("Share");
         var set = cn.sharesdk.unity3d.ShareSDK.Shared.GetDevInfoSet();
@@ -134,7 +130,11 @@ public class SdkTests
         Assert.NotNull(cn.sharesdk.unity3d.ShareSDK.Shared.showUserHandler);
         Assert.Equal("10,21,www.baidu.com", script.GetValue("candy"));
         EngineLoop.RunFrames(2);
-        Assert.Equal("2,22,error_msg=WeChat cannot be reached;", LuaLog(script));
+        Assert.Equal("1,6,;", LuaLog(script));
+        Assert.Equal("url", cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1]["titleUrl"]);
+        script.DoString("ShareSdkWraper.OnShareResultHandler(onShare) ShareSdkWraper.DoShare(23, '', '', '', '', '', '', '', '', '')");
+        EngineLoop.RunFrames(2);
+        Assert.Equal("1,6,;2,23,error_msg=WeChatMoments is not set up;", LuaLog(script));
     }
 
     [Fact]
@@ -170,13 +170,12 @@ public class SdkTests
         var prefs = System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
         System.IO.File.WriteAllLines(prefs, new[] { "Username=u", "Password=p", "LoginRecord=r", "Volume=1" });
         new GameObject("Login").AddComponent<DeleteLoginRecord>();
-        EngineLoop.RunFrame();
-        Application.Quit();
+        Boot.Run(1);
         Assert.Equal(new[] { "Volume=1" }, System.IO.File.ReadAllLines(prefs));
     }
 
     [Fact]
-    public void QrScanSetsTheResultInItsWindowAndClosingEndsTheScanThread()
+    public void QrScanSetsTheResultInItsWindowAndTheRunsEndEndsTheScanThread()
     {
         var code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 160, Height = 160 } }.Write("room:4711");
         var image = System.IO.Path.Combine(TestScene.NewWorkDir(), "camera.pgm");
@@ -195,8 +194,7 @@ public class SdkTests
             Assert.Equal(160, scan.GetComponent<UnityEngine.UI.OverrideImage>().material.mainTexture.width);
 
             var thread = (System.Threading.Thread)typeof(ScanQRCode).GetField("m_kQRThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scan);
-            UnityEngine.Object.FindObjectOfType<UIWindow>().Close();
-            EngineLoop.RunFrame();
+            Boot.Run(1);
             Assert.False(thread.IsAlive);
         }
         finally
@@ -213,7 +211,6 @@ public class SdkTests
         using (var server = new NetworkTests.GameServer(www: www))
         {
             TestScene.Start();
-            new GameObject("Portraits").AddComponent<SocialPlatformPortraitLoader>();
             string url = "http://127.0.0.1:" + server.HttpPort + "/portrait.png";
             var got = new List<Sprite>();
             Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);
