@@ -62,6 +62,11 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
 
+        public Rect rect
+        {
+            get { return m_rect; }
+        }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite { texture = texture, m_rect = rect };
@@ -122,6 +127,12 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value)
         {
             m_props[propertyName] = value;
+        }
+
+        public float GetFloat(string propertyName)
+        {
+            object v;
+            return m_props.TryGetValue(propertyName, out v) && v is float ? (float)v : 0;
         }
 
         public void SetColor(string propertyName, Color value)

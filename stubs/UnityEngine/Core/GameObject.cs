@@ -169,12 +169,26 @@ namespace UnityEngine
             return default(T);
         }
 
-        internal Component GetComponent(Type type)
+        public Component GetComponent(Type type)
         {
             foreach (var c in m_components)
             {
                 if (type.IsInstanceOfType(c))
                     return c;
+            }
+            return null;
+        }
+
+        /// <summary>By the name of the component's class or of one of its base classes.</summary>
+        public Component GetComponent(string type)
+        {
+            foreach (var c in m_components)
+            {
+                for (var t = c.GetType(); t != null; t = t.BaseType)
+                {
+                    if (t.Name == type)
+                        return c;
+                }
             }
             return null;
         }
