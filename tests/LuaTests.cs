@@ -70,6 +70,22 @@ public class LuaTests
     }
 
     [Fact]
+    public void EngineAndGameTypesAreNamedFromTheStartAndTakeArgumentsAsSLuaGivesThem()
+    {
+        Start("engine");
+        Assert.True(TestScene.RunUntil(() => Driver.Query<ScriptModule>() is ScriptModule m && m.IsInstallingDone()
+            && "again".Equals(m.GetValue("Results.arg"))));
+        var lua = Driver.Query<ScriptModule>();
+        Assert.Equal(1.0, lua.GetValue("Results.doubles"));
+        Assert.Equal(true, lua.GetValue("Results.byName"));
+        Assert.Equal(true, lua.GetValue("Results.byType"));
+        Assert.Equal(10.0, lua.GetValue("Results.y"));
+        Assert.Equal(32.0, lua.GetValue("Results.mask"));
+        EngineLoop.RunFrame();
+        Assert.Equal(5, GameObject.Find("made").layer);
+    }
+
+    [Fact]
     public void WaitAndNextResumeTheCallingCoroutineLaterOnTheMainThread()
     {
         var lua = Start("coroutines");

@@ -29,15 +29,7 @@ namespace SLua
                 {
                     continue;
                 }
-                Type[] types;
-                try
-                {
-                    types = asm.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(t => t != null).ToArray();
-                }
+                Type[] types = typesOf(asm);
                 var generated = new HashSet<string>(types.Where(t => typeof(LuaObject).IsAssignableFrom(t)).Select(t => t.Name));
                 foreach (var t in types)
                 {
@@ -47,6 +39,18 @@ namespace SLua
                         bindType(l, t);
                     }
                 }
+            }
+        }
+
+        internal static Type[] typesOf(Assembly asm)
+        {
+            try
+            {
+                return asm.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null).ToArray();
             }
         }
 
@@ -67,13 +71,21 @@ namespace SLua
         {
             var k = K(l);
             k.PushGlobalTable();
+            string path = null;
             foreach (string part in name.Split('.'))
             {
+                path = path == null ? part : path + "." + part;
                 k.PushString(part);
                 if (k.RawGet(-2) != KType.Table)
                 {
                     k.Pop(1);
                     k.NewTable();
+                    k.CreateTable(0, 2);
+                    k.RawGetInteger(Reg.Index, LuaState.get(l).findRef);
+                    k.SetField(-2, "__index");
+                    k.PushString(path);
+                    k.SetField(-2, "__namespace");
+                    k.SetMetaTable(-2);
                     k.PushString(part);
                     k.PushCopy(-2);
                     k.RawSet(-4);
@@ -454,14 +466,7 @@ namespace SLua
                     ta = (T[])checkObj(l, p);
                     return true;
                 case KType.Table:
-                    int n = (int)k.RawLen(p);
-                    ta = new T[n];
-                    for (int i = 0; i < n; i++)
-                    {
-                        k.RawGetInteger(p, i + 1);
-                        ta[i] = (T)checkVar(l, -1, typeof(T));
-                        k.Pop(1);
-                    }
+                    ta = (T[])checkVar(l, p, typeof(T[]));
                     return true;
                 default:
                     throw new Exception(string.Format("arg {0} expect array, got {1}", p, k.TypeName(p)));
@@ -545,6 +550,10 @@ namespace SLua
             {
                 return Enum.ToObject(t, integer(k, p));
             }
+            if (t == typeof(LayerMask))
+            {
+                return (LayerMask)(int)integer(k, p);
+            }
             if (t == typeof(float) || t == typeof(double) || t == typeof(decimal))
             {
                 return Convert.ChangeType(number(k, p), t);
@@ -592,10 +601,22 @@ namespace SLua
             {
                 return LuaDelegation.toDelegate(l, p, t);
             }
+            if (t.IsArray && lt == KType.Table)
+            {
+                p = k.AbsIndex(p);
+                var a = Array.CreateInstance(t.GetElementType(), (int)k.RawLen(p));
+                for (int i = 0; i < a.Length; i++)
+                {
+                    k.RawGetInteger(p, i + 1);
+                    a.SetValue(checkVar(l, -1, t.GetElementType()), i);
+                    k.Pop(1);
+                }
+                return a;
+            }
             if (t == typeof(byte[]))
             {
-                checkArray(l, p, out byte[] a);
-                return a;
+                checkArray(l, p, out byte[] bytes);
+                return bytes;
             }
             if (t == typeof(Type))
             {
@@ -625,13 +646,17 @@ namespace SLua
             {
                 name = k.ToString(p, false);
             }
-            Type t = name == null ? null : Type.GetType(name)
-                ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+            Type t = name == null ? null : findType(name);
             if (t == null)
             {
                 throw new Exception(string.Format("arg {0} expect Type, got {1}", p, name ?? k.TypeName(p)));
             }
             return t;
+        }
+
+        static Type findType(string name)
+        {
+            return Type.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
         }
 
         // Whether the value at p can be passed as t (overload choice).
@@ -651,9 +676,9 @@ namespace SLua
             switch (lt)
             {
                 case KType.Number:
-                    return t.IsEnum || t == typeof(decimal) || t.IsPrimitive && t != typeof(bool) && t != typeof(IntPtr) && t != typeof(UIntPtr);
+                    return t.IsEnum || t == typeof(decimal) || t == typeof(LayerMask) || t.IsPrimitive && t != typeof(bool) && t != typeof(IntPtr) && t != typeof(UIntPtr);
                 case KType.String:
-                    return t == typeof(string) || t == typeof(byte[]) || t == typeof(Type) || t == typeof(IntPtr);
+                    return t == typeof(string) || t == typeof(byte[]) || t == typeof(IntPtr) || t == typeof(Type) && findType(k.ToString(p, false)) != null;
                 case KType.Boolean:
                     return t == typeof(bool);
                 case KType.Function:
@@ -764,6 +789,9 @@ namespace SLua
                     break;
                 case IntPtr ip:
                     k.PushLightUserData(ip);
+                    break;
+                case LayerMask m:
+                    k.PushInteger(m.value);
                     break;
                 case Vector2 v2:
                     pushValue(l, v2);

@@ -106,7 +106,45 @@ namespace SLua
                 && !typeof(LuaVar).IsAssignableFrom(t) && t != typeof(UnityEngine.Vector2) && t != typeof(UnityEngine.Vector3);
         }
 
-        static string luaName(Type t)
+        static Dictionary<string, Type> names;
+
+        // The Lua names of the public types of the UnityEngine stand-in and of Assembly-CSharp, and
+        // of their namespaces (null), as SLua's generated bindings name them.
+        internal static Dictionary<string, Type> Names
+        {
+            get
+            {
+                if (names != null)
+                {
+                    return names;
+                }
+                var all = new Dictionary<string, Type>();
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    bool game = asm.GetName().Name == "Assembly-CSharp";
+                    if (!game && asm != typeof(LuaObject).Assembly)
+                    {
+                        continue;
+                    }
+                    foreach (var t in LuaObject.typesOf(asm))
+                    {
+                        if (!bindable(t) || typeof(LuaObject).IsAssignableFrom(t) || !game && !(t.Namespace ?? "").StartsWith("UnityEngine"))
+                        {
+                            continue;
+                        }
+                        string n = luaName(t);
+                        all[n] = t;
+                        for (int i = n.LastIndexOf('.'); i > 0; i = n.LastIndexOf('.', i - 1))
+                        {
+                            all.TryAdd(n.Substring(0, i), null);
+                        }
+                    }
+                }
+                return names = all;
+            }
+        }
+
+        internal static string luaName(Type t)
         {
             if (!t.IsGenericType)
             {
@@ -247,6 +285,11 @@ namespace SLua
             LuaObject.addMember(l, name, getter, setter, !isStatic);
         }
 
+        static bool isParams(ParameterInfo p)
+        {
+            return p.IsDefined(typeof(ParamArrayAttribute), false);
+        }
+
         // Calls the first overload whose parameter count and types fit the Lua arguments from `first` on.
         static LuaCSFunction call(MethodBase[] ms, int first, bool isStatic, Type valueType = null)
         {
@@ -264,7 +307,7 @@ namespace SLua
                 foreach (var m in ms)
                 {
                     var ps = m.GetParameters();
-                    if (argc > ps.Length || ps.Skip(argc).Any(p => !p.IsOptional))
+                    if (argc > ps.Length || ps.Skip(argc).Any(p => !p.IsOptional && !isParams(p)))
                     {
                         continue;
                     }
@@ -280,7 +323,8 @@ namespace SLua
                     var args = new object[ps.Length];
                     for (int i = 0; i < ps.Length; i++)
                     {
-                        args[i] = i < argc ? LuaObject.checkVar(l, first + i, ps[i].ParameterType) : Type.Missing;
+                        args[i] = i < argc ? LuaObject.checkVar(l, first + i, ps[i].ParameterType)
+                            : isParams(ps[i]) ? Array.CreateInstance(ps[i].ParameterType.GetElementType(), 0) : Type.Missing;
                     }
                     object r = m is ConstructorInfo c ? c.Invoke(args) : m.Invoke(self, args);
                     LuaObject.pushValue(l, true);
