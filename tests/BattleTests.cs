@@ -236,7 +236,7 @@ public class BattleTests : IDisposable
         var lua = Play("ping", ", silent = " + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
         Assert.NotNull(Wait(lua, "answered"));
         var hud = UIBattleManager.Instance.transform;
-        string ping = hud.Find("TextPing").GetComponent<Text>().text;
+        string ping = (string)lua.GetValue("Results.ping");
         Assert.Matches("^[0-9]+ms$", ping);
         int ms = int.Parse(ping.Replace("ms", ""));
         Assert.Equal(ms > 250 ? "red" : ms > 50 ? "yellow" : "green", hud.Find("ImageWiFi").GetComponent<OverrideImage>().sprite.name);
@@ -247,7 +247,7 @@ public class BattleTests : IDisposable
 
         Assert.NotNull(Wait(lua, "timedOut"));
         Assert.Equal(true, lua.GetValue("Results.netException"));
-        Assert.Equal("500ms", hud.Find("TextPing").GetComponent<Text>().text);
+        Assert.Equal("500ms", lua.GetValue("Results.slowPing"));
         Assert.True(hud.Find("BadNetTips").gameObject.activeSelf);
         lua.DoString("Results.go = 'timedOut'");
         Assert.NotNull(Wait(lua, "done"));
@@ -341,8 +341,6 @@ public class BattleTests : IDisposable
         var joystick = UIBattleManager.Instance.GetComponentInChildren<RotationJoystick>();
         var knob = joystick.m_Joystick;
         var rest = knob.localPosition;
-        var turns = new List<int>();
-        joystick.m_RotationAction = turns.Add;
         Vector3 centre = joystick.m_Region.position;
         var pointer = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(centre.x - 100, centre.y + 70) };
         UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
@@ -351,7 +349,7 @@ public class BattleTests : IDisposable
         UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
         Assert.Equal(new Vector2(centre.x + 150, centre.y), (Vector2)knob.position);
         UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
-        Assert.Equal(new[] { -1, 1, 0 }, turns.ToArray());
+        Assert.Equal("-1 1 0", lua.GetValue("Results.turns"));
         Assert.Equal(rest, knob.localPosition);
         Assert.Equal("", string.Join("\n", m_Errors));
     }

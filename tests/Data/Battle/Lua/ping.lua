@@ -1,5 +1,10 @@
 -- Pings answered by the server, server time asked for (and again on 104), the time left; then
--- pings to a server that never answers until the time-out; then game over (41).
+-- pings to a server that never answers until the time-out; then game over (41). The HUD's ping
+-- text as Lua reads it.
+local function hudText(name)
+    return UIBattleManager.Instance.transform:Find(name):GetComponent("Text").text
+end
+
 return function()
     StartBattle()
     Battle.m_PingInterval = 0.2
@@ -8,6 +13,7 @@ return function()
     Battle:ServerTimeReq()
     Send(104, "")
     coroutine.wait(1.5)
+    Results.ping = hudText("TextPing")
     Results.answered = true
     WaitFor(function() return Results.go == "answered" end)
     local silent, connected = NetManager.Create()
@@ -18,6 +24,7 @@ return function()
     WaitFor(function() return Results.timeout end)
     Results.netException = Battle.m_IsNetException
     coroutine.wait(1)
+    Results.slowPing = hudText("TextPing")
     Results.timedOut = true
     WaitFor(function() return Results.go == "timedOut" end)
     Battle.m_NetManager = Net

@@ -1,5 +1,5 @@
 -- A team battle: teammates and a steel gear on the minimap, the main player moving (the
--- background scrolls), then the test drags the rotation joystick.
+-- background scrolls); the HUD's rotation joystick joined to Lua, then the test drags it.
 return function()
     StartBattle()
     StartGame(1, 1)
@@ -10,4 +10,6 @@ return function()
     local now = math.floor(Battle:GetPassMilliSecondFromBatteStart())
     Send(67, F.moves({ { 1, 1000, 1000, 300, 0, now } }))
     coroutine.wait(1.5)
+    local joystick = UIBattleManager.Instance.transform:Find("RotationJoystick"):GetComponent("RotationJoystick")
+    joystick.m_RotationAction = function(turn) Results.turns = (Results.turns and Results.turns .. " " or "") .. turn end
 end
