@@ -77,6 +77,7 @@ public class LuaTests
             && "again".Equals(m.GetValue("Results.arg"))));
         var lua = Driver.Query<ScriptModule>();
         Assert.Equal(1.0, lua.GetValue("Results.doubles"));
+        Assert.Equal((double)Driver.LuaStateStartParam.CheckResFail, lua.GetValue("Results.nested"));
         Assert.Equal(true, lua.GetValue("Results.byName"));
         Assert.Equal(true, lua.GetValue("Results.byType"));
         Assert.Equal(10.0, lua.GetValue("Results.y"));

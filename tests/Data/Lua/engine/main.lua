@@ -1,6 +1,8 @@
 -- Engine and game types by their full names before any object was handed to Lua; components by
--- name and by type; a table for an array, a number for a LayerMask; Reboot with no modules.
+-- name and by type; nested types; a table for an array, a number for a LayerMask; Reboot with no
+-- modules.
 Results = { arg = Framework.Driver.Instance.Arg, doubles = 0 }
+Results.nested = Framework.Driver.LuaStateStartParam.CheckResFail
 local go = UnityEngine.GameObject("made")
 local clicks = go:AddComponent(UIPointerDoubleClickHandler)
 clicks.OnDoubleClick = function() Results.doubles = Results.doubles + 1 end
