@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The battle jobs, each run by the Lua main of tests/Data/Battle/Lua (job and port named in a
 /// server.lua written here) against the game-server stand-in, which sends back the frames the job
-/// sends it; the battle scene (camera, scene roots, background) is made here, as its scene would.
+/// sends it; the battle scene is the prefab the Lua main loads.
 /// </summary>
 public class BattleTests : IDisposable
 {
@@ -91,6 +91,7 @@ public class BattleTests : IDisposable
         random.GetRandom();
         Assert.Equal(random.GetRandom(), room.random.GetRandom());
         Assert.Equal(new Vector3(100, 80, 0), MySceneManager.m_MaxPosition);
+        Assert.Equal(new Vector3(1, 0.8f, 1), GameObject.Find("MapRoot").transform.localScale);
         Assert.Equal(4, SystemConfig.MaxSingleBlockSize);
         Assert.True(UIBattleManager.Instance.transform.Find("MiniMap/Root").gameObject.activeSelf);
         Assert.Equal("", string.Join("\n", m_Errors));
@@ -302,14 +303,9 @@ public class BattleTests : IDisposable
     [Fact]
     public void MiniMapBackgroundMapGridAndRotationJoystick()
     {
-        MeshRenderer background = null;
         GameObject tiles = null;
         var lua = Play("scene", "", () =>
         {
-            new GameObject("Driver").AddComponent<PlayerMoveNotificationDriver>();
-            background = new GameObject("Background").AddComponent<MeshRenderer>();
-            background.sharedMaterial = new Material(Shader.Find("Scroll"));
-            background.gameObject.AddComponent<SceneBgScroll>();
             tiles = new GameObject("Map");
             var map = tiles.AddComponent<MapManager>();
             map.m_Template = new GameObject("Tile");
@@ -333,7 +329,7 @@ public class BattleTests : IDisposable
         Assert.Contains(new Vector3(95, 95, 0), mates);
         Assert.Contains(new Vector3(175, 170, 0), mates);
         Assert.Equal(new Vector3(75, 95, 0), miniMap.Find("SteelGearPos").localPosition);
-        var props = (System.Collections.IDictionary)typeof(Material).GetField("m_props", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(background.material);
+        var props = (System.Collections.IDictionary)typeof(Material).GetField("m_props", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameObject.Find("SceneBg").GetComponent<MeshRenderer>().material);
         Assert.True((float)props["_ScrollX"] > 0);
         Assert.Equal(6, tiles.transform.childCount);
         Assert.Equal(new Vector3(2.5f, 1.5f, 0), tiles.transform.GetChild(5).localPosition);

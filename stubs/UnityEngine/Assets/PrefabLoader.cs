@@ -7,9 +7,9 @@
 //                                   assembly (e.g. [Framework.Waiting]). [RectTransform] turns the Transform into one;
 //                                   [Transform] selects it. A component a RequireComponent already added is reused.
 //   field = value                   a field (public or private) or settable property of the component above;
-//                                   "a.b = v" reaches into a nested [Serializable] object, "a.2.b = v" into element 2 of list a. Values: numbers, true/false,
+//                                   "a.b = v" reaches into a nested [Serializable] object, "a.2.b = v" into element 2 of list or array a. Values: numbers, true/false,
 //                                   enum names, text (\n is a newline), "x y [z [w]]" for Vector2/3/4, Color, Quaternion,
-//                                   Rect; a Sprite as "name width height" (blank); "@path" for the GameObject (or, by the field's type, its component) at that
+//                                   Rect; a Sprite as "name width height" (blank); a Material as its shader name; "@path" for the GameObject (or, by the field's type, its component) at that
 //                                   path below the root ("@" alone is the root); "null"; arrays and lists split on ';'.
 // The result is a template outside any scene: no Awake runs on it; Object.Instantiate makes live copies.
 using System;
@@ -114,7 +114,16 @@ namespace UnityEngine
                     return;
                 }
                 var inner = get();
-                if (inner == null)
+                int n;
+                if (type.IsArray && int.TryParse(names[i + 1], out n) && (inner == null || ((Array)inner).Length <= n))
+                {
+                    // "array.N.field = v": the array grows to hold element N.
+                    var grown = Array.CreateInstance(type.GetElementType(), n + 1);
+                    if (inner != null)
+                        ((Array)inner).CopyTo(grown, 0);
+                    set(inner = grown);
+                }
+                else if (inner == null)
                     set(inner = Object.NewInstance(type));
                 target = inner;
             }
@@ -127,8 +136,8 @@ namespace UnityEngine
             var list = target as IList;
             if (list != null && int.TryParse(name, out index))
             {
-                // "list.N.field = v": element N of a list, added (as a new element) when missing.
-                type = list.GetType().GetGenericArguments()[0];
+                // "list.N.field = v": element N of a list or array, added (as a new element) when missing.
+                type = list.GetType().IsArray ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
                 while (list.Count <= index)
                     list.Add(type.IsValueType ? Activator.CreateInstance(type) : null);
                 get = () => list[index];
@@ -188,6 +197,8 @@ namespace UnityEngine
                 sprite.name = w[0];
                 return sprite;
             }
+            if (type == typeof(Material) && !s.StartsWith("@"))
+                return new Material(Shader.Find(s));
             if (typeof(Object).IsAssignableFrom(type))
             {
                 var path = s.Substring(1).Trim('/');

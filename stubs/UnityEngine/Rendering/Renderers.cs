@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public partial class Renderer : Component
     {
+        [SerializeField]
         private Material m_material;
         private bool m_ownMaterial;
 
