@@ -187,7 +187,7 @@ public class SdkTests
         Environment.SetEnvironmentVariable("UNITY_WEBCAM", image);
         try
         {
-            TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", "Scan"), null, System.IO.Path.Combine(TestScene.DataDir, "Sdk", "Bundles"));
+            TestScene.Start(System.IO.Path.Combine(TestScene.DataDir, "Sdk", "Scan"));
             var script = Driver.Query<ScriptModule>();
             Assert.True(TestScene.RunUntil(() => script.GetValue("scanWindow.QR_RESULT") != null));
             Assert.Equal("room:4711", script.GetValue("scanWindow.QR_RESULT"));
