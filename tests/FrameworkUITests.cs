@@ -23,7 +23,7 @@ public class FrameworkUITests
         var image = Mapped<Image>(ResourceMapping.Type.Image, "atlas/icons:star");
         var button = Mapped<Button>(ResourceMapping.Type.Button, "atlas/icons:heart::star");
         var text = Mapped<Text>(ResourceMapping.Type.Font, "font/main");
-        var raw = Mapped<RawImage>(ResourceMapping.Type.Texture, "texture/bg");
+        var raw = Mapped<RawImage>(ResourceMapping.Type.Texture, "texture/loginbg");
         var module = Driver.Query<ResourceModule>();
         Assert.True(TestScene.RunUntil(() => raw.texture != null && text.font != null && image.sprite != null));
 

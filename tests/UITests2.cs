@@ -10,15 +10,19 @@ using Xunit;
 
 public class UITests2
 {
-    /// <summary>Boots the Driver with a Lua main that opens the handles window as `win`; returns the window.</summary>
-    private static Transform OpenHandles()
+    /// <summary>Boots the Driver with a Lua main that opens the handles window as `win`, then opens the window at path as `win`; returns it.</summary>
+    private static Transform OpenHandles(string path = null)
     {
         var data = Path.Combine(TestScene.DataDir, "UI2");
         TestScene.Start(Path.Combine(data, "Lua"), bundlesDir: Path.Combine(data, "Bundles"));
-        UIWindow window = null;
-        Assert.True(TestScene.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<UIWindow>()) != null, 5));
+        Assert.True(TestScene.RunUntil(() => Lua("return win") != null, 5));
+        if (path != null)
+        {
+            Lua("win = nil Framework.UIWindow.Open('" + path + "', function(w) win = w end)");
+            Assert.True(TestScene.RunUntil(() => Lua("return win") != null, 5));
+        }
         EngineLoop.RunFrame();
-        return window.transform;
+        return ((UIWindow)Lua("return win.window")).transform;
     }
 
     /// <summary>Runs Lua code in the game's Lua state; fails on a Lua error; gives what the code returned.</summary>
@@ -49,10 +53,11 @@ public class UITests2
     }
 
     [Fact]
-    public void GuideMaskFromLuaCutsItsHoleWhereLuaSaysAndSendsClicksOutsideItToLua()
+    public void GuideWindowFromLuaCutsItsMaskHoleSendsClicksOutsideItAndSizesItsTipAndDialog()
     {
-        var guide = OpenHandles().Find("Guide").GetComponent<FlexibleCutoutMask>();
-        Lua(@"local g = win.Guide
+        var window = OpenHandles("ui/guide");
+        var guide = window.Find("Mask").GetComponent<FlexibleCutoutMask>();
+        Lua(@"local g = win.Mask
             g.OnClick = function() note('guide') end
             g:UpdateMaskArea(UnityEngine.Vector2(200, 100), UnityEngine.Vector2(300, 200))
             g.showBlockMask = false");
@@ -68,39 +73,45 @@ public class UITests2
         Assert.True(guide.Raycast(new Vector2(-300, 0), null));
         Send(guide.transform, ExecuteEvents.pointerClickHandler);
         Assert.Equal("guide;", LuaLog);
-        Lua("win.Guide.cutoutInteractable = false");
+        Lua("win.Mask.cutoutInteractable = false");
         Assert.True(guide.Raycast(new Vector2(200, 100), null));
+
+        var tip = (RectTransform)window.Find("Tip");
+        var dialog = (RectTransform)window.Find("Dialog");
+        ((RectTransform)tip.Find("Text")).sizeDelta = new Vector2(200, 60);
+        ((RectTransform)dialog.Find("Edge")).anchoredPosition = new Vector2(80, -20);
+        Lua("win.Tip:ResetContentSize() win.Dialog:ResetContentSize()");
+        Assert.Equal(new Vector2(220, 70), tip.sizeDelta);
+        Assert.Equal(new Vector2(230, 80), dialog.sizeDelta);
+        tip.Find("Text").gameObject.SetActive(false);
+        Lua("win.Tip:ResetContentSize()");
+        Assert.Equal(new Vector2(150, 0), tip.sizeDelta);
     }
 
     [Fact]
     public void StarPopupFromLuaShowsAGroupsStarsThenFliesAndBurstsOne()
     {
-        var stars = OpenHandles().Find("Stars");
+        var stars = OpenHandles("ui/battlestarpop").Find("Stars");
         Func<string, GameObject> at = path => stars.Find(path).gameObject;
-        stars.GetComponent<UILuaBattleStarPopHandle>().starGroups = new[]
-        {
-            new UILuaBattleStarPopHandle.StarGroupUnit { groupRoot = at("Group1"), stars = new[] { at("Group1/A1") } },
-            new UILuaBattleStarPopHandle.StarGroupUnit { groupRoot = at("Group2"), stars = new[] { at("Group2/B1"), at("Group2/B2"), at("Group2/B3") } },
-        };
-        Lua("win.Stars:ShowStarGroup(2, 2)");
-        Assert.False(at("Group1").activeSelf);
-        Assert.Equal(new[] { true, true, false }, new[] { at("Group2/B1").activeSelf, at("Group2/B2").activeSelf, at("Group2/B3").activeSelf });
-        Assert.True(TestScene.RunUntil(() => at("Group2").transform.localScale == new Vector3(2, 2, 2), 2));
+        Lua("win.Stars:ShowStarGroup(3, 2)");
+        Assert.False(at("Group2").activeSelf);
+        Assert.Equal(new[] { true, true, false }, new[] { at("Group3/Star1").activeSelf, at("Group3/Star2").activeSelf, at("Group3/Star3").activeSelf });
+        Assert.Equal(Vector3.zero, at("Group3").transform.localScale);
+        Assert.True(TestScene.RunUntil(() => at("Group3").transform.localScale == Vector3.one, 2));
 
-        Lua("win.Stars:StarFly(2, 1)");
+        Lua("win.Stars:StarFly(3, 1)");
         Assert.True(at("Fly").activeSelf);
-        Assert.Equal(at("Group2/B1").transform.position, at("Fly").transform.position);
-        Assert.False(at("Group2/B1").activeSelf);
-        Assert.Equal(at("Group2/B2").transform.position, Lua("return win.Stars:StarBoom(2, 2)"));
+        Assert.Equal(at("Group3/Star1").transform.position, at("Fly").transform.position);
+        Assert.False(at("Group3/Star1").activeSelf);
+        Assert.Equal(at("Group3/Star2").transform.position, Lua("return win.Stars:StarBoom(3, 2)"));
         Assert.True(at("Boom").activeSelf);
         Assert.True(TestScene.RunUntil(() => at("Boom").GetComponent<Animator>().runtimeAnimatorController != null, 2));
-        Assert.Equal(0.0, Lua("return win.Boom.animPlayTime"));
-        Assert.Equal(1.5, Lua("win.Boom:PlayAnimationByName('boom') return win.Boom.animPlayTime"));
+        Assert.Equal(0.5, Lua("win.Boom:PlayAnimation() return win.Boom.animPlayTime"));
         Assert.True(TestScene.RunUntil(() => !at("Fly").activeSelf && !at("Boom").activeSelf, 3));
     }
 
     [Fact]
-    public void DropdownPointerDragAndProgressHandlesReachLua()
+    public void DropdownPointerAndDragHandlesReachLua()
     {
         var window = OpenHandles();
         Lua(@"win.Drop.Options = 'Red:Green:Blue'
@@ -108,8 +119,7 @@ public class UITests2
             win.Drop.Value = 2
             win.Pointer.OnPointerDownHandler = function() note('down') end
             win.Pointer.OnPointerUpHandler = function() note('up') end
-            win.Drag.OnDrag = function(dx) note('drag', dx) end
-            win.Bar.Amount = 0.25");
+            win.Drag.OnDrag = function(dx) note('drag', dx) end");
         Assert.Equal("Blue", window.Find("Drop/Label").GetComponent<Text>().text);
         Send(window.Find("Pointer"), ExecuteEvents.pointerDownHandler);
         Send(window.Find("Pointer"), ExecuteEvents.pointerUpHandler);
@@ -120,8 +130,6 @@ public class UITests2
             Send(drag, ExecuteEvents.endDragHandler);
         }
         Assert.Equal("drop 2;down;up;drag -8.0;", LuaLog);
-        Assert.Equal(0.25f, ((RectTransform)window.Find("Bar/Fill")).anchorMax.x);
-        Assert.Equal(0.25, Lua("return win.Bar.Amount"));
     }
 
     [Fact]
@@ -188,34 +196,22 @@ public class UITests2
     [Fact]
     public void LoginButtonFromLuaClicksOnceAnIntervalAndSlidesItsPanelOutAndBack()
     {
-        var login = OpenHandles().Find("Login");
-        Lua("win.Login.OnClick = function(name) note('login', name) end win.Login:SetButtonAnimation()");
+        var login = OpenHandles("ui/login").Find("BtnLogin");
+        Lua("win.BtnLogin.OnClick = function(name) note('login', name) end win.BtnLogin:SetButtonAnimation()");
         Send(login, ExecuteEvents.pointerClickHandler);
         Assert.False(login.Find("Hint").gameObject.activeSelf);
-        Assert.True(TestScene.RunUntil(() => login.Find("Panel").localPosition == new Vector3(100, 0, 0), 2));
+        Assert.True(TestScene.RunUntil(() => login.Find("Panel").localPosition == new Vector3(300, 0, 0), 2));
         Send(login, ExecuteEvents.pointerClickHandler);
         Assert.True(TestScene.RunUntil(() => login.Find("Panel").localPosition == Vector3.zero, 2));
-        Assert.Equal("login Login;", LuaLog);
+        Assert.Equal("login BtnLogin;", LuaLog);
         login.GetComponent<UILoginAnimationBehaviour>().OnAnimationFinish();
         Assert.True(login.Find("Hint").gameObject.activeSelf);
     }
 
     [Fact]
-    public void LuaResizesPanelsToTheirContentAndResetsAndPlaysTweeners()
+    public void LuaResetsAndPlaysTweeners()
     {
-        var window = OpenHandles();
-        var strecher = (RectTransform)window.Find("Strecher");
-        var panel = (RectTransform)window.Find("Panel");
-        ((RectTransform)strecher.Find("Body")).sizeDelta = new Vector2(200, 60);
-        ((RectTransform)panel.Find("Edge")).anchoredPosition = new Vector2(80, -20);
-        Lua("win.Strecher:ResetContentSize() win.Panel:ResetContentSize()");
-        Assert.Equal(new Vector2(220, 70), strecher.sizeDelta);
-        Assert.Equal(new Vector2(230, 80), panel.sizeDelta);
-        strecher.Find("Body").gameObject.SetActive(false);
-        Lua("win.Strecher:ResetContentSize()");
-        Assert.Equal(new Vector2(150, 0), strecher.sizeDelta);
-
-        var tweens = window.Find("Tweens");
+        var tweens = OpenHandles().Find("Tweens");
         var scale = tweens.GetComponent<TweenScale>();
         scale.PlayForward();
         Assert.True(TestScene.RunUntil(() => !scale.enabled, 2));
@@ -253,9 +249,13 @@ public class UITests2
     }
 
     [Fact]
-    public void ProgressBarFillsOrWidensAndAnimatesWithItsIndicator()
+    public void ProgressBarsFillFromLuaOrWidenAndAnimateWithTheirIndicator()
     {
-        var bar = OpenHandles().Find("Progress").GetComponent<UIProgressBarWithIndicator>();
+        var window = OpenHandles("ui/loading");
+        Lua("win.Bar.Amount = 0.25");
+        Assert.Equal(0.25f, ((RectTransform)window.Find("Bar/Fill")).anchorMax.x);
+        Assert.Equal(0.25, Lua("return win.Bar.Amount"));
+        var bar = window.Find("Progress").GetComponent<UIProgressBarWithIndicator>();
         var fill = (RectTransform)bar.m_ImageFill.transform;
         bar.Amount = 0.25f;
         Assert.Equal(50f, fill.rect.width);
@@ -307,12 +307,12 @@ public class UITests2
     [Fact]
     public void CustomGraphicsSpaceGlyphsBuildQuadsAndFilterHits()
     {
-        EngineLoop.Reset();
+        var art = OpenHandles("ui/loading").Find("Percent").GetComponent<TextArtFont>();
+        Assert.True(TestScene.RunUntil(() => art.font != null, 2));
         var plain = Ui<Text>("Plain");
-        var art = Ui<TextArtFont>("Art");
+        plain.font = art.font;
         foreach (var text in new[] { plain, art })
         {
-            text.font = new Font();
             text.fontSize = 20;
             text.alignment = TextAnchor.UpperRight;
             text.text = "ab\u4e2d";
