@@ -78,12 +78,12 @@ public class UITests2
 
         var tip = (RectTransform)window.Find("Tip");
         var dialog = (RectTransform)window.Find("Dialog");
-        ((RectTransform)tip.Find("Text")).sizeDelta = new Vector2(200, 60);
+        ((RectTransform)tip.Find("Content")).sizeDelta = new Vector2(200, 60);
         ((RectTransform)dialog.Find("Edge")).anchoredPosition = new Vector2(80, -20);
         Lua("win.Tip:ResetContentSize() win.Dialog:ResetContentSize()");
         Assert.Equal(new Vector2(220, 70), tip.sizeDelta);
         Assert.Equal(new Vector2(230, 80), dialog.sizeDelta);
-        tip.Find("Text").gameObject.SetActive(false);
+        tip.Find("Content").gameObject.SetActive(false);
         Lua("win.Tip:ResetContentSize()");
         Assert.Equal(new Vector2(150, 0), tip.sizeDelta);
     }
