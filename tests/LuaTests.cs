@@ -72,6 +72,9 @@ public class LuaTests
     [Fact]
     public void WaitAndNextResumeTheCallingCoroutineLaterOnTheMainThread()
     {
+        var errors = new List<string>();
+        Application.LogCallback onLog = (text, stack, type) => errors.Add(text);
+        Application.logMessageReceived += onLog;
         var lua = Start("coroutines");
         Assert.Equal(new object[] { "start", "main done" }, Steps(lua));
         Assert.Equal(false, lua.GetValue("OutsideOk"));
@@ -79,6 +82,8 @@ public class LuaTests
         EngineLoop.RunFrame();
         EngineLoop.RunFrame();
         Assert.Equal("next", Steps(lua)[2]);
+        Application.logMessageReceived -= onLog;
+        Assert.Contains(errors, e => e.StartsWith("main:13: boom\nstack traceback:") && e.Contains("main:13: in function <main:11>"));
         Assert.True(TestScene.RunUntil(() => Steps(lua).Count == 4, 2));
         Assert.Equal("waited", Steps(lua)[3]);
     }

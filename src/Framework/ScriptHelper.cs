@@ -257,8 +257,8 @@ return error(l, e);
         {
             LuaDLL.lua_getglobal(L, "debug");
 			LuaDLL.lua_getfield(L, -1, "traceback");
-            LuaDLL.lua_pushvalue(L, 1);
-			LuaDLL.lua_pushnumber(L, 2);
+            LuaDLL.lua_pushvalue(L, -3);
+			LuaDLL.lua_pushnumber(L, 1);
 			LuaDLL.lua_call(L, 2, 1);
 			LuaDLL.lua_remove(L, -2);
             SLua.Logger.LogError(LuaDLL.lua_tostring(L, -1));

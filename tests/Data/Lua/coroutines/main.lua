@@ -8,3 +8,7 @@ coroutine.wrap(function()
 end)()
 Steps[#Steps + 1] = "main done"
 OutsideOk, OutsideMessage = pcall(coroutine.wait, 1)
+coroutine.wrap(function(arg)
+    coroutine.next()
+    error("boom")
+end)("arg")
