@@ -100,7 +100,10 @@ public class NetManager
         };
         m_ReceiveHandle = receiveAction;
         m_SocketClientWorker.AsyncConnect(ip, port, connectActionWrap, networkDisconnectActionWrap, connectMillisecondsTimeout);
-        m_ListNetManager.Add(this);
+        if (!m_ListNetManager.Contains(this))
+        {
+            m_ListNetManager.Add(this);
+        }
     }
     
     public void SendBufferWithPtr(int msgID, IntPtr buffer, int length)

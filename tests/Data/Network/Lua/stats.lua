@@ -1,6 +1,7 @@
 return function()
     local net = NetManager.Create()
     Connect(net, Server.port)
+    Connect(net, Server.port) -- a reconnect is counted once
     net.m_TimeoutAction = function() Results.timeouts = (Results.timeouts or 0) + 1 end
     net:Timeout()
     Results.checkCode = net:GetCheckCode("\1\2\3\255")
