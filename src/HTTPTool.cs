@@ -119,8 +119,9 @@ public class HTTPTool
         request.SendWebRequest();
         Net().Wait(() => request.isDone, timeout, done =>
         {
+            byte[] data = done && request.error == null ? request.downloadHandler.data : null;
             request.Dispose();
-            callback(done && request.error == null ? request.downloadHandler.data : null);
+            callback(data);
         });
     }
 

@@ -46,9 +46,10 @@ namespace Framework
             request.SendWebRequest();
             Wait(() => request.isDone, timeout, done =>
             {
-                request.Dispose();
                 string error = done ? request.error : "timeout";
-                callback(error == null, error ?? request.downloadHandler.text);
+                string text = error ?? request.downloadHandler.text;
+                request.Dispose();
+                callback(error == null, text);
             });
         }
 

@@ -68,10 +68,11 @@ namespace UnityEngine.Networking
             return m_operation;
         }
 
-        /// <summary>Aborts a request still running.</summary>
+        /// <summary>Aborts a request still running and, as in Unity, disposes its download handler.</summary>
         public void Dispose()
         {
             m_cancel.Cancel();
+            downloadHandler.Dispose();
         }
     }
 
@@ -79,9 +80,15 @@ namespace UnityEngine.Networking
     {
     }
 
-    public partial class DownloadHandler
+    public partial class DownloadHandler : IDisposable
     {
         public byte[] data { get; internal set; }
+
+        /// <summary>Drops what was downloaded.</summary>
+        public void Dispose()
+        {
+            data = null;
+        }
 
         public string text
         {
