@@ -11,7 +11,7 @@ public class GameObjectSetLayer : MonoBehaviour
         // Applied once in Start; children added later keep their own layer.
         // The mask names the layer by its bit; a GameObject takes the layer's index.
         int layer = 0;
-        while ((m_Layer.value >> layer) > 1)
+        while (((uint)m_Layer.value >> layer) > 1)
         {
             layer++;
         }

@@ -108,11 +108,11 @@ public class SceneLayerAndPlacementTests
         kept.layer = 3;
         kept.AddComponent<KeepLayer>();
         kept.transform.SetParent(parent.transform);
-        parent.AddComponent<GameObjectSetLayer>().m_Layer = 1 << Setting.LYAER_SCENE;
+        parent.AddComponent<GameObjectSetLayer>().m_Layer = 1 << 31;
         parent.SetActive(true);
         EngineLoop.RunFrame();
-        Assert.Equal(Setting.LYAER_SCENE, parent.layer);
-        Assert.Equal(Setting.LYAER_SCENE, child.layer);
+        Assert.Equal(31, parent.layer);
+        Assert.Equal(31, child.layer);
         Assert.Equal(3, kept.layer);
     }
 
