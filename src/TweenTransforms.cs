@@ -18,4 +18,12 @@ public class TweenTransforms : UITweener
         comp.PlayForward();
         return comp;
     }
+
+    /// <summary>Moves along the nodes' local positions: the factor runs from the first node to the last.</summary>
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        float place = factor * (m_ListNode.Count - 1);
+        int index = Mathf.FloorToInt(Mathf.Clamp(place, 0, m_ListNode.Count - 2));
+        transform.localPosition = Vector3.Lerp(m_ListNode[index].localPosition, m_ListNode[index + 1].localPosition, place - index);
+    }
 }

@@ -222,10 +222,18 @@ public class UITests2
         Assert.Equal(new Vector3(3, 3, 3), tweens.localScale);
         Lua("win.Tweens:ResetTweener()");
         Assert.Equal(Vector3.one, tweens.localScale);
+        var transforms = tweens.gameObject.AddComponent<TweenTransforms>();
+        for (int i = 0; i < 3; ++i)
+        {
+            transforms.m_ListNode.Add(Ui<RectTransform>("node", window));
+            transforms.m_ListNode[i].localPosition = new Vector3(i * 10, i * i, 0);
+        }
+        transforms.Sample(0.75f, false);
+        Assert.Equal(new Vector3(15, 2.5f, 0), tweens.localPosition);
         Lua("TweenTransforms.Begin(win.Tweens.gameObject, 0.05)");
-        var transforms = tweens.GetComponent<TweenTransforms>();
         Assert.True(transforms.enabled);
         Assert.True(TestScene.RunUntil(() => !transforms.enabled, 2));
+        Assert.Equal(new Vector3(20, 4, 0), tweens.localPosition);
     }
 
     [Fact]
