@@ -319,8 +319,9 @@ public class ModelManager : Singleton<ModelManager>
     }
 
     /// <summary>
-    /// Tears down every unit that has finished loading. Units still loading are kept, so their
-    /// pending callbacks can find them, and they are left unmarked.
+    /// Tears down every unit that has finished loading. Units still loading (or already marked) are
+    /// kept, so their pending callbacks can find them, and marked DestroyWhenLoading, as
+    /// DestroyModel does.
     /// </summary>
     public void DestroyAllModel()
     {
@@ -330,8 +331,9 @@ public class ModelManager : Singleton<ModelManager>
         {
             ModelUnit unit = enumerator.Current.Value;
             if (unit.state == ModelState.LoadingModel ||
-                unit.state == ModelState.LoadingSkin)
+                unit.state == ModelState.LoadingSkin || unit.state == ModelState.DestroyWhenLoading)
             {
+                unit.state = ModelState.DestroyWhenLoading;
                 dictLoadingUnit.Add(enumerator.Current.Key, unit);
             }
             else

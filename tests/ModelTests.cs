@@ -99,6 +99,16 @@ public class ModelTests
         manager.CreateModel(74, null);
         Assert.Same(food, manager.GetModel(74).gameObject);
         manager.DestroyAllModel();
+
+        // The next battle's scene: a model still loading when the battle ends goes with it.
+        StartBattleScene();
+        manager.CreateEntityModelUnit(loading);
+        manager.CreateModel(72, null);
+        manager.DestroyAllModel();
+        Assert.Equal(ModelState.DestroyWhenLoading, manager.GetModelUnit(72).state);
+        Assert.True(TestScene.RunUntil(() => !manager.IsModelUnitExsit(72)));
+        EngineLoop.RunFrame();
+        Assert.Empty(MySceneManager.Instance.PlayerRoot.GetComponentsInChildren<Model>());
     }
 
     [Fact]
