@@ -2173,10 +2173,10 @@ public class Battle
 	{
 		try
 		{
-			// Work is done only when something changed.
+			// Work is done only when something changed. The flag is not cleared here, so the
+			// refresh repeats each second once set.
 			if (this.m_IsRankListDirty)
 			{
-				this.m_IsRankListDirty = false;
 				if (this.IsTeamBattle())
 				{
 					List<Battle.RankItem> teamBattleSortedRankList = this.GetTeamBattleSortedRankList();

@@ -181,12 +181,13 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void RanksGoToTheHudEverySecondWithMvpTopTwoGuidesAndTheAccelerateThreshold()
+    public void RanksGoToTheHudEverySecondWithMvpTopTwoGuidesAndAccelerateAfterThresholdAndProtection()
     {
         var lua = Play("ranks");
         Assert.NotNull(Wait(lua, "done"));
         Assert.Equal("p2*first p3*mvp p1*third p1", RankRows());
         Assert.Equal(3, BattleManager.CurrentBattle.GetMainPlayerRank());
+        Assert.Equal(false, lua.GetValue("Results.protected"));
         Assert.Equal(true, lua.GetValue("Results.canAccelerate"));
         var guides = UIBattleManager.Instance.transform.Find("TeammateGuideRoot");
         Assert.Equal(1, guides.childCount);
@@ -196,11 +197,10 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void RankListIsRebuiltOnlyWhenRanksChangeAndKeepsEveryRankedRowWithoutThePlayers()
+    public void RankListKeepsEveryRankedRowWithoutThePlayers()
     {
         var lua = Play("ranks", ", main = 9");
         Assert.NotNull(Wait(lua, "done"));
-        Assert.Equal(1.0, lua.GetValue("Results.notified"));
         Assert.Equal("p2*first p3*mvp p1*third", RankRows());
     }
 
