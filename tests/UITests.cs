@@ -116,15 +116,19 @@ public class UITests
     public void FixedListBuildsItsRowsAndCallsTheItemCallbackForEachIndex()
     {
         TestScene.Start(bundlesDir: Bundles);
-        var list = Ui<UIFixedListHandle>("RankList");
-        var scroll = Ui<ScrollRect>("Scroll", list.transform);
-        scroll.content = Ui<RectTransform>("Content", scroll.transform);
-        var seen = new List<int>();
-        list.Create("prefab/rankitem", 3, (index, item) => seen.Add(index));
+        // The second list finds the item prefab loaded and is called back at once.
+        for (int i = 0; i < 2; ++i)
+        {
+            var list = Ui<UIFixedListHandle>("RankList");
+            var scroll = Ui<ScrollRect>("Scroll", list.transform);
+            scroll.content = Ui<RectTransform>("Content", scroll.transform);
+            var seen = new List<int>();
+            list.Create("prefab/rankitem", 3, (index, item) => seen.Add(index));
 
-        Assert.True(TestScene.RunUntil(() => seen.Count >= 3, 5));
-        EngineLoop.RunFrames(2);
-        Assert.Equal(new[] { 1, 2, 3 }, seen.ToArray());
+            Assert.True(TestScene.RunUntil(() => seen.Count >= 3, 5));
+            EngineLoop.RunFrames(2);
+            Assert.Equal(new[] { 1, 2, 3 }, seen.ToArray());
+        }
     }
 
     [Fact]

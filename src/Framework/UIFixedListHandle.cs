@@ -67,9 +67,11 @@ namespace Framework
         /// </summary>
         public override void Create(string path, int count, Action<int, Transform> onItemVisiable)
         {
+            GameObject linePrefab = mLinePrefab;
             base.Create(path, count, onItemVisiable);
-            // The item prefab is still loading; the base calls Create again once it is in.
-            if (mLinePrefab == null)
+            // The item prefab is still loading; the base calls Create again once it is in (at once
+            // when it was loaded already, and that Create has laid the list out).
+            if (mLinePrefab == null || mLinePrefab != linePrefab)
                 return;
 
             // The padding is read before the content is recycled and is re-applied at the end,
