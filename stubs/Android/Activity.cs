@@ -86,10 +86,16 @@ namespace AndroidNative
         /// <summary>A reply to the object named through InitUnityGameObject.</summary>
         internal static void Reply(string method, string message)
         {
-            if (s_receiver == null)
-                Debug.LogWarning("Native reply " + method + " dropped: InitUnityGameObject was not called");
+            ReplyTo(s_receiver, "InitUnityGameObject", method, message);
+        }
+
+        /// <summary>A reply to the receiver that the init call named; dropped with a warning while none is named.</summary>
+        internal static void ReplyTo(string receiver, string init, string method, string message)
+        {
+            if (receiver == null)
+                Debug.LogWarning("Native reply " + method + " dropped: " + init + " was not called");
             else
-                UnitySendMessage(s_receiver, method, message);
+                UnitySendMessage(receiver, method, message);
         }
 
         /// <summary>As Java's UnityPlayer.UnitySendMessage: delivered on the main thread at the end of the frame.</summary>

@@ -25,10 +25,7 @@ namespace AndroidNative
 
         private static void Reply(string method, string message)
         {
-            if (s_receiver == null)
-                UnityEngine.Debug.LogWarning("RongCloud reply " + method + " dropped: AndroidRongCloudInit was not called");
-            else
-                Activity.UnitySendMessage(s_receiver, method, message);
+            Activity.ReplyTo(s_receiver, "AndroidRongCloudInit", method, message);
         }
 
         internal static bool Call(string method, object[] a)
