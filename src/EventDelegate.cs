@@ -1,13 +1,19 @@
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// NGUI-style finish callback held in a tweener's onFinished list.
+/// NGUI-style finish callback held in a tweener's onFinished list: a callback made in code, or the
+/// public method a view names on a target.
 /// </summary>
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     private Callback mCallback;
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
 
     public EventDelegate(Callback call)
     {
@@ -19,6 +25,10 @@ public class EventDelegate
         if (mCallback != null)
         {
             mCallback();
+        }
+        else if (mTarget != null && !string.IsNullOrEmpty(mMethodName))
+        {
+            mTarget.GetType().GetMethod(mMethodName, Type.EmptyTypes).Invoke(mTarget, null);
         }
     }
 

@@ -204,8 +204,7 @@ public class UITests2
         Send(login, ExecuteEvents.pointerClickHandler);
         Assert.True(TestScene.RunUntil(() => login.Find("Panel").localPosition == Vector3.zero, 2));
         Assert.Equal("login BtnLogin;", LuaLog);
-        login.GetComponent<UILoginAnimationBehaviour>().OnAnimationFinish();
-        Assert.True(login.Find("Hint").gameObject.activeSelf);
+        Assert.True(TestScene.RunUntil(() => login.Find("Hint").gameObject.activeSelf, 2));
     }
 
     [Fact]
@@ -272,6 +271,7 @@ public class UITests2
         Assert.Equal(150f, fill.rect.width);
         bar.UpdateIndicatorPosition();
         Assert.Equal(new Vector3(150, 0, 0), bar.indicator.localPosition);
+        Assert.Equal(Vector3.one, bar.indicator.localScale);
         bar.EnableIndicatorAnimation(true);
         Assert.True(TestScene.RunUntil(() => bar.indicator.localScale == new Vector3(2, 2, 2), 2));
 

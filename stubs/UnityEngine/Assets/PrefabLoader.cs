@@ -10,7 +10,7 @@
 //                                   "a.b = v" reaches into a nested [Serializable] object, "a.2.b = v" into element 2 of list or array a. Values: numbers, true/false,
 //                                   enum names, text (\n is a newline), "x y [z [w]]" for Vector2/3/4, Color, Quaternion,
 //                                   Rect; a Sprite as "name width height" (blank); a Material as its shader name; "@path" for the GameObject (or, by the field's type, its component) at that
-//                                   path below the root ("@" alone is the root); "null"; arrays and lists split on ';'.
+//                                   path below the root ("@" alone is the root; "@path:Type" its component of that type); "null"; arrays and lists split on ';'.
 // The result is a template outside any scene: no Awake runs on it; Object.Instantiate makes live copies.
 using System;
 using System.Collections;
@@ -201,11 +201,12 @@ namespace UnityEngine
                 return new Material(Shader.Find(s));
             if (typeof(Object).IsAssignableFrom(type))
             {
-                var path = s.Substring(1).Trim('/');
+                var at = s.Substring(1).Split(':');
+                var path = at[0].Trim('/');
                 var t = path.Length == 0 ? root.transform : root.transform.Find(path);
                 if (t == null)
                     throw new ArgumentException("Prefab: no object at " + s);
-                return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponent(type);
+                return type == typeof(GameObject) ? (object)t.gameObject : t.gameObject.GetComponent(at.Length > 1 ? FindType(at[1]) : type);
             }
             var numbers = s.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             foreach (var ctor in type.GetConstructors())

@@ -169,6 +169,8 @@ namespace UnityEngine
             foreach (var c in src.m_components)
             {
                 var copy = go.AddRaw(c.GetType());
+                if (c is Behaviour)
+                    ((Behaviour)copy).m_enabled = ((Behaviour)c).m_enabled;
                 if (c is Transform)
                     ((Transform)copy).CopyLocal((Transform)c);
                 map[c] = copy;
