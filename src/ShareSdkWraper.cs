@@ -136,9 +136,9 @@ public class ShareSdkWraper
         content.SetText(contentOfShare);
         content.SetImageUrl(imgUrl);
         content.SetTitle(titleOfShare);
-        content.SetTitleUrl(url);
+        content.SetTitleUrl(titleUrl);
         content.SetSite(site);
-        content.SetSiteUrl(url);
+        content.SetSiteUrl(siteUrl);
         content.SetUrl(url);
         content.SetComment(comment);
         content.SetMusicUrl(musicUrl);

@@ -131,7 +131,8 @@ public class SdkTests
         Assert.Equal("10,21,www.baidu.com", script.GetValue("candy"));
         EngineLoop.RunFrames(2);
         Assert.Equal("1,6,;", LuaLog(script));
-        Assert.Equal("url", cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1]["titleUrl"]);
+        var shared = cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1];
+        Assert.Equal("titleUrl,siteUrl,url", shared["titleUrl"] + "," + shared["siteUrl"] + "," + shared["url"]);
         script.DoString("ShareSdkWraper.OnShareResultHandler(onShare) ShareSdkWraper.DoShare(23, '', '', '', '', '', '', '', '', '')");
         EngineLoop.RunFrames(2);
         Assert.Equal("1,6,;2,23,error_msg=WeChatMoments is not set up;", LuaLog(script));
