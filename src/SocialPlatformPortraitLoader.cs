@@ -84,7 +84,7 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
                 {
                     foreach (var c in callbackList)
                     {
-                        if (c.Target != null)
+                        if (c != null)
                         {
                             c(urlHashcode, sprite);
                         }

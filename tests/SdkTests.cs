@@ -215,11 +215,14 @@ public class SdkTests
             string url = "http://127.0.0.1:" + server.HttpPort + "/portrait.png";
             var got = new List<Sprite>();
             Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);
+            static void Named(int hash, Sprite sprite) => sprite.name = "static";
             SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
             SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, Named);
             Assert.Empty(got);
             Assert.True(TestScene.RunUntil(() => got.Count == 2));
             Assert.Same(got[0], got[1]);
+            Assert.Equal("static", got[0].name);
             Assert.Equal(48, got[0].texture.width);
 
             // Served from the cache: the file is no longer needed.
