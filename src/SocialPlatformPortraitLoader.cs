@@ -101,9 +101,9 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
 
     IEnumerator DownloadPortraitFromRemoteUrl(string portraitUrl, Action<int, Sprite> portraitDownloader)
     {
-        if (!debugMode)
-            FilterDifferentSocialPortraitUrl(portraitUrl);
         int urpHashcode = portraitUrl.GetHashCode();
+        if (!debugMode)
+            portraitUrl = FilterDifferentSocialPortraitUrl(portraitUrl);
 
         WWW www = new WWW(portraitUrl);
         yield return www;
@@ -137,7 +137,7 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
                 }
                 // Add cannot meet a duplicate, because other requests for this hash joined the
                 // pending list instead of starting a download.
-                _cachePortraitDict.Add(portraitUrl.GetHashCode(), remoteSprite);
+                _cachePortraitDict.Add(urpHashcode, remoteSprite);
 
                 portraitDownloader(urpHashcode, remoteSprite);
             }
@@ -148,17 +148,17 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
         }
         www.Dispose();
     }
-    void FilterDifferentSocialPortraitUrl(string portraitUrl)
+    string FilterDifferentSocialPortraitUrl(string portraitUrl)
     {
         int lastSplashIdx = portraitUrl.LastIndexOf("/");
-        portraitUrl = portraitUrl.Substring(0, lastSplashIdx) + "/132";
+        return portraitUrl.Substring(0, lastSplashIdx) + "/132";
     }
 
     bool CheckClipCenterPixels(int spriteWidth, int spriteHeiht)
     {
         if (spriteWidth > portraitSize.width && spriteHeiht > portraitSize.height)
         {
-            return false;
+            return true;
         }
         else
         {
