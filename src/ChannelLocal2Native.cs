@@ -27,8 +27,10 @@ public class ChannelLocal2Native
             // The activity is looked up once and cached for every later call.
             if (m_kAndroidObject == null)
             {
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                m_kAndroidObject = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                {
+                    m_kAndroidObject = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                }
                 return m_kAndroidObject;
             }
             else
