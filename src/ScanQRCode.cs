@@ -69,9 +69,12 @@ public class ScanQRCode : MonoBehaviour
 		// can be tiny.
 		if (m_kWebCamTexture != null && m_kWebCamTexture.width > 100)
 		{
-			color = m_kWebCamTexture.GetPixels32();
-			W = m_kWebCamTexture.width;
-			H = m_kWebCamTexture.height;
+			lock(m_kObjLocker)
+			{
+				color = m_kWebCamTexture.GetPixels32();
+				W = m_kWebCamTexture.width;
+				H = m_kWebCamTexture.height;
+			}
 		}
 		// A found result is pushed to the window every frame while it stays non-empty.
 		if (m_kResultText != null && m_kResultText != string.Empty && 
