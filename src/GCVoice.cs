@@ -79,6 +79,7 @@ public class GCVoice
             }
             func.call(null, memberStr, count);
         };
+        GCloudVoice.GetEngine().OnMemberVoice -= GCloudVoice.GetEngine().POnMemberVoiceHandler;
         GCloudVoice.GetEngine().OnMemberVoice += mcb;
         GCloudVoice.GetEngine().POnMemberVoiceHandler = mcb;
     }
@@ -157,10 +158,12 @@ public class GCVoice
     // 监听
     public static void OnQuitRoomComplete(LuaFunction func)
     {
-        GCloudVoice.GetEngine().OnQuitRoomComplete += delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
+        GCloudVoice.GetEngine().OnQuitRoomComplete -= cob;
+        cob = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
         {
             Debug.Log("============== OnQuitRoomComplete ret=" + code + " roomName:" + roomName + " memberID:" + memberID);
         };
+        GCloudVoice.GetEngine().OnQuitRoomComplete += cob;
         Debug.Log("Set OnQuitRoomComplete Delegate");
 
     }
