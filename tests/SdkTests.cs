@@ -131,7 +131,8 @@ public class SdkTests
         Assert.Equal("10,21,www.baidu.com", script.GetValue("candy"));
         EngineLoop.RunFrames(2);
         Assert.Equal("1,6,;", LuaLog(script));
-        Assert.Equal("url", cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1]["titleUrl"]);
+        var shared = cn.sharesdk.unity3d.ShareSDK.Shared.Shares[^1];
+        Assert.Equal("titleUrl,siteUrl,url", shared["titleUrl"] + "," + shared["siteUrl"] + "," + shared["url"]);
         script.DoString("ShareSdkWraper.OnShareResultHandler(onShare) ShareSdkWraper.DoShare(23, '', '', '', '', '', '', '', '', '')");
         EngineLoop.RunFrames(2);
         Assert.Equal("1,6,;2,23,error_msg=WeChatMoments is not set up;", LuaLog(script));
@@ -214,11 +215,14 @@ public class SdkTests
             string url = "http://127.0.0.1:" + server.HttpPort + "/portrait.png";
             var got = new List<Sprite>();
             Action<int, Sprite> show = (hash, sprite) => got.Add(sprite);
+            static void Named(int hash, Sprite sprite) => sprite.name = "static";
             SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
             SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, show);
+            SocialPlatformPortraitLoader.LoadSocialPortraitSprite(url, Named);
             Assert.Empty(got);
             Assert.True(TestScene.RunUntil(() => got.Count == 2));
             Assert.Same(got[0], got[1]);
+            Assert.Equal("static", got[0].name);
             Assert.Equal(48, got[0].texture.width);
 
             // Served from the cache: the file is no longer needed.
