@@ -127,10 +127,8 @@ public static class RSACrypto
 
     public static string GenerateKey()
     {
-        //RSA
-        RSACryptoServiceProvider RSAKeys = new RSACryptoServiceProvider();
-        //生成XmlString公有公钥 + 私有公钥
-        string xString = RSAKeys.ToXmlString(true); 
+        //Key为8位字符串: 6个随机字节的Base64
+        string xString = System.Convert.ToBase64String(DESCrypto.GenerateKey(), 0, 6);
         return xString;
     }
 }

@@ -79,6 +79,8 @@ public class UtilityTests
 
         var textKey = "k3y-8chr";
         Assert.Equal(plain, RSACrypto.Decrypt(RSACrypto.Encrypt(plain, textKey), textKey));
+        textKey = RSACrypto.GenerateKey();
+        Assert.Equal(plain, RSACrypto.Decrypt(RSACrypto.Encrypt(plain, textKey), textKey));
     }
 
     [Fact]
