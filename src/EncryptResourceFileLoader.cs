@@ -58,7 +58,7 @@ public static class DESCrypto
     public static string GenerateKeyString()
     { 
         DES des = DES.Create();
-        return System.Text.Encoding.ASCII.GetString(des.Key);
+        return System.Convert.ToBase64String(des.Key);
     }
 
     public static byte[] GenerateKey()

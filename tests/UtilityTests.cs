@@ -69,6 +69,8 @@ public class UtilityTests
         var plain = Encoding.UTF8.GetBytes("some table text");
         var key = DESCrypto.GenerateKey();
         Assert.Equal(plain, DESCrypto.Decrypt(DESCrypto.Encrypt(plain, key), key));
+        key = System.Convert.FromBase64String(DESCrypto.GenerateKeyString());
+        Assert.Equal(plain, DESCrypto.Decrypt(DESCrypto.Encrypt(plain, key), key));
 
         var file = Path.Combine(TestScene.NewWorkDir(), "table.txt");
         File.WriteAllBytes(file, plain);
