@@ -109,7 +109,7 @@ public abstract class SocketClientWorker
     {
         lock (m_SocketLocker)
         {
-            if (m_Socket != null && m_Socket.Connected)
+            if (m_Socket != null)
             {
                 m_Socket.Close();
             }
