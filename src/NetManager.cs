@@ -511,7 +511,10 @@ public class NetManager
             MsgHandler msgHandler = new MsgHandler();
             msgHandler.handler = handler;
             msgHandler.isBlock = isBlock;
-            m_MsgImmediatelyHandler.Add(msgID, msgHandler);
+            lock (m_MsgImmediatelyHandler)
+            {
+                m_MsgImmediatelyHandler.Add(msgID, msgHandler);
+            }
         }
         else
         {
@@ -525,7 +528,10 @@ public class NetManager
     {
         if (m_MsgImmediatelyHandler.ContainsKey(msgID))
         {
-            m_MsgImmediatelyHandler.Remove(msgID);
+            lock (m_MsgImmediatelyHandler)
+            {
+                m_MsgImmediatelyHandler.Remove(msgID);
+            }
         }
     }
 
@@ -571,11 +577,15 @@ public class NetManager
                 RC4.Decrypt(ref m_ImmediatelyHandleStream.Buffer, m_ImmediatelyHandleStream.Pos, m_ImmediatelyHandleStream.Pos + size, m_ClientReceiveRC4Key);
             }
             int msgID = m_ImmediatelyHandleStream.ReadUInt16();
-            if (m_MsgImmediatelyHandler.ContainsKey(msgID))
+            MsgHandler msgHandler = null;
+            lock (m_MsgImmediatelyHandler)
+            {
+                m_MsgImmediatelyHandler.TryGetValue(msgID, out msgHandler);
+            }
+            if (msgHandler != null)
             {
                 try
                 {
-                    var msgHandler = m_MsgImmediatelyHandler[msgID];
                     if (msgHandler.handler != null)
                     {
                         byte[] data2 = m_ImmediatelyHandleStream.ReadBytes(size - 2);
