@@ -69,6 +69,8 @@ public class UtilityTests
         var plain = Encoding.UTF8.GetBytes("some table text");
         var key = DESCrypto.GenerateKey();
         Assert.Equal(plain, DESCrypto.Decrypt(DESCrypto.Encrypt(plain, key), key));
+        key = System.Convert.FromBase64String(DESCrypto.GenerateKeyString());
+        Assert.Equal(plain, DESCrypto.Decrypt(DESCrypto.Encrypt(plain, key), key));
 
         var file = Path.Combine(TestScene.NewWorkDir(), "table.txt");
         File.WriteAllBytes(file, plain);
@@ -78,6 +80,8 @@ public class UtilityTests
         Assert.Equal(plain, File.ReadAllBytes(file));
 
         var textKey = "k3y-8chr";
+        Assert.Equal(plain, RSACrypto.Decrypt(RSACrypto.Encrypt(plain, textKey), textKey));
+        textKey = RSACrypto.GenerateKey();
         Assert.Equal(plain, RSACrypto.Decrypt(RSACrypto.Encrypt(plain, textKey), textKey));
     }
 
