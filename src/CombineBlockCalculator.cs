@@ -101,9 +101,11 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 
 	public bool IsTaskRunning(uint entityID)
 	{
-		if (m_CurrentTask != null)
+		// Read once: the worker may set it to null between a check and a second read.
+		TaskUnit task = m_CurrentTask;
+		if (task != null)
 		{
-			return (m_CurrentTask.entityID == entityID);
+			return (task.entityID == entityID);
 		}
 		return false;
 	}
