@@ -2004,8 +2004,8 @@ public class Battle
 					{
 						UIBattleManager.Instance.HideMiniMapTeammatePos(j);
 					}
-					this.m_TeammateCount = teammateCount;
 				}
+				this.m_TeammateCount = teammateCount;
 				int steelGearCount = 0;
 				List<Model> steelGearList = Singleton<ModelManager>.Instance.GetSteelGearList();
 				for (int k = 0; k < steelGearList.Count; k++)
@@ -2022,8 +2022,8 @@ public class Battle
 					{
 						UIBattleManager.Instance.HideMiniMapSteelGearPos(l);
 					}
-					this.m_SteelGearCount = steelGearCount;
 				}
+				this.m_SteelGearCount = steelGearCount;
 			}
 			// The minimap refreshes twice per second.
 			yield return new WaitForSeconds(0.5f);

@@ -347,6 +347,19 @@ public class BattleTests : IDisposable
         UnityEngine.EventSystems.ExecuteEvents.Execute(joystick.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
         Assert.Equal("-1 1 0", lua.GetValue("Results.turns"));
         Assert.Equal(rest, knob.localPosition);
+
+        // A teammate and the steel gear go: their marks leave the minimap.
+        lua.DoString("Send(63, F.ids({ 3, 201 }))");
+        Assert.True(TestScene.RunUntil(() => !miniMap.Find("SteelGearPos").gameObject.activeSelf, 3));
+        var shown = new List<Vector3>();
+        for (int i = 0; i < miniMap.childCount; i++)
+        {
+            if (miniMap.GetChild(i).name.StartsWith("TeamMatePos") && miniMap.GetChild(i).gameObject.activeSelf)
+            {
+                shown.Add(miniMap.GetChild(i).localPosition);
+            }
+        }
+        Assert.Equal(new[] { new Vector3(95, 95, 0) }, shown);
         Assert.Equal("", string.Join("\n", m_Errors));
     }
 }
