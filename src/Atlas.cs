@@ -12,8 +12,12 @@ public class Atlas : MonoBehaviour
 
     public Sprite Get(string name)
     {
-        Sprite sprite;
-        _runtimeHashMap.TryGetValue(name, out sprite);
+        // No name (a skin with no sprite configured) finds no sprite.
+        Sprite sprite = null;
+        if (name != null)
+        {
+            _runtimeHashMap.TryGetValue(name, out sprite);
+        }
         return sprite;
     }
 

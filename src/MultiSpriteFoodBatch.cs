@@ -350,29 +350,35 @@ public class MultiSpriteFoodBatch : ResourceLoader
         //赋值更新数据
         int vertIndex = 0;
         int uvIndex = 0;
-        // Quads are written in dictionary enumeration order. Slots from Count onward keep stale
-        // vertices, which the triangle reset below hides.
+        // Quads are written in dictionary enumeration order, but for blocks with no sprite, which
+        // are skipped. Slots from the written count onward keep stale vertices, which the
+        // triangle reset below hides.
         var iter = m_DictMeshInfo.GetEnumerator();
         while (iter.MoveNext())
         {
             MeshInfo meshInfo = iter.Current.Value;
+            if (meshInfo.uvs == null)
+            {
+                // Resolved here because the atlas may not have been loaded when the block was
+                // added. A found sprite's UVs stay in meshInfo.uvs, so the lookup happens once.
+                Sprite eatSprite = m_Atlas.Get(meshInfo.spriteName);
+                meshInfo.SetUVData(eatSprite);
+            }
+            if (meshInfo.uvs == null)
+            {
+                continue;
+            }
             m_VerticeList[vertIndex++] = meshInfo.vertices[0];
             m_VerticeList[vertIndex++] = meshInfo.vertices[1];
             m_VerticeList[vertIndex++] = meshInfo.vertices[2];
             m_VerticeList[vertIndex++] = meshInfo.vertices[3];
 
-            if (meshInfo.uvs == null)
-            {
-                // Resolved here because the atlas may not have been loaded when the block was
-                // added. The result stays in meshInfo.uvs, so the lookup happens once.
-                Sprite eatSprite = m_Atlas.Get(meshInfo.spriteName);
-                meshInfo.SetUVData(eatSprite);
-            }
             m_UVList[uvIndex++] = meshInfo.uvs[0];
             m_UVList[uvIndex++] = meshInfo.uvs[1];
             m_UVList[uvIndex++] = meshInfo.uvs[2];
             m_UVList[uvIndex++] = meshInfo.uvs[3];
         }
+        newTotalQuadCount = vertIndex / 4;
 
         int vertIndex1 = newTotalQuadCount * 4;
         int triangleIndex = 0;

@@ -191,6 +191,12 @@ public class ModelTests
         EngineLoop.RunFrames(SystemConfig.MultiSpriteFoodBatchUpdateFrameCount);
         Assert.Equal(3, batch.Count);
         Assert.Equal(new int[6], batch.GetComponent<MeshFilter>().sharedMesh.triangles.Skip(18));
+
+        // A food of skin 0 has no sprite: it is not drawn, and the others still are.
+        batch.AddTweenBlock(11, new Vector3(0, 0, 0.05f), 0, new Vector3(20, 0, 0.05f), 0.5f, 0);
+        batch.AddBlock(12, new Vector3(30, 0, 0.05f), 0, 3);
+        Assert.True(TestScene.RunUntil(() => batch.GetComponent<MeshFilter>().sharedMesh.vertices.Contains(new Vector3(30.5f, 0.5f, 0.05f)), 3));
+        Assert.Equal(new int[6], batch.GetComponent<MeshFilter>().sharedMesh.triangles.Skip(24).Take(6));
     }
 
     [Fact]
