@@ -92,6 +92,10 @@ namespace UnityEngine.UI
         {
             try
             {
+                // Outer UV is (xMin, yMin, xMax, yMax), so uv0..uv3 follow the same corner order
+                // as the vertices. Read first, so a block without a sprite adds no vertices either.
+                Vector4 uv = DataUtility.GetOuterUV(sprite);
+
                 float halfScaleW = scale.x / 2f;
                 float halfScaleH = scale.y / 2f;
 
@@ -110,9 +114,6 @@ namespace UnityEngine.UI
                 verticeList.Add(rightTop);
                 verticeList.Add(rightBottom);
 
-                // Outer UV is (xMin, yMin, xMax, yMax), so uv0..uv3 follow the same corner order
-                // as the vertices.
-                Vector4 uv = DataUtility.GetOuterUV(sprite);                
                 Vector2 uv0 = new Vector2(uv.x, uv.y);
                 Vector2 uv1 = new Vector2(uv.x, uv.w);
                 Vector2 uv2 = new Vector2(uv.z, uv.w);
