@@ -1876,10 +1876,11 @@ public class Battle
 			if (rankItem2.blockNum >= SystemConfig.Top1Top2PositionGuideThreshold)
 			{
 				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
-				bool flag = cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
+				// A runner-up with no model loaded here has no guide to show.
+				bool flag = model2 == null || cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
 				if (flag)
 				{
-					model2.HidePosGuide();
+					Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
 				}
 				else
 				{
@@ -1895,10 +1896,10 @@ public class Battle
 		}
 		else
 		{
-			bool flag2 = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
+			bool flag2 = model == null || cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
 			if (flag2)
 			{
-				model.HidePosGuide();
+				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
 			}
 			else
 			{
