@@ -39,9 +39,17 @@ public class DriverTests
     {
         var driver = TestScene.Start();
         var before = Driver.Query<ScriptModule>().State;
+        int started = 0;
+        Application.LogCallback onLog = (condition, stack, type) => started += condition == "main: Lua started" ? 1 : 0;
+        Application.logMessageReceived += onLog;
         driver.Reboot("again");
         Assert.True(TestScene.RunUntil(() => Driver.Query<ScriptModule>() != null && Driver.Query<ScriptModule>().State != before && Driver.Query<ScriptModule>().IsInstallingDone()));
         Assert.Equal("again", driver.Arg);
+        // One module rebooted alone: its Installed (running main) waits until its Lua bundle is in.
+        Assert.True(TestScene.RunUntil(() => started == 1, 5));
+        driver.Reboot("one", Driver.Query<ScriptModule>());
+        Assert.True(TestScene.RunUntil(() => started == 2, 5));
+        Application.logMessageReceived -= onLog;
         Assert.NotNull(Driver.Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName));
 
         driver.UnInstallAllModules();

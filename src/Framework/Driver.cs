@@ -401,7 +401,15 @@ namespace Framework
                 {
                     modules[i].Running = true;
                     modules[i].PrepareInstall();
+                    while (!modules[i].IsPrepareDone())
+                    {
+                        yield return null;
+                    }
                     modules[i].Installing();
+                    while (!modules[i].IsInstallingDone())
+                    {
+                        yield return null;
+                    }
                     modules[i].Installed();
                 }
             }
