@@ -77,7 +77,7 @@ public class DriverTests
     [Fact]
     public void SceneSwitchLoadsTheSceneBundleAndReportsProgressToTheEnd()
     {
-        TestScene.Start(bundlesDir: Path.Combine(TestScene.DataDir, "Framework", "Bundles"));
+        var driver = TestScene.Start(bundlesDir: Path.Combine(TestScene.DataDir, "Framework", "Bundles"));
         bool done = false;
         float last = -1;
         Driver.Query<SceneModule>().LoadScene("arena", (isDone, progress) =>
@@ -89,5 +89,17 @@ public class DriverTests
         Assert.True(TestScene.RunUntil(() => done));
         Assert.Equal(1, last);
         Assert.Contains("scene/arena[DONE:True][REF:1]", Driver.Query<ResourceModule>().ToString());
+
+        // Outside bundle mode the scene itself is still loaded.
+        driver.Config._localAssetBundleMode = false;
+        done = false;
+        bool loading = false;
+        Driver.Query<SceneModule>().LoadScene("arena", (isDone, progress) =>
+        {
+            loading |= progress > 0 && progress < 1;
+            done = isDone;
+        });
+        Assert.True(TestScene.RunUntil(() => done));
+        Assert.True(loading);
     }
 }

@@ -38,20 +38,20 @@ namespace Framework
 
             yield return null;
             // The scene bundle must be loaded before LoadSceneAsync can find the scene by name.
-            // Outside bundle mode no scene load is started here.
+            // Outside bundle mode the scene is taken from the build's scenes.
             if (Driver.Config._localAssetBundleMode)
             {
                 // Holding this reference keeps the scene bundle loaded until the next scene change
                 // or uninstall.
                 _lastSceneHolder = Query<ResourceModule>().LoadResourceHolder("scene/" + name) ;
                 yield return _lastSceneHolder;
+            }
 
-                var request = SceneManager.LoadSceneAsync(name);
-                while (!request.isDone)
-                {
-                    progress(false, request.progress);
-                    yield return null;
-                }
+            var request = SceneManager.LoadSceneAsync(name);
+            while (!request.isDone)
+            {
+                progress(false, request.progress);
+                yield return null;
             }
             // Unloads again after the new scene so assets from the loading screen are freed before
             // progress reports completion.
