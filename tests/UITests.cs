@@ -148,6 +148,13 @@ public class UITests
         Assert.Same(star, handle.sprite);
         handle.SetSprite(1);
         Assert.Same(star, handle.sprite);
+        // Cleared, the same pair loads again, by Image and by SetImge.
+        handle.Image = "";
+        handle.Image = "atlas/icons:heart";
+        Assert.True(TestScene.RunUntil(() => handle.sprite != null, 5));
+        handle.SetImge("", "");
+        handle.SetImge("atlas/icons", "heart");
+        Assert.True(TestScene.RunUntil(() => handle.sprite != null, 5));
 
         var image = handle.GetComponent<OverrideImage>();
         var own = image.material;

@@ -68,7 +68,7 @@ namespace Framework
                 if (!string.IsNullOrEmpty(value))
                 {
                     // The value has the form "atlasPath:spriteName". Anything with fewer than two
-                    // parts is ignored, and empty text clears the sprite and material.
+                    // parts is ignored, and empty text clears the sprite, material and last pair.
                     string[] pathInfo = value.Split(':');
                     if (pathInfo.Length >= 2)
                     {
@@ -79,6 +79,8 @@ namespace Framework
                 {
                     Control.sprite = null;
                     Control.material = null;
+                    imageUnit.atlasPath = string.Empty;
+                    imageUnit.spriteName = string.Empty;
                 }
             }
         }
@@ -101,6 +103,8 @@ namespace Framework
                 {
                     Control.sprite = null;
                     Control.material = null;
+                    imageUnit.atlasPath = string.Empty;
+                    imageUnit.spriteName = string.Empty;
                 }
             }
         }
@@ -233,6 +237,8 @@ namespace Framework
             {
                 Control.sprite = null;
                 Control.material = null;
+                imageUnit.atlasPath = string.Empty;
+                imageUnit.spriteName = string.Empty;
             }
             else
             {
@@ -275,6 +281,8 @@ namespace Framework
             {
                 Control.sprite = null;
                 Control.material = null;
+                imageUnit.atlasPath = string.Empty;
+                imageUnit.spriteName = string.Empty;
             }
             else
             {
@@ -317,6 +325,8 @@ namespace Framework
             {
                 Control.sprite = null;
                 Control.material = null;
+                imageUnit.atlasPath = string.Empty;
+                imageUnit.spriteName = string.Empty;
             }
             else
             {
