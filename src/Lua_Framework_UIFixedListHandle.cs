@@ -13,9 +13,9 @@ public class Lua_Framework_UIFixedListHandle : LuaObject
     {
         try
         {
-            // Constructed with new instead of AddComponent and pushed to Lua as a
-            // UnityEngine.Object.
-            Framework.UIFixedListHandle handle = new Framework.UIFixedListHandle();
+            // A component exists only on a GameObject, so the handle is added to a new one and
+            // pushed to Lua as a UnityEngine.Object.
+            Framework.UIFixedListHandle handle = new UnityEngine.GameObject("UIFixedListHandle").AddComponent<Framework.UIFixedListHandle>();
             pushValue(l, true);
             pushValue(l, (UnityEngine.Object)handle);
             return 2;

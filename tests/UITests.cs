@@ -129,6 +129,10 @@ public class UITests
             EngineLoop.RunFrames(2);
             Assert.Equal(new[] { 1, 2, 3 }, seen.ToArray());
         }
+        // Made from Lua, the handle is a component of a new GameObject.
+        var script = Driver.Query<ScriptModule>();
+        script.DoString("made = Framework.UIFixedListHandle().gameObject");
+        Assert.NotNull(script.GetValue("made"));
     }
 
     [Fact]
