@@ -93,7 +93,7 @@ public class MyLogger
         m_LogType = Debug.logger.filterLogType;
 
         string dir = m_Dir;
-        string time = DateTime.Now.ToString("yyyy_MM_dd_hh_mm_ss");//避免冲突
+        string time = DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss");//避免冲突
         string fileName = String.Format("{0}/log_{1}.txt", dir, time);
         MyFileUtil.CreateDir(dir);
 		m_Writer = new StreamWriter(fileName);
@@ -199,6 +199,7 @@ public class MyLogger
                         m_Writer.WriteLine(item.stackTrace);
                     }
                 }
+                m_Writer.Flush();
                 if (m_Thread == null)
                 {
                     break;
@@ -218,7 +219,7 @@ public class MyLogger
     }
 
     /// <summary>
-    /// 如果太大，就移除后面的log
+    /// 如果太大，就移除较早的log
     /// </summary>
     private static void CheckLogSize()
     {
@@ -230,24 +231,25 @@ public class MyLogger
         string patternFile = "log_*.txt";
         long sumSize = 0;
 		string [] fileNames=Directory.GetFiles (dir, patternFile, SearchOption.AllDirectories);
-        // Names are sorted as ordinal strings. Anything past the first m_MaxLogFileCount names is
-        // deleted.
+        // Names are sorted as ordinal strings, oldest first (they carry the time). Only the last
+        // m_MaxLogFileCount names are kept.
         Array.Sort(fileNames);
 
         ///数量
 		int canKeepCount=Math.Min(m_MaxLogFileCount,fileNames.Length);
+		int firstKept = fileNames.Length - canKeepCount;
 		if (canKeepCount < fileNames.Length) {
-			for (int i = canKeepCount; i < fileNames.Length; i++) {
+			for (int i = 0; i < firstKept; i++) {
 				File.Delete (fileNames [i]);
 			}
 		}
 
         ///容量
         long canKeepSize = m_MaxLogSize * 1024;
-        // Walks from the last kept name back to the first and adds up sizes. Once the total passes
-        // the limit, that file and every file before it are deleted, because the total only grows.
+        // Walks from the newest kept name back to the oldest and adds up sizes. Once the total
+        // passes the limit, that file and every older one are deleted, because the total only grows.
         // Read-only files are never deleted.
-        for (int i= canKeepCount-1; i >= 0; i--) 
+        for (int i= fileNames.Length-1; i >= firstKept; i--) 
 		{
 			FileInfo fileInfo=new FileInfo(fileNames[i]);
 			sumSize+=fileInfo.Length;

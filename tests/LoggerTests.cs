@@ -18,7 +18,8 @@ public class LoggerTests
             File.WriteAllText(Path.Combine(dir, string.Format("log_0000_{0:D3}.txt", i)), "old");
         }
         MyLogger.IsLogToFile = true;
-        Assert.False(File.Exists(Path.Combine(dir, "log_0000_100.txt")));
+        Assert.False(File.Exists(Path.Combine(dir, "log_0000_000.txt")));
+        Assert.True(File.Exists(Path.Combine(dir, "log_0000_100.txt")));
         var file = Directory.GetFiles(dir).Single(f => !f.Contains("log_0000_"));
 
         int loggedOn = -1;
@@ -38,6 +39,8 @@ public class LoggerTests
         Assert.Equal(Thread.CurrentThread.ManagedThreadId, loggedOn);
 
         MyLogger.LogError("to the file");
+        // Written out as it comes, not only at Release: the file ends with the whole last line.
+        Assert.True(TestScene.RunUntil(() => File.ReadAllText(file).Contains("[Error]to the file") && File.ReadAllText(file).EndsWith("\n"), 5));
         int exceptions = 0;
         Application.logMessageReceived += (condition, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
         Application.Quit();
