@@ -66,6 +66,12 @@ public class FrameworkUITests
         waiting.Hide();
         Assert.False(background.activeSelf);
         Assert.True(TestScene.RunUntil(() => !root.activeSelf, 2));
+        // A Hide after the timeout reset the count: the next Show still shows.
+        waiting.Show(0);
+        waiting.ResetRefCount();
+        waiting.Hide();
+        waiting.Show(0);
+        Assert.True(background.activeSelf);
 
         int called = 0;
         var animation = go.AddComponent<WindowAnimationBehaviour>();

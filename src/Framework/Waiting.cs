@@ -117,9 +117,9 @@ namespace Framework
 
         public void Hide()
         {
-            // An extra Hide makes the count negative, and later Shows then never reach the 0 to 1
-            // change.
-            if (--_refCount == 0)
+            // An extra Hide (such as one after the timeout reset the count) leaves the count at 0,
+            // so the next Show still makes the 0 to 1 change.
+            if (_refCount > 0 && --_refCount == 0)
             {
                 StopCoroutine("DelayShow");
                 StopCoroutine("DelayHide");
