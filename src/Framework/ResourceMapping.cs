@@ -65,6 +65,8 @@ namespace Framework
             if (atlas != null)
             {
                 var button = this.GetComponent<UnityEngine.UI.Button>();
+                if (button == null)
+                    return;
                 // spriteState is a struct copy, so it must be edited locally and assigned back for
                 // the change to take effect.
                 var state = button.spriteState;
@@ -81,8 +83,8 @@ namespace Framework
 
         private void Mapping()
         {
-            // Any failure, such as a cast mismatch in As, is swallowed and leaves the component as
-            // it was.
+            // Any failure, such as a cast mismatch in As, is logged and leaves the component as it
+            // was.
             try
             {
                 // Image and Button have no case here; they are handled by their own mapping
@@ -131,8 +133,9 @@ namespace Framework
                         }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                Debug.LogException(ex);
             }
         }
 
