@@ -326,7 +326,12 @@ namespace Framework
 
             }
             if (task.holder != null)
+            {
                 task.holder._loadState = ResourceHolder.LoadState.Loaded;
+                // Released to zero while loading, it was skipped by the release check; check again.
+                if (task.holder.RefCount <= 0)
+                    IsDirty = true;
+            }
         }
 
         private System.Collections.IEnumerator CoLoadInEditor(Task task)
