@@ -293,10 +293,10 @@ namespace Framework
                     imageUnit.atlasPath = atlasPath;
                     imageUnit.spriteName = spriteName;
 
-                    // Unlike SetImge, this callback does not check the portrait marker, so it
-                    // always applies its result.
+                    // As in SetImge, a portrait request started while the atlas was loading wins.
                     ResourceHelper.Instance.LoadAsset<Atlas>(atlasPath, atlas =>
                     {
+                        if (this._currentLoadingUrlHashcode != -1) { return; }
                         Control.sprite = atlas.Get(spriteName);
                         Control.material = atlas._material;
 
