@@ -26,8 +26,7 @@ namespace Framework
         public override void OnDestroy()
         {
             base.OnDestroy();
-            // Clear already disposes _updateFunc without nulling it, so the check below can see a
-            // disposed reference.
+            // Clear already disposes and nulls _updateFunc; the check below finds it null then.
             Clear();
             _items = null;
 
@@ -55,6 +54,7 @@ namespace Framework
                 if (_updateFunc != null)
                 {
                     _updateFunc.Dispose();
+                    _updateFunc = null;
                 }
                 _items.Clear();
 
