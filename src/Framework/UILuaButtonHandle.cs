@@ -76,6 +76,8 @@ namespace Framework
 					}
                     onDoubleClick.OnDoubleClick = OnPointerDoubleClick;
 				}
+				if (m_OnDoubleClick != null && m_OnDoubleClick != value)
+					m_OnDoubleClick.Dispose();
 				m_OnDoubleClick = value;
 			}
 		}

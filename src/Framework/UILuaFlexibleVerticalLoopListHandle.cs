@@ -50,6 +50,8 @@ namespace Framework
 
         public void Create(string path, int count, LuaFunction update,LuaFunction visible,bool scrollToBottom)
         {
+            if (_updateFunc != null && _updateFunc != update)
+                _updateFunc.Dispose();
             _updateFunc = update;
             if (Window != null && update != null)
             {

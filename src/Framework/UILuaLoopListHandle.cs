@@ -56,13 +56,21 @@ namespace Framework
         public override void Clear()
         {
             base.Clear();
+            // A gradual fill still running would grow the grid again after the clear.
+            if (_asyncLoadCoroutine != null)
+            {
+                StopCoroutine(_asyncLoadCoroutine);
+                _asyncLoadCoroutine = null;
+            }
             // Zero cells releases all displayed items. The script callback is disposed only in
-            // OnDestroy.
+            // OnDestroy or when Create is given another.
             Control.UpdateCellCount(0, null);
         }
 
         public void Create(string path, int count, LuaFunction update)
         {
+            if (_updateFunc != null && _updateFunc != update)
+                _updateFunc.Dispose();
             _updateFunc = update;
             if (Window != null && update != null)
             {
