@@ -39,9 +39,17 @@ public class DriverTests
     {
         var driver = TestScene.Start();
         var before = Driver.Query<ScriptModule>().State;
+        int started = 0;
+        Application.LogCallback onLog = (condition, stack, type) => started += condition == "main: Lua started" ? 1 : 0;
+        Application.logMessageReceived += onLog;
         driver.Reboot("again");
         Assert.True(TestScene.RunUntil(() => Driver.Query<ScriptModule>() != null && Driver.Query<ScriptModule>().State != before && Driver.Query<ScriptModule>().IsInstallingDone()));
         Assert.Equal("again", driver.Arg);
+        // One module rebooted alone: its Installed (running main) waits until its Lua bundle is in.
+        Assert.True(TestScene.RunUntil(() => started == 1, 5));
+        driver.Reboot("one", Driver.Query<ScriptModule>());
+        Assert.True(TestScene.RunUntil(() => started == 2, 5));
+        Application.logMessageReceived -= onLog;
         Assert.NotNull(Driver.Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName));
 
         driver.UnInstallAllModules();
@@ -69,7 +77,7 @@ public class DriverTests
     [Fact]
     public void SceneSwitchLoadsTheSceneBundleAndReportsProgressToTheEnd()
     {
-        TestScene.Start(bundlesDir: Path.Combine(TestScene.DataDir, "Framework", "Bundles"));
+        var driver = TestScene.Start(bundlesDir: Path.Combine(TestScene.DataDir, "Framework", "Bundles"));
         bool done = false;
         float last = -1;
         Driver.Query<SceneModule>().LoadScene("arena", (isDone, progress) =>
@@ -81,5 +89,17 @@ public class DriverTests
         Assert.True(TestScene.RunUntil(() => done));
         Assert.Equal(1, last);
         Assert.Contains("scene/arena[DONE:True][REF:1]", Driver.Query<ResourceModule>().ToString());
+
+        // Outside bundle mode the scene itself is still loaded.
+        driver.Config._localAssetBundleMode = false;
+        done = false;
+        bool loading = false;
+        Driver.Query<SceneModule>().LoadScene("arena", (isDone, progress) =>
+        {
+            loading |= progress > 0 && progress < 1;
+            done = isDone;
+        });
+        Assert.True(TestScene.RunUntil(() => done));
+        Assert.True(loading);
     }
 }

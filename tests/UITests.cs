@@ -129,6 +129,10 @@ public class UITests
             EngineLoop.RunFrames(2);
             Assert.Equal(new[] { 1, 2, 3 }, seen.ToArray());
         }
+        // Made from Lua, the handle is a component of a new GameObject.
+        var script = Driver.Query<ScriptModule>();
+        script.DoString("made = Framework.UIFixedListHandle().gameObject");
+        Assert.NotNull(script.GetValue("made"));
     }
 
     [Fact]
@@ -148,6 +152,13 @@ public class UITests
         Assert.Same(star, handle.sprite);
         handle.SetSprite(1);
         Assert.Same(star, handle.sprite);
+        // Cleared, the same pair loads again, by Image and by SetImge.
+        handle.Image = "";
+        handle.Image = "atlas/icons:heart";
+        Assert.True(TestScene.RunUntil(() => handle.sprite != null, 5));
+        handle.SetImge("", "");
+        handle.SetImge("atlas/icons", "heart");
+        Assert.True(TestScene.RunUntil(() => handle.sprite != null, 5));
 
         var image = handle.GetComponent<OverrideImage>();
         var own = image.material;
