@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class TweenTextCountDown : UITweener
 {
-    public int from;
+    public float from;
     private Text mText;
 
     protected override void OnUpdate(float factor, bool isFinished)
@@ -22,7 +22,7 @@ public class TweenTextCountDown : UITweener
         }
     }
 
-    static public TweenTextCountDown Begin(GameObject go, int seconds)
+    static public TweenTextCountDown Begin(GameObject go, float seconds)
     {
         TweenTextCountDown comp = UITweener.Begin<TweenTextCountDown>(go, seconds);
         comp.from = seconds;

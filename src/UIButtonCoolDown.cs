@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Disables the button while a cooldown runs and shows a background, a fill image and a countdown
-/// text. When the countdown tween finishes, it re-enables the button and raises m_OnCoolDownFinish.
+/// text. When the countdown tween (without a text, the fill tween) finishes, it re-enables the
+/// button and raises m_OnCoolDownFinish.
 /// </summary>
 public class UIButtonCoolDown : MonoBehaviour
 {
@@ -56,6 +57,11 @@ public class UIButtonCoolDown : MonoBehaviour
                 m_ImageCD.gameObject.SetActive(isActive);
 
                 TweenImageFillAmount tween = TweenImageFillAmount.Begin(m_ImageCD.gameObject, cd, 1, 0);
+                // Without a countdown text the fill's finish ends the cooldown.
+                if (isActive && m_TextCD == null)
+                {
+                    tween.SetOnFinished(OnCoolDown);
+                }
             }
             if (m_TextCD != null)
             {
@@ -63,10 +69,9 @@ public class UIButtonCoolDown : MonoBehaviour
 
                 if (isActive)
                 {
-                    // The text counts whole seconds because cd is truncated, so 2.7 starts at 2.
-                    // Only this tween's finish calls OnCoolDown, so without m_TextCD nothing
-                    // re-enables the button.
-                    TweenTextCountDown tween = TweenTextCountDown.Begin(m_TextCD.gameObject, (int)cd);
+                    // The text shows the whole seconds left, rounded up, so 2.7 starts at 3; the
+                    // count lasts cd and its finish calls OnCoolDown.
+                    TweenTextCountDown tween = TweenTextCountDown.Begin(m_TextCD.gameObject, cd);
                     tween.SetOnFinished(OnCoolDown);
                 }
                 else

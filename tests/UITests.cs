@@ -110,6 +110,16 @@ public class UITests
         Assert.True(cd.m_Button.interactable);
         Assert.Equal(0f, ((Image)cd.m_ImageCD).fillAmount);
         Assert.False(cd.m_TextCD.gameObject.activeSelf);
+
+        // Half a second, with the text and then without it: ends with the fill, not before.
+        foreach (var text in new[] { cd.m_TextCD, null })
+        {
+            cd.m_TextCD = text;
+            finished = false;
+            cd.SetCDCountDown(0.5f);
+            Assert.True(TestScene.RunUntil(() => finished, 3));
+            Assert.Equal(0f, ((Image)cd.m_ImageCD).fillAmount);
+        }
     }
 
     [Fact]
