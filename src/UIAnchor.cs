@@ -68,13 +68,14 @@ public class UIAnchor : MonoBehaviour
 	/// Does nothing while an enabled Animation is playing, so the anchor does not fight the
 	/// animation. The target is the chosen edge or corner of the camera's pixelRect, plus
 	/// pixelOffset, plus relativeOffset times the rect size. For a 1280x720 rect with side Right
-	/// and relativeOffset (-0.1, 0), that gives x = 1280 - 128 = 1152 and y = 360.
+	/// and relativeOffset (-0.1, 0), that gives x = 1280 - 128 = 1152 and y = 360, a screen point
+	/// the camera turns into the world position.
 	/// </summary>
 	void Update ()
 	{
 		if (mAnim != null && mAnim.enabled && mAnim.isPlaying) return;
 
-		bool orthographic = false;
+		bool useCamera = true;
 		// Calculate the new bounds
 		mRect = m_TargetCamera.pixelRect;
 		float cx = (mRect.xMin + mRect.xMax) * 0.5f;
@@ -99,7 +100,7 @@ public class UIAnchor : MonoBehaviour
 		v.x +=  pixelOffset.x + relativeOffset.x * w;
 		v.y +=  pixelOffset.y + relativeOffset.y * h;
 		
-		if (orthographic)
+		if (useCamera)
 		{
 			if (m_TargetCamera.orthographic)
 			{
@@ -112,7 +113,7 @@ public class UIAnchor : MonoBehaviour
 		}
 
 
-		if (orthographic && m_TargetCamera.orthographic && mTrans.parent != null)
+		if (useCamera && m_TargetCamera.orthographic && mTrans.parent != null)
 		{
 			v = mTrans.parent.InverseTransformPoint(v);
 			v.x = Mathf.RoundToInt(v.x);

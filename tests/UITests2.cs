@@ -385,7 +385,9 @@ public class UITests2
         wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "tall", sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) });
         EngineLoop.RunFrame();
 
-        Assert.Equal(new Vector3(1152, 360, 0), anchor.transform.position);
+        // Screen point (1152, 360) of a 1280x720 screen, through the orthographic camera at 0.
+        Assert.Equal(512, anchor.transform.position.x, 3);
+        Assert.Equal(0, anchor.transform.position.y, 3);
         Assert.False(anchor.enabled);
         Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), viewport.GetComponent<Camera>().rect);
         Assert.Equal(2.5f, viewport.GetComponent<Camera>().orthographicSize);
