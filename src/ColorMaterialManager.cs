@@ -43,7 +43,10 @@ internal static class ColorMaterialManager
                 return srcMaterial;
             }
 
-            Material targetMaterial = new Material(targetShader);
+            // A copy of the source keeps its properties (a mask's stencil among them) under the
+            // target shader.
+            Material targetMaterial = new Material(srcMaterial);
+            targetMaterial.shader = targetShader;
             // Shaders with "etc1" in the name sample alpha from a separate texture, which the new
             // material must copy from the source.
             if (shaderName.ToLower().Contains("etc1"))

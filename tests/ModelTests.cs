@@ -230,6 +230,12 @@ public class ModelTests
         var fixedGreen = Tinted(ColorMaterialModifierType.SetColor, Color.green).materialForRendering;
         Assert.Equal(Color.green, fixedGreen.GetColor("_ColorFixed"));
         Assert.NotSame(fixedGreen, Tinted(ColorMaterialModifierType.SetColor, Color.red).materialForRendering);
+
+        // Under a mask the base material carries the stencil; the tinted copy keeps it.
+        var masked = Tinted(ColorMaterialModifierType.BlendColor, Color.red);
+        masked.material = new Material(Shader.Find("UI/Default"));
+        masked.material.SetFloat("_Stencil", 1);
+        Assert.Equal(1, masked.materialForRendering.GetFloat("_Stencil"));
     }
 
     private static BlockUnitInfo Block(float x, float y, int size)

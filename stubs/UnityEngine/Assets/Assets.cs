@@ -101,6 +101,15 @@ namespace UnityEngine
             name = shader != null ? shader.name : "";
         }
 
+        /// <summary>A copy of source: its shader, name and every property.</summary>
+        public Material(Material source) : this(source.shader)
+        {
+            name = source.name;
+            m_props = new Dictionary<string, object>(source.m_props);
+            mainTextureScale = source.mainTextureScale;
+            mainTextureOffset = source.mainTextureOffset;
+        }
+
         public Shader shader { get; set; }
 
         public Texture mainTexture
