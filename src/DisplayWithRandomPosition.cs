@@ -107,6 +107,7 @@ public class DisplayWithRandomPosition : MonoBehaviour
 				isYield = true;
 				yield return new WaitForSeconds (m_DisplayDuration - m_DisappearAlphaTime);
 				TweenAlphaGroup.Begin (m_Target, m_DisappearAlphaTime, m_DisappearStartAlpha, m_DisappearEndAlpha);
+				yield return new WaitForSeconds (m_DisappearAlphaTime);
 			}
 			if (leftTime > 0) {
 				isYield = true;

@@ -162,7 +162,10 @@ public class SceneLayerAndPlacementTests
         var fade = particles.GetComponent<ParticleFadeoutByCount>();
         Assert.NotNull(fade);
         var first = target.transform.position;
+        float shown = Time.time;
         Assert.True(TestScene.RunUntil(() => target.transform.position != first, 2));
         Assert.True(InView(target.transform.position));
+        // The next cycle starts after the whole interval, the fade-out included.
+        Assert.True(Time.time - shown >= 0.29f);
     }
 }
