@@ -114,7 +114,8 @@ public class MathTools
         Quaternion q = Quaternion.AngleAxis(angle, axis); // rotate it
         dir = q * dir; // calculate rotated point
         target.position = rotationPoint + dir; // calculate new position
-        // Rotates the object by the same angle so it keeps its facing relative to the pivot.
-        target.Rotate(axis, angle); // also rotate the GameObject itself
+        // Rotates the object by the same angle about the same world axis so it keeps its facing
+        // relative to the pivot.
+        target.rotation = q * target.rotation; // also rotate the GameObject itself
     }
 }

@@ -2322,7 +2322,7 @@ public class Model : ResourceLoader
         target.position = rotationPoint + vector3;
 
         //对齐方向也一起旋转
-        target.Rotate(axis, angle);
+        target.rotation = quaternion * target.rotation;
     }
     #endregion
     #region 名字显示

@@ -94,6 +94,13 @@ public class UtilityTests
         Assert.Equal(new Vector3(4, 1), edge);
         var inside = new Vector3(1, 1);
         Assert.Equal(inside, MathTools.CalcScreenIntersectionWithOrthCamera(inside, Vector3.zero, new Rect(0, 0, 10, 6)));
+        // A target already turned about x turns about the world z axis with its position.
+        var target = new GameObject("target").transform;
+        target.position = new Vector3(2, 0, 0);
+        target.rotation = Quaternion.Euler(90, 0, 0);
+        new MathTools().RotateAround(target, Vector3.zero, Vector3.forward, 90);
+        Assert.True(new Vector3(0, 2, 0) == target.position);
+        Assert.True(Quaternion.AngleAxis(90, Vector3.forward) * Quaternion.Euler(90, 0, 0) == target.rotation);
     }
 
     [Fact]
