@@ -129,7 +129,7 @@ public class TextArtFont : Text
 				{
 					// Glyph k gets the total width of glyphs 0..k-1, so glyph 0 stays put.
 					float fAddSpace = m_kDicCharSpace[index];
-					m_TempVerts[tempVertsIndex].position += new Vector3(fAddSpace, 0f, 0f);
+					m_TempVerts[tempVertsIndex].position += new Vector3(fAddSpace * unitsPerPixel, 0f, 0f);
 				}
 				m_TempVerts[tempVertsIndex].position.x -= (nMulityX) * fSpace * unitsPerPixel;
 				if (tempVertsIndex == 3)

@@ -343,6 +343,19 @@ public class UITests2
         Assert.Equal(p[0].x + shift, a[0].x, 3);
         Assert.Equal(p[4].x + 10 + shift, a[4].x, 3);
         Assert.Equal(p[8].x + 20 + shift, a[8].x, 3);
+        // On a canvas scaled by 2 the spacing is the same in units.
+        var scaled = Ui<Canvas>("Scaled");
+        scaled.scaleFactor = 2;
+        foreach (var text in new[] { plain, art })
+        {
+            text.transform.SetParent(scaled.transform, false);
+            text.SetVerticesDirty();
+        }
+        EngineLoop.RunFrame();
+        p = plain.canvasRenderer.GetMesh().vertices;
+        a = art.canvasRenderer.GetMesh().vertices;
+        Assert.Equal(p[4].x + 10 + shift, a[4].x, 3);
+        Assert.Equal(p[8].x + 20 + shift, a[8].x, 3);
 
         Assert.True(poly.Raycast(new Vector2(-20, -20), null));
         Assert.False(poly.Raycast(new Vector2(20, 20), null));

@@ -186,10 +186,10 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Canvas scaling is not modelled: one pixel per unit.</summary>
+        /// <summary>As for Unity's dynamic fonts: the canvas's scale factor, 1 without a canvas.</summary>
         public float pixelsPerUnit
         {
-            get { return 1f; }
+            get { var c = canvas; return c != null ? c.scaleFactor : 1f; }
         }
 
         public virtual float preferredWidth
