@@ -18,6 +18,8 @@ public class MySpriteRenderer : MonoBehaviour
 
 	MeshRenderer         m_Render;
 	MeshFilter           m_Filter;
+	Mesh                 m_Mesh;
+	Material             m_MaterialInstance;
 	void Start ()
 	{
 	}	
@@ -85,19 +87,30 @@ public class MySpriteRenderer : MonoBehaviour
 
 		// Two triangles wound 0-1-2 and 2-3-0 over bottom-left, top-left, top-right, bottom-right.
 		int[] triangles = { 0, 1, 2, 2, 3, 0 };
-		Mesh mesh = new Mesh();
+		// One mesh per renderer, rebuilt on each call.
+		if (m_Mesh == null)
+		{
+			m_Mesh = new Mesh();
+		}
+		Mesh mesh = m_Mesh;
 		mesh.vertices = vertices;
 		mesh.uv = uv;
 		mesh.triangles = triangles;
 		m_Filter.mesh = mesh;
 
+		// The instance made by the last call goes before the material is set again.
+		if (m_MaterialInstance != null)
+		{
+			Destroy(m_MaterialInstance);
+		}
 		//设置材质
 		if (m_Material != null)
 		{
 			m_Render.material = m_Material;
 			// Reading material here gives this renderer its own instance, so the texture is set on
 			// that instance rather than on m_Material.
-			m_Render.material.mainTexture = m_Sprite.texture;
+			m_MaterialInstance = m_Render.material;
+			m_MaterialInstance.mainTexture = m_Sprite.texture;
 		}
 		else
 		{
