@@ -112,6 +112,11 @@ public class SceneBgScroll : PlayerMoveObserver
             // Resets the scroll values when this object is destroyed.
             m_Material.SetFloat("_ScrollX", 0);
             m_Material.SetFloat("_ScrollY", 0);
+            // The instance made in Start goes with this object's own renderer.
+            if (m_Renderer == null || m_Renderer.gameObject == gameObject)
+            {
+                Destroy(m_Material);
+            }
         }
     }
 }
