@@ -18,8 +18,9 @@ public class ColorMaterialModifier : MonoBehaviour, IMaterialModifier
     /// <param name="baseMaterial">Material.</param>
     public Material GetModifiedMaterial(Material baseMaterial)
     {
-        // None leaves the graphic's own material untouched and creates no cache entry.
-        if (m_ColorType == ColorMaterialModifierType.None)
+        // None or a disabled modifier leaves the graphic's own material untouched and creates no
+        // cache entry.
+        if (!enabled || m_ColorType == ColorMaterialModifierType.None)
             return baseMaterial;
         return ColorMaterialManager.GetMaterial(baseMaterial, m_ColorType, m_Color);
     }
@@ -27,5 +28,20 @@ public class ColorMaterialModifier : MonoBehaviour, IMaterialModifier
 
 	// Use this for initialization
 	void Start () {
+	}
+
+	// Enabling or disabling the modifier has the graphic ask for its material again.
+	void OnEnable () {
+		SetGraphicDirty ();
+	}
+
+	void OnDisable () {
+		SetGraphicDirty ();
+	}
+
+	void SetGraphicDirty () {
+		Graphic graphic = GetComponent<Graphic> ();
+		if (graphic != null)
+			graphic.SetMaterialDirty ();
 	}
 }
