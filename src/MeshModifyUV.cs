@@ -78,7 +78,8 @@ public class MeshModifyUV : MonoBehaviour
             // Original UVs are kept so repeated calls do not remap already remapped coordinates.
             if( m_OriginalUVs == null || m_OriginalUVs.Length != m_Mesh.uv.Length)
                m_OriginalUVs = m_Mesh.uv;
-            Vector2[] uvs = new Vector2[m_Mesh.vertexCount];
+            // A mesh with no UV channel keeps none.
+            Vector2[] uvs = new Vector2[m_OriginalUVs.Length];
             //遍历uv数组根据对应的图片位置修改uv坐标，因为m_ModifyUV长宽不一定为1所以需要增加比例计算
             for (int index = 0; index < uvs.Length; index++)
             {
