@@ -40,13 +40,11 @@ public class UITableBtnGroup : MonoBehaviour
 						{
 				List<UITableBtnBase> listBtn = m_ListBtnDict[ group ];
 				int count = listBtn.Count;
-				int chooseIndex = 0;
 				for( int i = 0, imax = count; i < imax; ++i )
 				{
 					var btn = listBtn[i];
 					if( btn == clickedBtn )
 					{
-						chooseIndex = i;
 						continue;
 					}
 
@@ -54,7 +52,7 @@ public class UITableBtnGroup : MonoBehaviour
 				}
 
 				{
-					listBtn[chooseIndex].Set( true );
+					clickedBtn.Set( true );
 				}
 			}
 	}
