@@ -343,6 +343,19 @@ public class UITests2
         Assert.Equal(p[0].x + shift, a[0].x, 3);
         Assert.Equal(p[4].x + 10 + shift, a[4].x, 3);
         Assert.Equal(p[8].x + 20 + shift, a[8].x, 3);
+        // On a canvas scaled by 2 the spacing is the same in units.
+        var scaled = Ui<Canvas>("Scaled");
+        scaled.scaleFactor = 2;
+        foreach (var text in new[] { plain, art })
+        {
+            text.transform.SetParent(scaled.transform, false);
+            text.SetVerticesDirty();
+        }
+        EngineLoop.RunFrame();
+        p = plain.canvasRenderer.GetMesh().vertices;
+        a = art.canvasRenderer.GetMesh().vertices;
+        Assert.Equal(p[4].x + 10 + shift, a[4].x, 3);
+        Assert.Equal(p[8].x + 20 + shift, a[8].x, 3);
 
         Assert.True(poly.Raycast(new Vector2(-20, -20), null));
         Assert.False(poly.Raycast(new Vector2(20, 20), null));
@@ -385,7 +398,9 @@ public class UITests2
         wrapped.spriteList.Add(new UILuaImageHandle.SpriteUnit { spriteName = "tall", sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) });
         EngineLoop.RunFrame();
 
-        Assert.Equal(new Vector3(1152, 360, 0), anchor.transform.position);
+        // Screen point (1152, 360) of a 1280x720 screen, through the orthographic camera at 0.
+        Assert.Equal(512, anchor.transform.position.x, 3);
+        Assert.Equal(0, anchor.transform.position.y, 3);
         Assert.False(anchor.enabled);
         Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), viewport.GetComponent<Camera>().rect);
         Assert.Equal(2.5f, viewport.GetComponent<Camera>().orthographicSize);
