@@ -72,7 +72,7 @@ public class DisplayWithRandomPosition : MonoBehaviour
 			if (!m_Target.activeSelf) {
 				m_Target.SetActive (true);
 			}
-			Vector3 pos = (Vector3)SingletonMonoBehaviour<CameraManager>.Instance.GetRandomPositionInCameraView ();
+			Vector3 pos = SingletonMonoBehaviour<CameraManager>.Instance.GetRandomPositionInCameraView ();
 			pos.z = m_Target.transform.position.z;
 			m_Target.transform.position = pos;
 
