@@ -68,7 +68,7 @@ public class MeshModifyUV : MonoBehaviour
                 m_OriginalMesh = meshFilter.sharedMesh;
                 // In edit mode a copy is edited and marked not to be saved, so the mesh asset and
                 // scene stay unchanged.
-                m_Mesh = Instantiate(meshFilter.sharedMesh) as Mesh;
+                m_Mesh = Instantiate(meshFilter.sharedMesh);
                 m_Mesh.hideFlags = HideFlags.DontSaveInEditor | HideFlags.DontSaveInBuild;
                 meshFilter.mesh = m_Mesh;
             }
