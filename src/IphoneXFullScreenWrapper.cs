@@ -10,8 +10,7 @@ public class IphoneXFullScreenWrapper : MonoBehaviour
         CanvasScaler cs = GetComponent<CanvasScaler>();
         // On these devices the scaler expands to fit the full screen rather than keeping its
         // configured match mode.
-        bool isCorret = Driver.IsIphoneX();
-        if (isCorret)
+        if (Driver.IsIphoneX())
         {
             cs.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
         }
