@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 namespace Framework
 {
 [CustomLuaClass]
-public partial class UILuaBattleStarPopHandle : UILuaControlHandle {
+public class UILuaBattleStarPopHandle : UILuaControlHandle {
 
 	[SerializeField]
 	UILuaAnimatorPlayerHandle _starBoomPlayer;

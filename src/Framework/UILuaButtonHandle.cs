@@ -9,7 +9,7 @@ namespace Framework
 {
     [CustomLuaClass]
     [RequireComponent(typeof(Button))]
-    public partial class UILuaButtonHandle : UILuaControlHandle, IPointerDownHandler, IPointerUpHandler
+    public class UILuaButtonHandle : UILuaControlHandle, IPointerDownHandler, IPointerUpHandler
     {
         
         public int m_SoundID;

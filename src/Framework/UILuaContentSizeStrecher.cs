@@ -6,7 +6,7 @@ namespace Framework
 {
     [CustomLuaClass]
     [RequireComponent(typeof(ContentSizeStrecher))]
-    public partial class UILuaContentSizeStrecher : UILuaControlHandle
+    public class UILuaContentSizeStrecher : UILuaControlHandle
     {
 
         private ContentSizeStrecher _control;
