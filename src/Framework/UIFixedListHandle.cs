@@ -23,7 +23,7 @@ namespace Framework
             Transform lineObj;
             // The item is instantiated from mLinePrefab in both branches, so a new row gets a row
             // object and an item both built from that prefab.
-            GameObject go = Instantiate(mLinePrefab) as GameObject;
+            GameObject go = Instantiate(mLinePrefab);
             if (line < mLines.Count)
             {
                 mContent.GetChild(line).gameObject.SetActive(true);
