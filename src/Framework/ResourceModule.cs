@@ -90,8 +90,8 @@ namespace Framework
                     www = null;
                 }
 
-                var patchMode = Query<PatchModule>();
-                if (patchMode)
+                var patchModule = Query<PatchModule>();
+                if (patchModule)
                 {
                     try
                     {
@@ -111,11 +111,11 @@ namespace Framework
                             // Bundles also present in the package can still be read from streaming
                             // assets, so only bundles that exist solely in the patched list must
                             // be present in the cache.
-                            HashSet<string> mashSet = new HashSet<string>(packageManifest.GetAllAssetBundles());
+                            HashSet<string> packageBundles = new HashSet<string>(packageManifest.GetAllAssetBundles());
                             bool error = false;
                             for (int i = 0; i < bundles.Length; ++i)
                             {
-                                if (!mashSet.Contains(bundles[i]))
+                                if (!packageBundles.Contains(bundles[i]))
                                 {
                                     var path = Setting.CacheBundleRoot + bundles[i];
                                     if (!System.IO.File.Exists(path))
@@ -289,10 +289,10 @@ namespace Framework
                         {
                             // Atlas sprites are gathered onto a hidden, persistent object keyed by
                             // sprite name; Unload destroys that object.
-                            var holder = new GameObject();
-                            DontDestroyOnLoad(holder);
-                            holder.hideFlags = HideFlags.HideAndDontSave;
-                            var atlas = holder.AddComponent<Atlas>();
+                            var atlasObject = new GameObject();
+                            DontDestroyOnLoad(atlasObject);
+                            atlasObject.hideFlags = HideFlags.HideAndDontSave;
+                            var atlas = atlasObject.AddComponent<Atlas>();
                             atlas.name = task.path;
                             foreach (var sprite in www.assetBundle.LoadAllAssets<Sprite>())
                             {
@@ -544,28 +544,28 @@ namespace Framework
                 _cacheResources.Add(path, holder);
                 if (Driver.Instance.Config._localAssetBundleMode)
                 {
-                    string normalPath;
-                    if (Normal2RealMapping.TryGetValue(path, out normalPath))
+                    string realPath;
+                    if (Normal2RealMapping.TryGetValue(path, out realPath))
                     {
-                        var dependencies = Manifest.GetAllDependencies(normalPath);
+                        var dependencies = Manifest.GetAllDependencies(realPath);
                         var dependenciesHolders = new ResourceHolder[dependencies.Length];
                         holder.Dependencies = dependenciesHolders;
                         for (int i = 0; i < dependencies.Length; ++i)
                         {
-                            string realPath;
+                            string normalPath;
                             // The lookup maps a real bundle name to its logical name, and that
                             // name is loaded as a separate holder. An unmapped dependency leaves a
                             // null slot, which IsPrepareForLoad would dereference.
-                            if (Real2NormalMapping.TryGetValue(dependencies[i], out realPath))
+                            if (Real2NormalMapping.TryGetValue(dependencies[i], out normalPath))
                             {
-                                dependenciesHolders[i] = Load(realPath, isAsync, preload, null);
+                                dependenciesHolders[i] = Load(normalPath, isAsync, preload, null);
                             }
                             else
                             {
                                 UnityEngine.Debug.LogError(string.Format("ResourceModule:{0} dependency {1} load failed!", path, dependencies[i]));
                             }
                         }
-                        AddTask(normalPath, isAsync, holder, loadFinish);
+                        AddTask(realPath, isAsync, holder, loadFinish);
                     }
                     else
                     {
