@@ -13,7 +13,7 @@ namespace Framework
 	public class ScriptModule : Module
 	{
         Dictionary<string, LuaFunction> _funcMap = new Dictionary<string, LuaFunction>();
-		Dictionary<string, byte[]> _hahaMap;
+		Dictionary<string, byte[]> _scriptsMap;
 
         private bool Initialized { get; set; }
         private int ErrorReported { get; set; }
@@ -119,7 +119,7 @@ namespace Framework
 
             ResourceHolder holder = Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName, false);
             yield return holder;
-            _hahaMap = GetScriptsMap(holder.As<TextAsset>().bytes);
+            _scriptsMap = GetScriptsMap(holder.As<TextAsset>().bytes);
             holder.Release();
 
 		LuaState.loaderDelegate = (string fn) => {
@@ -149,7 +149,7 @@ namespace Framework
 			else
 			{
 				byte[] ret = null;
-				if (_hahaMap.TryGetValue(file, out ret))
+				if (_scriptsMap.TryGetValue(file, out ret))
 					return LuaState.CleanUTF8Bom(ret);
 			}
 
@@ -187,7 +187,7 @@ namespace Framework
             State.Dispose();
             State = null;
 
-            _hahaMap = null;
+            _scriptsMap = null;
 
             Initialized = false;
         }
