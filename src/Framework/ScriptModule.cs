@@ -16,16 +16,16 @@ namespace Framework
 		Dictionary<string, byte[]> _scriptsMap;
 
         private bool Initialized { get; set; }
-        private int ErrorReported { get; set; }
+        private int ReportedStackTop { get; set; }
 		public LuaState State { get; private set; }
 		void Update()
 		{
 			if (Initialized)
 			{
-				if (LuaDLL.lua_gettop(State.L) != ErrorReported)
+				if (LuaDLL.lua_gettop(State.L) != ReportedStackTop)
 				{
-					ErrorReported = LuaDLL.lua_gettop(State.L);
-					Debug.LogError(string.Format("Some function not remove temp value({0}) from lua stack. You should fix it.", LuaDLL.luaL_typename(State.L, ErrorReported)));
+					ReportedStackTop = LuaDLL.lua_gettop(State.L);
+					Debug.LogError(string.Format("Some function not remove temp value({0}) from lua stack. You should fix it.", LuaDLL.luaL_typename(State.L, ReportedStackTop)));
 				}
 				State.checkRef();
 			}
