@@ -59,7 +59,7 @@ namespace Framework
                                 read += src.Read(sourceArray, read, sourceArray.Length - read);
                             }
 
-                            string name = fileSrc.Name.Substring(0, fileSrc.Name.Length).ToLower();
+                            string name = fileSrc.Name.ToLower();
                             if (!scriptBytesMap.ContainsKey(name))
                             {
                                 scriptBytesMap.Add(name, sourceArray);
