@@ -19,8 +19,8 @@ namespace Framework
         {
             try
             {
-                string text;
-                checkType(L, 1, out text);
+                string path;
+                checkType(L, 1, out path);
 
                 int num;
                 checkType(L, 2, out num);
@@ -28,7 +28,7 @@ namespace Framework
                 ResourceModule module = Driver.Query<ResourceModule>();
                 if (module != null)
                 {
-                    ResourceHolder holder = module.LoadResourceHolder(text, false);
+                    ResourceHolder holder = module.LoadResourceHolder(path, false);
                     byte[] sourceArray;
                     TextAsset textAsset = holder.As<TextAsset>();
                     bool isTextAsset = (textAsset != null);
