@@ -29,10 +29,8 @@ namespace Framework
                 if (module != null)
                 {
                     ResourceHolder holder = module.LoadResourceHolder(path, false);
-                    byte[] sourceArray;
                     TextAsset textAsset = holder.As<TextAsset>();
-                    bool isTextAsset = (textAsset != null);
-                    sourceArray = isTextAsset ? textAsset.bytes : null;
+                    byte[] sourceArray = textAsset != null ? textAsset.bytes : null;
                     holder.Release();
                     if (sourceArray != null)
                     {
