@@ -40,12 +40,12 @@ public class MathTools
         float maxY = cameraRect.height * (0.5f - innerOffset);
         Vector3 diff = (targetPos - cameraPos);
         // A zero axis difference never limits the result, so its ratio is 1.
-        float radio1 = diff.x == 0 ? 1 : maxX / Mathf.Abs(diff.x);
-        float radio2 = diff.y == 0 ? 1 : maxY / Mathf.Abs(diff.y);
+        float ratio1 = diff.x == 0 ? 1 : maxX / Mathf.Abs(diff.x);
+        float ratio2 = diff.y == 0 ? 1 : maxY / Mathf.Abs(diff.y);
         // Clamping to 1 returns the target itself when it is already inside the rectangle.
         // Example: diff (8,2), maxX 4, maxY 2.4 gives ratios 0.5 and 1.2, so the halfway point.
-        float finalRadio = Mathf.Clamp(Mathf.Min(radio1, radio2), 0, 1);
-        return Vector3.Lerp(cameraPos, targetPos, finalRadio);
+        float finalRatio = Mathf.Clamp(Mathf.Min(ratio1, ratio2), 0, 1);
+        return Vector3.Lerp(cameraPos, targetPos, finalRatio);
     }
 
     /// <summary>
