@@ -31,12 +31,12 @@ public class MySceneManager : SingletonMonoBehaviour<MySceneManager>
             //m_PlayerRoot引用丢失时再次查找
             if (m_PlayerRoot == null)
             {
-                GameObject prefab = GameObject.Find("PlayerRoot");
-                if (prefab == null)
+                GameObject root = GameObject.Find("PlayerRoot");
+                if (root == null)
                 {
-                    prefab = new GameObject("PlayerRoot");
+                    root = new GameObject("PlayerRoot");
                 }
-                m_PlayerRoot = prefab.transform;
+                m_PlayerRoot = root.transform;
             }
             return m_PlayerRoot;
         }
@@ -50,12 +50,12 @@ public class MySceneManager : SingletonMonoBehaviour<MySceneManager>
             //m_FoodRoot引用丢失时再次查找
             if (m_FoodRoot == null)
             {
-                GameObject prefab = GameObject.Find("FoodRoot");
-                if (prefab == null)
+                GameObject root = GameObject.Find("FoodRoot");
+                if (root == null)
                 {
-                    prefab = new GameObject("FoodRoot");
+                    root = new GameObject("FoodRoot");
                 }
-                m_FoodRoot = prefab.transform;
+                m_FoodRoot = root.transform;
             }
             return m_FoodRoot;
         }
@@ -69,15 +69,15 @@ public class MySceneManager : SingletonMonoBehaviour<MySceneManager>
             //m_FoodCacheRoot引用丢失时再次查找
             if (m_FoodCacheRoot == null)
             {
-                GameObject prefab = GameObject.Find("FoodCacheRoot");
-                if (prefab == null)
+                GameObject root = GameObject.Find("FoodCacheRoot");
+                if (root == null)
                 {
-                    prefab = new GameObject("FoodCacheRoot");
+                    root = new GameObject("FoodCacheRoot");
                     // Only a newly created cache root is moved here; an existing FoodCacheRoot
                     // found by name keeps its position.
-                    prefab.transform.position = new Vector3(5000, 5000); //放到外面不会被消失的地方
+                    root.transform.position = new Vector3(5000, 5000); //放到外面不会被消失的地方
                 }
-                m_FoodCacheRoot = prefab.transform;
+                m_FoodCacheRoot = root.transform;
             }
             return m_FoodCacheRoot;
         }
@@ -96,12 +96,12 @@ public class MySceneManager : SingletonMonoBehaviour<MySceneManager>
             //m_FoodBatchRoot引用丢失时再次查找
             if (m_FoodBatchRoot == null)
             {
-                GameObject prefab = GameObject.Find("FoodBatchRoot");
-                if (prefab == null)
+                GameObject root = GameObject.Find("FoodBatchRoot");
+                if (root == null)
                 {
-                    prefab = new GameObject("FoodBatchRoot");
+                    root = new GameObject("FoodBatchRoot");
                 }
-                m_FoodBatchRoot = prefab.transform;
+                m_FoodBatchRoot = root.transform;
             }
             return m_FoodBatchRoot;
         }
