@@ -12,15 +12,15 @@ public class Reulex : MonoBehaviour {
 		Regex rx = new Regex(pattern, RegexOptions.IgnoreCase);    //Regex类默认不忽略大小写。
 		// The '@' in the sample is outside the allowed set, and the anchored pattern needs every
 		// character to match, so this logs False.
-		Match matchEmail = rx.Match(UName);
-		Debug.Log("UNAME : " +matchEmail.Success);
+		Match match = rx.Match(UName);
+		Debug.Log("UNAME : " +match.Success);
 	}
 	public void PwdCheck(){
 		string pwd = "publicstringtestMatchObjstri#ngsstringmat";            //必须是完整的字符串。
 		string pattern = @"^[A-Za-z0-9]+$";            //带匹配规则的表达式。
 		Regex rx = new Regex(pattern, RegexOptions.IgnoreCase);    //Regex类默认不忽略大小写。
 		// The '#' in the sample is outside [A-Za-z0-9], so this logs False.
-		Match matchEmail = rx.Match(pwd);
-		Debug.Log("PWD :   "+matchEmail.Success);
+		Match match = rx.Match(pwd);
+		Debug.Log("PWD :   "+match.Success);
 	}
 }
