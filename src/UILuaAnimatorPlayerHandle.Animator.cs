@@ -1,8 +1,7 @@
 using Framework;
 using UnityEngine;
-using UnityEngine.UI;
 
-// Framework.UI: the namespace these handles' files import; it holds no type of its own.
+// Framework.UI: the namespace UILuaAnimatorPlayerHandle.cs imports; it holds no type of its own.
 namespace Framework.UI
 {
 }
@@ -16,13 +15,4 @@ public partial class UILuaAnimatorPlayerHandle : UILuaControlHandle
     {
         get { return Target.GetComponent<Animator>(); }
     }
-}
-
-/// <summary>
-/// The Slider Amount passes to, set in the prefab.
-/// </summary>
-public partial class UIProgressBarWithIndicatorHandle : UILuaControlHandle
-{
-    [SerializeField]
-    Slider m_Slider;
 }
