@@ -13,19 +13,19 @@ namespace Framework
 	public class ScriptModule : Module
 	{
         Dictionary<string, LuaFunction> _funcMap = new Dictionary<string, LuaFunction>();
-		Dictionary<string, byte[]> _hahaMap;
+		Dictionary<string, byte[]> _scriptsMap;
 
         private bool Initialized { get; set; }
-        private int ErrorReported { get; set; }
+        private int ReportedStackTop { get; set; }
 		public LuaState State { get; private set; }
 		void Update()
 		{
 			if (Initialized)
 			{
-				if (LuaDLL.lua_gettop(State.L) != ErrorReported)
+				if (LuaDLL.lua_gettop(State.L) != ReportedStackTop)
 				{
-					ErrorReported = LuaDLL.lua_gettop(State.L);
-					Debug.LogError(string.Format("Some function not remove temp value({0}) from lua stack. You should fix it.", LuaDLL.luaL_typename(State.L, ErrorReported)));
+					ReportedStackTop = LuaDLL.lua_gettop(State.L);
+					Debug.LogError(string.Format("Some function not remove temp value({0}) from lua stack. You should fix it.", LuaDLL.luaL_typename(State.L, ReportedStackTop)));
 				}
 				State.checkRef();
 			}
@@ -59,7 +59,7 @@ namespace Framework
                                 read += src.Read(sourceArray, read, sourceArray.Length - read);
                             }
 
-                            string name = fileSrc.Name.Substring(0, fileSrc.Name.Length).ToLower();
+                            string name = fileSrc.Name.ToLower();
                             if (!scriptBytesMap.ContainsKey(name))
                             {
                                 scriptBytesMap.Add(name, sourceArray);
@@ -119,7 +119,7 @@ namespace Framework
 
             ResourceHolder holder = Query<ResourceModule>().LoadResourceHolder(Setting.LuaCodeName, false);
             yield return holder;
-            _hahaMap = GetScriptsMap(holder.As<TextAsset>().bytes);
+            _scriptsMap = GetScriptsMap(holder.As<TextAsset>().bytes);
             holder.Release();
 
 		LuaState.loaderDelegate = (string fn) => {
@@ -149,7 +149,7 @@ namespace Framework
 			else
 			{
 				byte[] ret = null;
-				if (_hahaMap.TryGetValue(file, out ret))
+				if (_scriptsMap.TryGetValue(file, out ret))
 					return LuaState.CleanUTF8Bom(ret);
 			}
 
@@ -187,7 +187,7 @@ namespace Framework
             State.Dispose();
             State = null;
 
-            _hahaMap = null;
+            _scriptsMap = null;
 
             Initialized = false;
         }
