@@ -20,13 +20,13 @@ public abstract class ChannelSDK
             // Created on first access. The channel is read only then, so later changes to the
             // configured channel have no effect.
             if (_instance == null)
-                _instance = CreateIncetance();
+                _instance = CreateInstance();
 
             return _instance;
         }
     }
 
-    private static ChannelSDK CreateIncetance()
+    private static ChannelSDK CreateInstance()
     {
 		ChannelID channelID = Driver.Instance.Config._channelID;
 
