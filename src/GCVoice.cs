@@ -11,7 +11,7 @@ using SLua;
 [CustomLuaClass]
 public class GCVoice
 {
-    static IGCloudVoice.QuitRoomCompleteHandler cob;
+    static IGCloudVoice.QuitRoomCompleteHandler m_kQuitRoomCompleteHandler;
 
     // 初始化
     public GCVoice()
@@ -158,12 +158,12 @@ public class GCVoice
     // 监听
     public static void OnQuitRoomComplete(LuaFunction func)
     {
-        GCloudVoice.GetEngine().OnQuitRoomComplete -= cob;
-        cob = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
+        GCloudVoice.GetEngine().OnQuitRoomComplete -= m_kQuitRoomCompleteHandler;
+        m_kQuitRoomCompleteHandler = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
         {
             Debug.Log("============== OnQuitRoomComplete ret=" + code + " roomName:" + roomName + " memberID:" + memberID);
         };
-        GCloudVoice.GetEngine().OnQuitRoomComplete += cob;
+        GCloudVoice.GetEngine().OnQuitRoomComplete += m_kQuitRoomCompleteHandler;
         Debug.Log("Set OnQuitRoomComplete Delegate");
 
     }
