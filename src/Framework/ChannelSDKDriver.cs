@@ -24,12 +24,12 @@ public class ChannelSDKDriver
     /// Login the specified callback.
     /// </summary>
     /// <param name="callback">Callback.</param>
-    public static void Login(bool autLogin, LuaFunction callback)
+    public static void Login(bool autoLogin, LuaFunction callback)
     {
         // Wraps the Lua function so that a native login response, delivered later through the
         // stored callback, reaches Lua. The callback stays in place until the next Login replaces
         // it.
-        ChannelSDK.Instance.CHLSDK_Login(autLogin, (string args) =>
+        ChannelSDK.Instance.CHLSDK_Login(autoLogin, (string args) =>
         {
             callback.call(args);
         });
@@ -88,9 +88,9 @@ public class ChannelSDKDriver
         return ChannelSDK.Instance.CHLSDK_SupportLogout();
     }
 
-	public static void Share(string title,string content,string imgUrl,string notifyIcon,string sourceUrl,string wxURl)
+	public static void Share(string title,string content,string imgUrl,string notifyIcon,string sourceUrl,string wxURL)
     {
-		ChannelSDK.Instance.CHLSDK_Share(title,content,imgUrl,notifyIcon,sourceUrl,wxURl);
+		ChannelSDK.Instance.CHLSDK_Share(title,content,imgUrl,notifyIcon,sourceUrl,wxURL);
     }
 
     /// <summary>
