@@ -25,7 +25,6 @@ public class IosMutex
 public class NativeEmoji {
 
 	public static string L2N_EmojiFindWordByKey (string emojiKey) {
-		string str = EmojiManager.Shared.EmojiFindWordByKey(emojiKey);
-		return str;
+		return EmojiManager.Shared.EmojiFindWordByKey(emojiKey);
 	}
 }
