@@ -154,7 +154,6 @@ public class TGSDKTools : MonoBehaviour
     /// </summary>
     public static bool CheckAdSceneIdReady(string sceneID)
     {
-        bool check = Together.TGSDK.CouldShowAd(sceneID); ;
-        return check;
+        return Together.TGSDK.CouldShowAd(sceneID);
     }
 }
