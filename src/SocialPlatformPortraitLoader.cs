@@ -150,8 +150,8 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
     }
     string FilterDifferentSocialPortraitUrl(string portraitUrl)
     {
-        int lastSplashIdx = portraitUrl.LastIndexOf("/");
-        return portraitUrl.Substring(0, lastSplashIdx) + "/132";
+        int lastSlashIdx = portraitUrl.LastIndexOf("/");
+        return portraitUrl.Substring(0, lastSlashIdx) + "/132";
     }
 
     bool CheckClipCenterPixels(int spriteWidth, int spriteHeiht)
