@@ -154,9 +154,9 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
         return portraitUrl.Substring(0, lastSlashIdx) + "/132";
     }
 
-    bool CheckClipCenterPixels(int spriteWidth, int spriteHeiht)
+    bool CheckClipCenterPixels(int spriteWidth, int spriteHeight)
     {
-        if (spriteWidth > portraitSize.width && spriteHeiht > portraitSize.height)
+        if (spriteWidth > portraitSize.width && spriteHeight > portraitSize.height)
         {
             return true;
         }
