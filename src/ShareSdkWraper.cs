@@ -157,9 +157,9 @@ public class ShareSdkWraper
             {
                 string resultString = string.Empty;
                 // Hashtable enumeration order is not defined, so pairs can arrive in any order.
-                foreach (DictionaryEntry f in result)
+                foreach (DictionaryEntry entry in result)
                 {
-                    resultString = resultString + f.Key + "=" + f.Value + ":";
+                    resultString = resultString + entry.Key + "=" + entry.Value + ":";
                 }
                 // The trailing ':' is dropped. For example, {a=1, b=2} gives "a=1:b=2"; an empty
                 // result gives "".
@@ -188,9 +188,9 @@ public class ShareSdkWraper
             if (func != null)
             {
                 string resultString = string.Empty;
-                foreach (DictionaryEntry f in result)
+                foreach (DictionaryEntry entry in result)
                 {
-                    resultString = resultString + f.Key + "=" + f.Value + ":";
+                    resultString = resultString + entry.Key + "=" + entry.Value + ":";
                 }
                 // Here the trailing ':' is kept. For example, {a=1, b=2} gives "a=1:b=2:".
                 func.call(null,
@@ -213,9 +213,9 @@ public class ShareSdkWraper
             if (func != null)
             {
                 string resultString = string.Empty;
-                foreach (DictionaryEntry f in result)
+                foreach (DictionaryEntry entry in result)
                 {
-                    resultString = resultString + f.Key + "=" + f.Value + ":";
+                    resultString = resultString + entry.Key + "=" + entry.Value + ":";
                 }
                 func.call(null,
                    reqID, (int)state, (int)type, resultString);
