@@ -42,9 +42,9 @@ public class GCVoice
 
     public static void GCVoiceMode(LuaTable tab)
     {
-        tab["RealTime"] = 0;
-        tab["Messages"] = 1;
-        tab["Translation"] = 2;
+        tab["RealTime"] = (int)GCloudVoiceMode.RealTime;
+        tab["Messages"] = (int)GCloudVoiceMode.Messages;
+        tab["Translation"] = (int)GCloudVoiceMode.Translation;
     }
 
     // 设置 模式
