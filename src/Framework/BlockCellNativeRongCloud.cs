@@ -48,18 +48,18 @@ namespace Framework
 
         private static string PackMsg2JsonData4Test(string msg, int msgType, string senderID, string targetId, string senderUName, string senderImgIcon)
         {
-            var jasonData = new Hashtable();
+            var jsonData = new Hashtable();
 
-            jasonData.Add("conversationType", msgType);
-            jasonData.Add("msgDir", new System.Random().Next(1, 3));
-            jasonData.Add("msgID", testMsgId++);
-            jasonData.Add("msgContent", msg);
-            jasonData.Add("senderID", senderID);
-            jasonData.Add("senderName", senderUName);
-            jasonData.Add("senderHeadIcon", senderImgIcon);
-            jasonData.Add("sendTime", (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds * 1000);
-            jasonData.Add("targetID", targetId);
-            return jasonData.toJson();
+            jsonData.Add("conversationType", msgType);
+            jsonData.Add("msgDir", new System.Random().Next(1, 3));
+            jsonData.Add("msgID", testMsgId++);
+            jsonData.Add("msgContent", msg);
+            jsonData.Add("senderID", senderID);
+            jsonData.Add("senderName", senderUName);
+            jsonData.Add("senderHeadIcon", senderImgIcon);
+            jsonData.Add("sendTime", (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds * 1000);
+            jsonData.Add("targetID", targetId);
+            return jsonData.toJson();
         }
 
         /// <summary>
