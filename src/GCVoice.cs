@@ -69,7 +69,7 @@ public class GCVoice
     // 监听
     public static void OnMemberVoice(LuaFunction func)
     {
-        IGCloudVoice.MemberVoiceHandler mcb = delegate (int[] members, int count)
+        IGCloudVoice.MemberVoiceHandler memberVoiceHandler = delegate (int[] members, int count)
         {
             if (func == null) return;
             string memberStr = string.Empty;
@@ -80,8 +80,8 @@ public class GCVoice
             func.call(null, memberStr, count);
         };
         GCloudVoice.GetEngine().OnMemberVoice -= GCloudVoice.GetEngine().POnMemberVoiceHandler;
-        GCloudVoice.GetEngine().OnMemberVoice += mcb;
-        GCloudVoice.GetEngine().POnMemberVoiceHandler = mcb;
+        GCloudVoice.GetEngine().OnMemberVoice += memberVoiceHandler;
+        GCloudVoice.GetEngine().POnMemberVoiceHandler = memberVoiceHandler;
     }
 
     // 打开麦克风
