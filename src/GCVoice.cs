@@ -143,7 +143,7 @@ public class GCVoice
     // 监听
     public static void OnJoinRoomComplete(LuaFunction func)
     {
-        IGCloudVoice.JoinRoomCompleteHandler jrch = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
+        IGCloudVoice.JoinRoomCompleteHandler joinRoomCompleteHandler = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
         {
             if (func == null) return;
             func.call(null, code, roomName, memberID);
@@ -151,8 +151,8 @@ public class GCVoice
             func.Dispose();
             func = null;
         };
-        GCloudVoice.GetEngine().OnJoinRoomComplete += jrch;
-        GCloudVoice.GetEngine().POnJoinRoomComplete = jrch;
+        GCloudVoice.GetEngine().OnJoinRoomComplete += joinRoomCompleteHandler;
+        GCloudVoice.GetEngine().POnJoinRoomComplete = joinRoomCompleteHandler;
     }
     
     // 监听
