@@ -9,8 +9,8 @@ using SLua;
 public class RongCloud : MonoBehaviour
 {
     /// <summary>
-    /// The function is looked up on every call and never cached, so a redefinition in the scripts
-    /// takes effect on the next event.
+    /// ScriptModule.GetFunction keeps the function once it has found it, so a later redefinition
+    /// in the scripts is not picked up.
     /// </summary>
     public void N2L_OnGetConversationList(string param)
     {
