@@ -11,7 +11,7 @@ using SLua;
 [CustomLuaClass]
 public class GCVoice
 {
-    static IGCloudVoice.QuitRoomCompleteHandler cob;
+    static IGCloudVoice.QuitRoomCompleteHandler m_kQuitRoomCompleteHandler;
 
     // 初始化
     public GCVoice()
@@ -42,9 +42,9 @@ public class GCVoice
 
     public static void GCVoiceMode(LuaTable tab)
     {
-        tab["RealTime"] = 0;
-        tab["Messages"] = 1;
-        tab["Translation"] = 2;
+        tab["RealTime"] = (int)GCloudVoiceMode.RealTime;
+        tab["Messages"] = (int)GCloudVoiceMode.Messages;
+        tab["Translation"] = (int)GCloudVoiceMode.Translation;
     }
 
     // 设置 模式
@@ -69,7 +69,7 @@ public class GCVoice
     // 监听
     public static void OnMemberVoice(LuaFunction func)
     {
-        IGCloudVoice.MemberVoiceHandler mcb = delegate (int[] members, int count)
+        IGCloudVoice.MemberVoiceHandler memberVoiceHandler = delegate (int[] members, int count)
         {
             if (func == null) return;
             string memberStr = string.Empty;
@@ -80,8 +80,8 @@ public class GCVoice
             func.call(null, memberStr, count);
         };
         GCloudVoice.GetEngine().OnMemberVoice -= GCloudVoice.GetEngine().POnMemberVoiceHandler;
-        GCloudVoice.GetEngine().OnMemberVoice += mcb;
-        GCloudVoice.GetEngine().POnMemberVoiceHandler = mcb;
+        GCloudVoice.GetEngine().OnMemberVoice += memberVoiceHandler;
+        GCloudVoice.GetEngine().POnMemberVoiceHandler = memberVoiceHandler;
     }
 
     // 打开麦克风
@@ -143,7 +143,7 @@ public class GCVoice
     // 监听
     public static void OnJoinRoomComplete(LuaFunction func)
     {
-        IGCloudVoice.JoinRoomCompleteHandler jrch = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
+        IGCloudVoice.JoinRoomCompleteHandler joinRoomCompleteHandler = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
         {
             if (func == null) return;
             func.call(null, code, roomName, memberID);
@@ -151,19 +151,19 @@ public class GCVoice
             func.Dispose();
             func = null;
         };
-        GCloudVoice.GetEngine().OnJoinRoomComplete += jrch;
-        GCloudVoice.GetEngine().POnJoinRoomComplete = jrch;
+        GCloudVoice.GetEngine().OnJoinRoomComplete += joinRoomCompleteHandler;
+        GCloudVoice.GetEngine().POnJoinRoomComplete = joinRoomCompleteHandler;
     }
     
     // 监听
     public static void OnQuitRoomComplete(LuaFunction func)
     {
-        GCloudVoice.GetEngine().OnQuitRoomComplete -= cob;
-        cob = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
+        GCloudVoice.GetEngine().OnQuitRoomComplete -= m_kQuitRoomCompleteHandler;
+        m_kQuitRoomCompleteHandler = delegate (IGCloudVoice.GCloudVoiceCompleteCode code, string roomName, int memberID)
         {
             Debug.Log("============== OnQuitRoomComplete ret=" + code + " roomName:" + roomName + " memberID:" + memberID);
         };
-        GCloudVoice.GetEngine().OnQuitRoomComplete += cob;
+        GCloudVoice.GetEngine().OnQuitRoomComplete += m_kQuitRoomCompleteHandler;
         Debug.Log("Set OnQuitRoomComplete Delegate");
 
     }

@@ -150,13 +150,13 @@ public class SocialPlatformPortraitLoader : MonoBehaviour {
     }
     string FilterDifferentSocialPortraitUrl(string portraitUrl)
     {
-        int lastSplashIdx = portraitUrl.LastIndexOf("/");
-        return portraitUrl.Substring(0, lastSplashIdx) + "/132";
+        int lastSlashIdx = portraitUrl.LastIndexOf("/");
+        return portraitUrl.Substring(0, lastSlashIdx) + "/132";
     }
 
-    bool CheckClipCenterPixels(int spriteWidth, int spriteHeiht)
+    bool CheckClipCenterPixels(int spriteWidth, int spriteHeight)
     {
-        if (spriteWidth > portraitSize.width && spriteHeiht > portraitSize.height)
+        if (spriteWidth > portraitSize.width && spriteHeight > portraitSize.height)
         {
             return true;
         }
