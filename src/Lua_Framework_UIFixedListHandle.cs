@@ -17,7 +17,7 @@ public class Lua_Framework_UIFixedListHandle : LuaObject
             // pushed to Lua as a UnityEngine.Object.
             Framework.UIFixedListHandle handle = new UnityEngine.GameObject("UIFixedListHandle").AddComponent<Framework.UIFixedListHandle>();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)

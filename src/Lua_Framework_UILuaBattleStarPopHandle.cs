@@ -16,7 +16,7 @@ public class Lua_Framework_UILuaBattleStarPopHandle : LuaObject
             // bindings.
             Framework.UILuaBattleStarPopHandle handle = new Framework.UILuaBattleStarPopHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)

@@ -16,7 +16,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle handle = new Framework.UILuaButtonHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)
@@ -191,7 +191,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
             // Handlers are pushed as plain objects, so Lua gets back the same function it set.
-            pushValue(l, (object)self.OnClick);
+            pushValue(l, self.OnClick);
             return 2;
         }
         catch (Exception e)
@@ -227,7 +227,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnDoubleClick);
+            pushValue(l, self.OnDoubleClick);
             return 2;
         }
         catch (Exception e)
@@ -352,7 +352,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnPointerUpHandler);
+            pushValue(l, self.OnPointerUpHandler);
             return 2;
         }
         catch (Exception e)
@@ -386,7 +386,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnPointerDownHandler);
+            pushValue(l, self.OnPointerDownHandler);
             return 2;
         }
         catch (Exception e)

@@ -16,7 +16,7 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
             // flag.
             Framework.UILuaContentSizeStrecher handle = new Framework.UILuaContentSizeStrecher();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)

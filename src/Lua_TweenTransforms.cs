@@ -19,7 +19,7 @@ public class Lua_TweenTransforms : LuaObject
             // GameObject.
             TweenTransforms obj = new TweenTransforms();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)
@@ -43,7 +43,7 @@ public class Lua_TweenTransforms : LuaObject
             checkType(l, 2, out duration);
             TweenTransforms result = TweenTransforms.Begin(go, duration);
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -61,7 +61,7 @@ public class Lua_TweenTransforms : LuaObject
             pushValue(l, true);
             // The list object itself is handed to Lua, so changes made through it reach the
             // component.
-            pushValue(l, (object)self.m_ListNode);
+            pushValue(l, self.m_ListNode);
             return 2;
         }
         catch (Exception e)

@@ -18,7 +18,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
             // Target set.
             UILoginAnimationBehaviour obj = new UILoginAnimationBehaviour();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)
@@ -161,7 +161,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
             UILoginAnimationBehaviour self = (UILoginAnimationBehaviour)checkSelf(l);
             pushValue(l, true);
             // The field is pushed as a plain object; when nothing was assigned Lua receives nil.
-            pushValue(l, (object)self.OnClick);
+            pushValue(l, self.OnClick);
             return 2;
         }
         catch (Exception e)

@@ -15,7 +15,7 @@ public class Lua_UILuaAnimatorPlayerHandle : LuaObject
         {
             UILuaAnimatorPlayerHandle obj = new UILuaAnimatorPlayerHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)

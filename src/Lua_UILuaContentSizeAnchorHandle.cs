@@ -14,7 +14,7 @@ public class Lua_UILuaContentSizeAnchorHandle : LuaObject
         {
             UILuaContentSizeAnchorHandle obj = new UILuaContentSizeAnchorHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)

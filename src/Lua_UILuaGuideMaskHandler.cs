@@ -16,7 +16,7 @@ public class Lua_UILuaGuideMaskHandler : LuaObject
         {
             UILuaGuideMaskHandler obj = new UILuaGuideMaskHandler();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)
@@ -73,7 +73,7 @@ public class Lua_UILuaGuideMaskHandler : LuaObject
             UILuaGuideMaskHandler self = (UILuaGuideMaskHandler)checkSelf(l);
             pushValue(l, true);
             // The stored function is pushed as an object, so Lua receives nil when none is set.
-            pushValue(l, (object)self.OnClick);
+            pushValue(l, self.OnClick);
             return 2;
         }
         catch (Exception e)

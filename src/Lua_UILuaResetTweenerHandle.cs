@@ -14,7 +14,7 @@ public class Lua_UILuaResetTweenerHandle : LuaObject
         {
             UILuaResetTweenerHandle obj = new UILuaResetTweenerHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)

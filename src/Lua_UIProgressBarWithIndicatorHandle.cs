@@ -14,7 +14,7 @@ public class Lua_UIProgressBarWithIndicatorHandle : LuaObject
         {
             UIProgressBarWithIndicatorHandle obj = new UIProgressBarWithIndicatorHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)
