@@ -102,12 +102,12 @@ public class Lua_Framework_UIFixedListHandle : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UIFixedListHandle");
-        addMember(l, (LuaCSFunction)Clear);
-        addMember(l, (LuaCSFunction)Create);
-        addMember(l, (LuaCSFunction)Refresh);
-        addMember(l, (LuaCSFunction)ResetPosition);
+        addMember(l, Clear);
+        addMember(l, Create);
+        addMember(l, Refresh);
+        addMember(l, ResetPosition);
         // The parent type is registered here, so members of UILuaControlHandle are reached through
         // this table too.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UIFixedListHandle), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UIFixedListHandle), typeof(Framework.UILuaControlHandle));
     }
 }

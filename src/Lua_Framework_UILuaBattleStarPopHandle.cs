@@ -91,10 +91,10 @@ public class Lua_Framework_UILuaBattleStarPopHandle : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UILuaBattleStarPopHandle");
-        addMember(l, (LuaCSFunction)ShowStarGroup);
-        addMember(l, (LuaCSFunction)StarFly);
-        addMember(l, (LuaCSFunction)StarBoom);
+        addMember(l, ShowStarGroup);
+        addMember(l, StarFly);
+        addMember(l, StarBoom);
         // The parent type is given as UILuaControlHandle so inherited members resolve.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaBattleStarPopHandle), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UILuaBattleStarPopHandle), typeof(Framework.UILuaControlHandle));
     }
 }

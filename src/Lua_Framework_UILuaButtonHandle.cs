@@ -416,25 +416,25 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UILuaButtonHandle");
-        addMember(l, (LuaCSFunction)SetImageButtonClicked);
-        addMember(l, (LuaCSFunction)SetButtonEnabled);
-        addMember(l, (LuaCSFunction)OnPointerDown);
-        addMember(l, (LuaCSFunction)OnPointerUp);
-        addMember(l, (LuaCSFunction)OnPointerDoubleClick);
+        addMember(l, SetImageButtonClicked);
+        addMember(l, SetButtonEnabled);
+        addMember(l, OnPointerDown);
+        addMember(l, OnPointerUp);
+        addMember(l, OnPointerDoubleClick);
         // The last argument marks these as instance members.
-        addMember(l, "ClickTimeInterval", (LuaCSFunction)get_ClickTimeInterval, (LuaCSFunction)set_ClickTimeInterval, true);
-        addMember(l, "m_SoundID", (LuaCSFunction)get_m_SoundID, (LuaCSFunction)set_m_SoundID, true);
-        addMember(l, "OnClick", (LuaCSFunction)get_OnClick, (LuaCSFunction)set_OnClick, true);
-        addMember(l, "OnDoubleClick", (LuaCSFunction)get_OnDoubleClick, (LuaCSFunction)set_OnDoubleClick, true);
+        addMember(l, "ClickTimeInterval", get_ClickTimeInterval, set_ClickTimeInterval, true);
+        addMember(l, "m_SoundID", get_m_SoundID, set_m_SoundID, true);
+        addMember(l, "OnClick", get_OnClick, set_OnClick, true);
+        addMember(l, "OnDoubleClick", get_OnDoubleClick, set_OnDoubleClick, true);
         // CD has no getter, so reading it from Lua goes through the null getter passed here.
-        addMember(l, "CD", (LuaCSFunction)null, (LuaCSFunction)set_CD, true);
-        addMember(l, "Interactable", (LuaCSFunction)get_Interactable, (LuaCSFunction)set_Interactable, true);
+        addMember(l, "CD", null, set_CD, true);
+        addMember(l, "Interactable", get_Interactable, set_Interactable, true);
         // The spelling RayCastRarget is the name Lua sees, so scripts must use it exactly.
-        addMember(l, "RayCastRarget", (LuaCSFunction)get_RayCastRarget, (LuaCSFunction)set_RayCastRarget, true);
-        addMember(l, "OnPointerUpHandler", (LuaCSFunction)get_OnPointerUpHandler, (LuaCSFunction)set_OnPointerUpHandler, true);
-        addMember(l, "OnPointerDownHandler", (LuaCSFunction)get_OnPointerDownHandler, (LuaCSFunction)set_OnPointerDownHandler, true);
+        addMember(l, "RayCastRarget", get_RayCastRarget, set_RayCastRarget, true);
+        addMember(l, "OnPointerUpHandler", get_OnPointerUpHandler, set_OnPointerUpHandler, true);
+        addMember(l, "OnPointerDownHandler", get_OnPointerDownHandler, set_OnPointerDownHandler, true);
         // The constructor and the parent type are registered after all members so the metatable
         // sees them.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaButtonHandle), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UILuaButtonHandle), typeof(Framework.UILuaControlHandle));
     }
 }

@@ -46,8 +46,8 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UILuaContentSizeStrecher");
-        addMember(l, (LuaCSFunction)ResetContentSize);
+        addMember(l, ResetContentSize);
         // Inherits the UILuaControlHandle members through the parent type given here.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaContentSizeStrecher), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UILuaContentSizeStrecher), typeof(Framework.UILuaControlHandle));
     }
 }
