@@ -75,7 +75,7 @@ public class UIAnchor : MonoBehaviour
 	{
 		if (mAnim != null && mAnim.enabled && mAnim.isPlaying) return;
 
-		bool orthographic = true;
+		bool useCamera = true;
 		// Calculate the new bounds
 		mRect = m_TargetCamera.pixelRect;
 		float cx = (mRect.xMin + mRect.xMax) * 0.5f;
@@ -100,7 +100,7 @@ public class UIAnchor : MonoBehaviour
 		v.x +=  pixelOffset.x + relativeOffset.x * w;
 		v.y +=  pixelOffset.y + relativeOffset.y * h;
 		
-		if (orthographic)
+		if (useCamera)
 		{
 			if (m_TargetCamera.orthographic)
 			{
@@ -113,7 +113,7 @@ public class UIAnchor : MonoBehaviour
 		}
 
 
-		if (orthographic && m_TargetCamera.orthographic && mTrans.parent != null)
+		if (useCamera && m_TargetCamera.orthographic && mTrans.parent != null)
 		{
 			v = mTrans.parent.InverseTransformPoint(v);
 			v.x = Mathf.RoundToInt(v.x);
