@@ -9,12 +9,12 @@ public partial class UILuaAnimatorPlayerHandle : UILuaControlHandle
     {
         // Normalized time 0 restarts the state from its beginning even when it is already playing;
         // layer -1 lets the Animator pick the layer.
-        base.Target.GetComponent<Animator>().Play("anim", -1, 0);
+        Target.GetComponent<Animator>().Play("anim", -1, 0);
     }
 
     public void PlayAnimationByName(string animationName)
     {
-        base.Target.GetComponent<Animator>().Play(animationName, -1, 0);
+        Target.GetComponent<Animator>().Play(animationName, -1, 0);
     }
 
     public float animPlayTime
