@@ -39,8 +39,7 @@ public class UITableBtnGroup : MonoBehaviour
 		if (m_ListBtnDict.ContainsKey (group))
 						{
 				List<UITableBtnBase> listBtn = m_ListBtnDict[ group ];
-				int count = listBtn.Count;
-				for( int i = 0, imax = count; i < imax; ++i )
+				for( int i = 0, imax = listBtn.Count; i < imax; ++i )
 				{
 					var btn = listBtn[i];
 					if( btn == clickedBtn )
