@@ -208,8 +208,8 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             SLua.LuaFunction function;
             checkType(l, 2, out function);
-            // Setting OnClick goes through the C# setter, which rebuilds the Button listener every
-            // time.
+            // The Button's listener, added at Start, calls whichever function OnClick holds at the
+            // click.
             self.OnClick = function;
             pushValue(l, true);
             return 1;
@@ -244,8 +244,8 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             SLua.LuaFunction function;
             checkType(l, 2, out function);
-            // Needs a BetterButton on the GameObject, because the setter looks it up with
-            // GetComponent.
+            // A non-nil function makes the setter add a UIPointerDoubleClickHandler to the
+            // GameObject when it has none.
             self.OnDoubleClick = function;
             pushValue(l, true);
             return 1;
@@ -264,7 +264,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             int cd;
             checkType(l, 2, out cd);
-            // CD goes straight through to UIButtonCD; the button itself keeps no copy.
+            // CD goes straight through to UIButtonCoolDown; the button itself keeps no copy.
             self.CD = cd;
             pushValue(l, true);
             return 1;
@@ -299,8 +299,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             bool interactable;
             checkType(l, 2, out interactable);
-            // The setter also updates onOff, so Lua should use this property rather than touching
-            // the Button directly.
+            // Passes straight through to the Button's interactable.
             self.Interactable = interactable;
             pushValue(l, true);
             return 1;

@@ -31,8 +31,7 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
         try
         {
             Framework.UILuaContentSizeStrecher self = (Framework.UILuaContentSizeStrecher)checkSelf(l);
-            // A handle whose transform is not a RectTransform still returns true after doing
-            // nothing.
+            // Resizes the panel through the ContentSizeStrecher on the same object.
             self.ResetContentSize();
             pushValue(l, true);
             return 1;

@@ -33,7 +33,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
         try
         {
             UILoginAnimationBehaviour self = (UILoginAnimationBehaviour)checkSelf(l);
-            // Shows or hides Target according to animationForward at the moment of the call.
+            // Adds the slide-tween toggle to the button's clicks; each call adds it once more.
             self.SetButtonAnimation();
             pushValue(l, true);
             return 1;

@@ -29,10 +29,8 @@ public class Lua_UILuaContentSizeAnchorHandle : LuaObject
         try
         {
             UILuaContentSizeAnchorHandle self = (UILuaContentSizeAnchorHandle)checkSelf(l);
-            // ResetContentSize logs its own failures, so this catch only sees errors from
-            // checkSelf.
+            // Resizes the panel through the ContentSizeAnchor on the same object.
             self.ResetContentSize();
-            // true is pushed even when the resize failed and was only logged.
             pushValue(l, true);
             return 1;
         }

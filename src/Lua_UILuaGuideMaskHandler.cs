@@ -37,7 +37,7 @@ public class Lua_UILuaGuideMaskHandler : LuaObject
             checkType(l, 2, out tarPos);
             Vector2 size;
             checkType(l, 3, out size);
-            // The call does nothing when gameObject is null, and true is still returned.
+            // Moves and resizes the hole of the FlexibleCutoutMask on this object.
             self.UpdateMaskArea(tarPos, size);
             pushValue(l, true);
             return 1;
@@ -54,7 +54,7 @@ public class Lua_UILuaGuideMaskHandler : LuaObject
         try
         {
             UILuaGuideMaskHandler self = (UILuaGuideMaskHandler)checkSelf(l);
-            // Passed on to gameObject.SetDirty only when gameObject is not null.
+            // Passed on to the FlexibleCutoutMask, which rebuilds the overlay.
             self.SetDirty();
             pushValue(l, true);
             return 1;
@@ -159,8 +159,8 @@ public class Lua_UILuaGuideMaskHandler : LuaObject
         {
             UILuaGuideMaskHandler self = (UILuaGuideMaskHandler)checkSelf(l);
             bool value;
-            // Same as showCutoutRect: the value is stored and nothing is redrawn until something
-            // reads it.
+            // Sets the mask colour's alpha (maskAlpha, or 0 to hide it); a hidden mask still
+            // blocks input.
             checkType(l, 2, out value);
             self.showBlockMask = value;
             pushValue(l, true);
