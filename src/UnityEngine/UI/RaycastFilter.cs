@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 		protected RaycastFilter()
 		{
 			// False makes Unity call the VertexHelper overload of OnPopulateMesh.
-			base.useLegacyMeshGeneration = false;
+			useLegacyMeshGeneration = false;
 		}
 
 		protected override void OnPopulateMesh(VertexHelper vh)
