@@ -44,31 +44,31 @@ public class AlphaGroup : MonoBehaviour
 [ExecuteInEditMode]
 public class AnimatedAlpha : MonoBehaviour
 {
-	private CanvasRenderer mWidget;
-	private CanvasGroup mPanel;
+	private CanvasRenderer mCanvasRenderer;
+	private CanvasGroup mCanvasGroup;
 	[Range(0f, 1f)] public float alpha = 1f;
 
 	/// <summary>
 	/// Applies the alpha at once on enable instead of waiting for the first LateUpdate.
 	/// </summary>
-	private void OnEnable () { mWidget = GetComponent<CanvasRenderer>(); mPanel = GetComponent<CanvasGroup>(); LateUpdate(); }
+	private void OnEnable () { mCanvasRenderer = GetComponent<CanvasRenderer>(); mCanvasGroup = GetComponent<CanvasGroup>(); LateUpdate(); }
 
 	void LateUpdate ()
 	{
-		if (mWidget != null) mWidget.SetAlpha(alpha);
-		if (mPanel != null) mPanel.alpha = alpha;
+		if (mCanvasRenderer != null) mCanvasRenderer.SetAlpha(alpha);
+		if (mCanvasGroup != null) mCanvasGroup.alpha = alpha;
 	}
 }
 
 [ExecuteInEditMode, RequireComponent(typeof(CanvasRenderer))]
 public class AnimatedColor : MonoBehaviour
 {
-	private CanvasRenderer mWidget;
+	private CanvasRenderer mCanvasRenderer;
 	public Color color = Color.white;
 
-	private void OnEnable () { mWidget = GetComponent<CanvasRenderer>(); LateUpdate(); }
+	private void OnEnable () { mCanvasRenderer = GetComponent<CanvasRenderer>(); LateUpdate(); }
 
-	void LateUpdate () { mWidget.SetColor(color); }
+	void LateUpdate () { mCanvasRenderer.SetColor(color); }
 }
 
 [AddComponentMenu("NGUI/Tween/Tween Alpha Group")]
