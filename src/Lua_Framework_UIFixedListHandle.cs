@@ -17,7 +17,7 @@ public class Lua_Framework_UIFixedListHandle : LuaObject
             // pushed to Lua as a UnityEngine.Object.
             Framework.UIFixedListHandle handle = new UnityEngine.GameObject("UIFixedListHandle").AddComponent<Framework.UIFixedListHandle>();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)
@@ -102,12 +102,12 @@ public class Lua_Framework_UIFixedListHandle : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UIFixedListHandle");
-        addMember(l, (LuaCSFunction)Clear);
-        addMember(l, (LuaCSFunction)Create);
-        addMember(l, (LuaCSFunction)Refresh);
-        addMember(l, (LuaCSFunction)ResetPosition);
+        addMember(l, Clear);
+        addMember(l, Create);
+        addMember(l, Refresh);
+        addMember(l, ResetPosition);
         // The parent type is registered here, so members of UILuaControlHandle are reached through
         // this table too.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UIFixedListHandle), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UIFixedListHandle), typeof(Framework.UILuaControlHandle));
     }
 }

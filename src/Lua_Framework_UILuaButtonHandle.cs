@@ -16,7 +16,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle handle = new Framework.UILuaButtonHandle();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)
@@ -191,7 +191,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
             // Handlers are pushed as plain objects, so Lua gets back the same function it set.
-            pushValue(l, (object)self.OnClick);
+            pushValue(l, self.OnClick);
             return 2;
         }
         catch (Exception e)
@@ -208,8 +208,8 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             SLua.LuaFunction function;
             checkType(l, 2, out function);
-            // Setting OnClick goes through the C# setter, which rebuilds the Button listener every
-            // time.
+            // The Button's listener, added at Start, calls whichever function OnClick holds at the
+            // click.
             self.OnClick = function;
             pushValue(l, true);
             return 1;
@@ -227,7 +227,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnDoubleClick);
+            pushValue(l, self.OnDoubleClick);
             return 2;
         }
         catch (Exception e)
@@ -244,8 +244,8 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             SLua.LuaFunction function;
             checkType(l, 2, out function);
-            // Needs a BetterButton on the GameObject, because the setter looks it up with
-            // GetComponent.
+            // A non-nil function makes the setter add a UIPointerDoubleClickHandler to the
+            // GameObject when it has none.
             self.OnDoubleClick = function;
             pushValue(l, true);
             return 1;
@@ -264,7 +264,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             int cd;
             checkType(l, 2, out cd);
-            // CD goes straight through to UIButtonCD; the button itself keeps no copy.
+            // CD goes straight through to UIButtonCoolDown; the button itself keeps no copy.
             self.CD = cd;
             pushValue(l, true);
             return 1;
@@ -299,8 +299,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             bool interactable;
             checkType(l, 2, out interactable);
-            // The setter also updates onOff, so Lua should use this property rather than touching
-            // the Button directly.
+            // Passes straight through to the Button's interactable.
             self.Interactable = interactable;
             pushValue(l, true);
             return 1;
@@ -352,7 +351,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnPointerUpHandler);
+            pushValue(l, self.OnPointerUpHandler);
             return 2;
         }
         catch (Exception e)
@@ -386,7 +385,7 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
         {
             Framework.UILuaButtonHandle self = (Framework.UILuaButtonHandle)checkSelf(l);
             pushValue(l, true);
-            pushValue(l, (object)self.OnPointerDownHandler);
+            pushValue(l, self.OnPointerDownHandler);
             return 2;
         }
         catch (Exception e)
@@ -416,25 +415,25 @@ public class Lua_Framework_UILuaButtonHandle : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UILuaButtonHandle");
-        addMember(l, (LuaCSFunction)SetImageButtonClicked);
-        addMember(l, (LuaCSFunction)SetButtonEnabled);
-        addMember(l, (LuaCSFunction)OnPointerDown);
-        addMember(l, (LuaCSFunction)OnPointerUp);
-        addMember(l, (LuaCSFunction)OnPointerDoubleClick);
+        addMember(l, SetImageButtonClicked);
+        addMember(l, SetButtonEnabled);
+        addMember(l, OnPointerDown);
+        addMember(l, OnPointerUp);
+        addMember(l, OnPointerDoubleClick);
         // The last argument marks these as instance members.
-        addMember(l, "ClickTimeInterval", (LuaCSFunction)get_ClickTimeInterval, (LuaCSFunction)set_ClickTimeInterval, true);
-        addMember(l, "m_SoundID", (LuaCSFunction)get_m_SoundID, (LuaCSFunction)set_m_SoundID, true);
-        addMember(l, "OnClick", (LuaCSFunction)get_OnClick, (LuaCSFunction)set_OnClick, true);
-        addMember(l, "OnDoubleClick", (LuaCSFunction)get_OnDoubleClick, (LuaCSFunction)set_OnDoubleClick, true);
+        addMember(l, "ClickTimeInterval", get_ClickTimeInterval, set_ClickTimeInterval, true);
+        addMember(l, "m_SoundID", get_m_SoundID, set_m_SoundID, true);
+        addMember(l, "OnClick", get_OnClick, set_OnClick, true);
+        addMember(l, "OnDoubleClick", get_OnDoubleClick, set_OnDoubleClick, true);
         // CD has no getter, so reading it from Lua goes through the null getter passed here.
-        addMember(l, "CD", (LuaCSFunction)null, (LuaCSFunction)set_CD, true);
-        addMember(l, "Interactable", (LuaCSFunction)get_Interactable, (LuaCSFunction)set_Interactable, true);
+        addMember(l, "CD", null, set_CD, true);
+        addMember(l, "Interactable", get_Interactable, set_Interactable, true);
         // The spelling RayCastRarget is the name Lua sees, so scripts must use it exactly.
-        addMember(l, "RayCastRarget", (LuaCSFunction)get_RayCastRarget, (LuaCSFunction)set_RayCastRarget, true);
-        addMember(l, "OnPointerUpHandler", (LuaCSFunction)get_OnPointerUpHandler, (LuaCSFunction)set_OnPointerUpHandler, true);
-        addMember(l, "OnPointerDownHandler", (LuaCSFunction)get_OnPointerDownHandler, (LuaCSFunction)set_OnPointerDownHandler, true);
+        addMember(l, "RayCastRarget", get_RayCastRarget, set_RayCastRarget, true);
+        addMember(l, "OnPointerUpHandler", get_OnPointerUpHandler, set_OnPointerUpHandler, true);
+        addMember(l, "OnPointerDownHandler", get_OnPointerDownHandler, set_OnPointerDownHandler, true);
         // The constructor and the parent type are registered after all members so the metatable
         // sees them.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaButtonHandle), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UILuaButtonHandle), typeof(Framework.UILuaControlHandle));
     }
 }

@@ -16,7 +16,7 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
             // flag.
             Framework.UILuaContentSizeStrecher handle = new Framework.UILuaContentSizeStrecher();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)handle);
+            pushValue(l, handle);
             return 2;
         }
         catch (Exception e)
@@ -31,8 +31,7 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
         try
         {
             Framework.UILuaContentSizeStrecher self = (Framework.UILuaContentSizeStrecher)checkSelf(l);
-            // A handle whose transform is not a RectTransform still returns true after doing
-            // nothing.
+            // Resizes the panel through the ContentSizeStrecher on the same object.
             self.ResetContentSize();
             pushValue(l, true);
             return 1;
@@ -46,8 +45,8 @@ public class Lua_Framework_UILuaContentSizeStrecher : LuaObject
     public static void reg(IntPtr l)
     {
         getTypeTable(l, "Framework.UILuaContentSizeStrecher");
-        addMember(l, (LuaCSFunction)ResetContentSize);
+        addMember(l, ResetContentSize);
         // Inherits the UILuaControlHandle members through the parent type given here.
-        createTypeMetatable(l, (LuaCSFunction)constructor, typeof(Framework.UILuaContentSizeStrecher), typeof(Framework.UILuaControlHandle));
+        createTypeMetatable(l, constructor, typeof(Framework.UILuaContentSizeStrecher), typeof(Framework.UILuaControlHandle));
     }
 }

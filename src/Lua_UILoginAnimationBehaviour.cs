@@ -18,7 +18,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
             // Target set.
             UILoginAnimationBehaviour obj = new UILoginAnimationBehaviour();
             pushValue(l, true);
-            pushValue(l, (UnityEngine.Object)obj);
+            pushValue(l, obj);
             return 2;
         }
         catch (Exception e)
@@ -33,7 +33,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
         try
         {
             UILoginAnimationBehaviour self = (UILoginAnimationBehaviour)checkSelf(l);
-            // Shows or hides Target according to animationForward at the moment of the call.
+            // Adds the slide-tween toggle to the button's clicks; each call adds it once more.
             self.SetButtonAnimation();
             pushValue(l, true);
             return 1;
@@ -161,7 +161,7 @@ public class Lua_UILoginAnimationBehaviour : LuaObject
             UILoginAnimationBehaviour self = (UILoginAnimationBehaviour)checkSelf(l);
             pushValue(l, true);
             // The field is pushed as a plain object; when nothing was assigned Lua receives nil.
-            pushValue(l, (object)self.OnClick);
+            pushValue(l, self.OnClick);
             return 2;
         }
         catch (Exception e)
