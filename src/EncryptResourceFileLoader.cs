@@ -15,11 +15,10 @@ public static class DESCrypto
         DESCryptoServiceProvider DES = new DESCryptoServiceProvider();
         DES.Key = Key; 
         DES.IV = Key;
-        DESCryptoServiceProvider key = DES; 
         byte[] bytes;
         using (MemoryStream ms = new MemoryStream())
         {
-            using (CryptoStream cs = new CryptoStream(ms, key.CreateEncryptor(), CryptoStreamMode.Write))
+            using (CryptoStream cs = new CryptoStream(ms, DES.CreateEncryptor(), CryptoStreamMode.Write))
             {
                 cs.Write(ToEncrypt, 0, ToEncrypt.Length);
                 cs.FlushFinalBlock(); //写入最后的块
@@ -41,11 +40,10 @@ public static class DESCrypto
         DESCryptoServiceProvider DES = new DESCryptoServiceProvider();
         DES.Key = Key;
         DES.IV = Key;
-        DESCryptoServiceProvider key = DES;
         byte[] bytes;
         using (MemoryStream ms = new MemoryStream())
         {
-            using (CryptoStream cs = new CryptoStream(ms, key.CreateDecryptor(), CryptoStreamMode.Write))
+            using (CryptoStream cs = new CryptoStream(ms, DES.CreateDecryptor(), CryptoStreamMode.Write))
             {
                 cs.Write(ToDecrypt, 0, ToDecrypt.Length);
                 cs.FlushFinalBlock();
