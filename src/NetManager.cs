@@ -186,8 +186,8 @@ public class NetManager
             }
             
             int packLength = m_MsgTool.GetMsgHeadLength() + dataLength;
-            BytesStream stream = new BytesStream((int)packLength);
-            stream.Write((int)(dataLength + 2)); // 消息长度 消息ID + 数据长度(+2)
+            BytesStream stream = new BytesStream(packLength);
+            stream.Write(dataLength + 2); // 消息长度 消息ID + 数据长度(+2)
             stream.Write((ushort)msgID);
             if (bytes != null && bytes.Length > 0)
             {
