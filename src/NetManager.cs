@@ -365,50 +365,50 @@ public class NetManager
 
     public static ulong GetTotalReceiveByteNum()
     {
-        ulong num = 0;
+        ulong total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetTotalReceiveByteNum();
+            total += socketClientWorker.GetTotalReceiveByteNum();
         }
-        return num;
+        return total;
     }
 
     public static ulong GetTotalSendByteNum()
     {
-        ulong num = 0;
+        ulong total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetTotalSendByteNum();
+            total += socketClientWorker.GetTotalSendByteNum();
         }
-        return num;
+        return total;
     }
 
     public static long GetTotalRecvQueueNum()
     {
-        long num = 0;
+        long total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetRecvQueueNum();
+            total += socketClientWorker.GetRecvQueueNum();
         }
-        return num;
+        return total;
     }
 
     public static long GetTotalSendQueueNum()
     {
-        long num = 0;
+        long total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetSendQueueNum();
+            total += socketClientWorker.GetSendQueueNum();
         }
-        return num;
+        return total;
     }
 
     public static void AddListener(int msgID, Action<byte[]> handler, bool isBlock = true)
