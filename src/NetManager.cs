@@ -588,8 +588,8 @@ public class NetManager
                 {
                     if (msgHandler.handler != null)
                     {
-                        byte[] data2 = m_ImmediatelyHandleStream.ReadBytes(size - 2);
-                        msgHandler.handler(data2);
+                        byte[] msgData = m_ImmediatelyHandleStream.ReadBytes(size - 2);
+                        msgHandler.handler(msgData);
                         return msgHandler.isBlock;
                     }
                 }
