@@ -473,9 +473,9 @@ public class NetManager
     //生成CreateHandle的随机值，客户端发送消息，服务器会判断此值
     public int GenerateEncryptionRandomSeed()
     {
-        byte[] array = new byte[4];
-        RandomNumberGenerator.Create().GetBytes(array);
-        return BitConverter.ToInt32(array, 0);
+        byte[] seedBytes = new byte[4];
+        RandomNumberGenerator.Create().GetBytes(seedBytes);
+        return BitConverter.ToInt32(seedBytes, 0);
     }
 
     public void SetRC4Key(int sendKey, int receiveKey)
