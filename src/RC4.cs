@@ -8,7 +8,7 @@ public class RC4
     {
     }
 
-    public static void Encrypt(ref byte[] bytes, int index, int count, byte[] key)
+    public static void Encrypt(ref byte[] bytes, int index, int end, byte[] key)
     {
         byte[] s = new byte[m_Size];
         byte[] s1 = new byte[m_Size];
@@ -34,7 +34,7 @@ public class RC4
 
         i = j = 0;
         int k = 0;
-        for (k = index; k < count; k++)
+        for (k = index; k < end; k++)
         {
             i = (i + 1) % m_Size;
             j = (j + s[i]) % m_Size;
@@ -74,8 +74,8 @@ public class RC4
     /// <param name="bytes"></param>
     /// <param name="key"></param>
     /// <returns></returns>
-    public static void Decrypt(ref byte[] bytes, int index, int count, byte[] key)
+    public static void Decrypt(ref byte[] bytes, int index, int end, byte[] key)
     {
-        Encrypt(ref bytes, index, count, key);
+        Encrypt(ref bytes, index, end, key);
     }
 }
