@@ -683,11 +683,11 @@ public class NetManager
     }
     #endregion
 
-    private void PrintData(byte[] data, int index, int cout, string title)
+    private void PrintData(byte[] data, int index, int end, string title)
     {
         StringBuilder sb = new StringBuilder();
         sb.AppendLine(title);
-        for (int i = index; i < cout; ++i)
+        for (int i = index; i < end; ++i)
         {
             sb.AppendFormat("{0} ", data[i]);
         }
