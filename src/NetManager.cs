@@ -186,8 +186,8 @@ public class NetManager
             }
             
             int packLength = m_MsgTool.GetMsgHeadLength() + dataLength;
-            BytesStream stream = new BytesStream((int)packLength);
-            stream.Write((int)(dataLength + 2)); // 消息长度 消息ID + 数据长度(+2)
+            BytesStream stream = new BytesStream(packLength);
+            stream.Write(dataLength + 2); // 消息长度 消息ID + 数据长度(+2)
             stream.Write((ushort)msgID);
             if (bytes != null && bytes.Length > 0)
             {
@@ -365,50 +365,50 @@ public class NetManager
 
     public static ulong GetTotalReceiveByteNum()
     {
-        ulong num = 0;
+        ulong total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetTotalReceiveByteNum();
+            total += socketClientWorker.GetTotalReceiveByteNum();
         }
-        return num;
+        return total;
     }
 
     public static ulong GetTotalSendByteNum()
     {
-        ulong num = 0;
+        ulong total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetTotalSendByteNum();
+            total += socketClientWorker.GetTotalSendByteNum();
         }
-        return num;
+        return total;
     }
 
     public static long GetTotalRecvQueueNum()
     {
-        long num = 0;
+        long total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetRecvQueueNum();
+            total += socketClientWorker.GetRecvQueueNum();
         }
-        return num;
+        return total;
     }
 
     public static long GetTotalSendQueueNum()
     {
-        long num = 0;
+        long total = 0;
         for (int i = 0; i < m_ListNetManager.Count; ++i)
         {
             NetManager netManager = m_ListNetManager[i];
             SocketClientWorker socketClientWorker = netManager.m_SocketClientWorker;
-            num += socketClientWorker.GetSendQueueNum();
+            total += socketClientWorker.GetSendQueueNum();
         }
-        return num;
+        return total;
     }
 
     public static void AddListener(int msgID, Action<byte[]> handler, bool isBlock = true)
@@ -473,9 +473,9 @@ public class NetManager
     //生成CreateHandle的随机值，客户端发送消息，服务器会判断此值
     public int GenerateEncryptionRandomSeed()
     {
-        byte[] array = new byte[4];
-        RandomNumberGenerator.Create().GetBytes(array);
-        return BitConverter.ToInt32(array, 0);
+        byte[] seedBytes = new byte[4];
+        RandomNumberGenerator.Create().GetBytes(seedBytes);
+        return BitConverter.ToInt32(seedBytes, 0);
     }
 
     public void SetRC4Key(int sendKey, int receiveKey)
@@ -588,8 +588,8 @@ public class NetManager
                 {
                     if (msgHandler.handler != null)
                     {
-                        byte[] data2 = m_ImmediatelyHandleStream.ReadBytes(size - 2);
-                        msgHandler.handler(data2);
+                        byte[] msgData = m_ImmediatelyHandleStream.ReadBytes(size - 2);
+                        msgHandler.handler(msgData);
                         return msgHandler.isBlock;
                     }
                 }
@@ -683,11 +683,11 @@ public class NetManager
     }
     #endregion
 
-    private void PrintData(byte[] data, int index, int cout, string title)
+    private void PrintData(byte[] data, int index, int end, string title)
     {
         StringBuilder sb = new StringBuilder();
         sb.AppendLine(title);
-        for (int i = index; i < cout; ++i)
+        for (int i = index; i < end; ++i)
         {
             sb.AppendFormat("{0} ", data[i]);
         }
