@@ -381,8 +381,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.FoodInfo entity = new BattleMSG.FoodInfo
 				{
@@ -408,8 +408,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -433,8 +433,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.BulletInfo bulletInfo = default(BattleMSG.BulletInfo);
 				bulletInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -459,8 +459,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.Entity entity = default(BattleMSG.Entity);
 				entity.entityId = bytesStream.ReadVariantUInt24();
@@ -520,8 +520,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
 				this.RemoveEntity(entityId);
@@ -563,19 +563,19 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
-				uint num2 = bytesStream.ReadVariantUInt24();
-				ushort num3 = bytesStream.ReadUInt16();
-				LinkedList<Vector2> linkedList = new LinkedList<Vector2>();
-				for (int j = 0; j < (int)num3; j++)
+				uint entityId = bytesStream.ReadVariantUInt24();
+				ushort blockCount = bytesStream.ReadUInt16();
+				LinkedList<Vector2> addedBlocks = new LinkedList<Vector2>();
+				for (int j = 0; j < (int)blockCount; j++)
 				{
-					linkedList.AddLast(new Vector2((float)bytesStream.ReadInt16(), (float)bytesStream.ReadInt16()));
+					addedBlocks.AddLast(new Vector2((float)bytesStream.ReadInt16(), (float)bytesStream.ReadInt16()));
 				}
 				// Added blocks are unit cells, so the rank count rises by the list length.
-				Singleton<ModelManager>.Instance.AddAndDeleteBlocks(num2, linkedList, null);
-				this.UpdateRankItem(num2, linkedList.Count);
+				Singleton<ModelManager>.Instance.AddAndDeleteBlocks(entityId, addedBlocks, null);
+				this.UpdateRankItem(entityId, addedBlocks.Count);
 			}
 		}
 		catch (Exception e)
@@ -588,8 +588,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.EntityUpdate entityUpdate;
 				entityUpdate = default(BattleMSG.EntityUpdate);
@@ -602,18 +602,18 @@ public class Battle
 				{
 					short x = bytesStream.ReadInt16();
 					short y = bytesStream.ReadInt16();
-					short num2 = (short)bytesStream.ReadByte();
+					short size = (short)bytesStream.ReadByte();
 					// A square of size n at (x,y) becomes n*n unit cells, so rank counts and food
 					// drops work per cell. For example, size 2 at (3,4) gives (3,4), (3,5), (4,4),
 					// (4,5).
-					for (short num3 = 0; num3 < num2; num3 += 1)
+					for (short dx = 0; dx < size; dx += 1)
 					{
-						for (short num4 = 0; num4 < num2; num4 += 1)
+						for (short dy = 0; dy < size; dy += 1)
 						{
 							BattleMSG.GeneratedBlock item = default(BattleMSG.GeneratedBlock);
-							item.x = (short)(x + num3);
-							item.y = (short)(y + num4);
-							item.size = num2;
+							item.x = (short)(x + dx);
+							item.y = (short)(y + dy);
+							item.size = size;
 							entityUpdate.delList.Add(item);
 						}
 					}
@@ -641,8 +641,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -706,8 +706,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
 				sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
@@ -747,8 +747,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				BattleMSG.SC_Sync_Rotate sC_Sync_Rotate = default(BattleMSG.SC_Sync_Rotate);
 				sC_Sync_Rotate.entityId = bytesStream.ReadVariantUInt24();
@@ -834,8 +834,8 @@ public class Battle
 					uint mainPlayerEntityID = Singleton<ModelManager>.Instance.MainPlayerEntityID;
 					// Attribute 1 is move speed. After it changes, the current direction is
 					// re-sent locally and to Lua so movement picks up the new speed at once.
-					float num = SystemConfig.FloatIntRate * attrib.attribVlue;
-					Singleton<ModelManager>.Instance.UpdateModelBaseSpeed(mainPlayerEntityID, num);
+					float moveSpeed = SystemConfig.FloatIntRate * attrib.attribVlue;
+					Singleton<ModelManager>.Instance.UpdateModelBaseSpeed(mainPlayerEntityID, moveSpeed);
 					Model mainPlayerModel = Singleton<ModelManager>.Instance.GetMainPlayerModel();
 					if (mainPlayerModel != null)
 					{
@@ -848,24 +848,24 @@ public class Battle
 				}
 				else if (attrib.attribId == 2)
 				{
-					uint mainPlayerEntityID2 = Singleton<ModelManager>.Instance.MainPlayerEntityID;
+					uint mainPlayerEntityID = Singleton<ModelManager>.Instance.MainPlayerEntityID;
 					float modelRotationVelocity = SystemConfig.FloatIntRate * attrib.attribVlue;
-					Singleton<ModelManager>.Instance.UpdateModelBaseRotationSpeed(mainPlayerEntityID2, modelRotationVelocity);
+					Singleton<ModelManager>.Instance.UpdateModelBaseRotationSpeed(mainPlayerEntityID, modelRotationVelocity);
 				}
 				else if (attrib.attribId == 3)
 				{
 					// Attribute 3 is in percent, so 100 means a rate of 1. At 1 the camera returns
 					// to the size saved before expansion.
-					float num2 = (float)attrib.attribVlue / 100f;
-					this.m_fViewAreaRate = num2;
-					Model mainPlayerModel2 = Singleton<ModelManager>.Instance.GetMainPlayerModel();
-					if (mainPlayerModel2 != null)
+					float viewAreaRate = (float)attrib.attribVlue / 100f;
+					this.m_fViewAreaRate = viewAreaRate;
+					Model mainPlayerModel = Singleton<ModelManager>.Instance.GetMainPlayerModel();
+					if (mainPlayerModel != null)
 					{
-						float radiusFromRotationCenterToBorder = mainPlayerModel2.GetRadiusFromRotationCenterToBorder();
-						float num3 = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+						float radiusFromRotationCenterToBorder = mainPlayerModel.GetRadiusFromRotationCenterToBorder();
+						float orthographicSize = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
 						// Exact float compare: 100/100f gives exactly 1, so only the value 100
 						// restores the view.
-						if (num2 == 1f)
+						if (viewAreaRate == 1f)
 						{
 							SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, this.m_fViewAreaBeforeExpanded);
 						}
@@ -873,8 +873,8 @@ public class Battle
 						{
 							// The unscaled size is saved before expanding, so a later value of 100
 							// can restore it.
-							this.m_fViewAreaBeforeExpanded = num3;
-							this.UpdateMainPlayerCameraOrthographicSize(true, num2);
+							this.m_fViewAreaBeforeExpanded = orthographicSize;
+							this.UpdateMainPlayerCameraOrthographicSize(true, viewAreaRate);
 						}
 					}
 				}
@@ -978,13 +978,13 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < (int)count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
-				uint num2 = (uint)bytesStream.ReadUInt16();
+				uint posX = (uint)bytesStream.ReadUInt16();
 				uint posY = (uint)bytesStream.ReadUInt16();
-				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, (float)num2 * SystemConfig.FloatIntRate, (float)posY * SystemConfig.FloatIntRate);
+				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, (float)posX * SystemConfig.FloatIntRate, (float)posY * SystemConfig.FloatIntRate);
 			}
 		}
 		catch (Exception e)
@@ -1222,17 +1222,17 @@ public class Battle
 		this.m_RoomData.random.Count = 0;
 		// The angle arrives in hundredths of a degree. It is scaled by FloatIntRate and then
 		// converted to radians, since 0.017453292 is pi/180.
-		float num = 0.017453292f * entity.angle * SystemConfig.FloatIntRate;
-		float sinValue = Mathf.Sin(num);
-		float cosValue = Mathf.Cos(num);
+		float radian = 0.017453292f * entity.angle * SystemConfig.FloatIntRate;
+		float sinValue = Mathf.Sin(radian);
+		float cosValue = Mathf.Cos(radian);
 		float localRotateCenterX = (float)entity.centerX * SystemConfig.FloatIntRate;
 		float localRotateCenterY = (float)entity.centerY * SystemConfig.FloatIntRate;
 		float rotateCenterX = (float)entity.rotateCenterX * SystemConfig.FloatIntRate;
 		float rotateCenterY = (float)entity.rotateCenterY * SystemConfig.FloatIntRate;
 		// The food count is the rounded-up share of removed unit cells. For example, 7 cells at
 		// foodRate 50 gives ceil(3.5) = 4 foods, taken from the first 4 entries of delList.
-		int num2 = Mathf.CeilToInt((float)entity.delList.Count * ((float)entity.foodRate * 0.01f));
-		if (num2 == 0)
+		int foodCount = Mathf.CeilToInt((float)entity.delList.Count * ((float)entity.foodRate * 0.01f));
+		if (foodCount == 0)
 		{
 			UnityEngine.Debug.LogErrorFormat("Battle.RemoveEntityBlocks:刷出狗粮数量为0，比例为{0}", new object[]
 			{
@@ -1249,7 +1249,7 @@ public class Battle
 		MultiSpriteFoodBatch foodBatch = null;
 		// Large drops, at least half of FoodsBatchMaxNum, get a fresh static batch so one batch is
 		// not overfilled. Smaller drops share the existing batch for the skin.
-		if (num2 >= SystemConfig.FoodsBatchMaxNum * 0.5f)
+		if (foodCount >= SystemConfig.FoodsBatchMaxNum * 0.5f)
 		{
 			foodBatch = Singleton<FoodBatchManager>.Instance.GetNewFoodBatch(skinID);
 		}
@@ -1268,43 +1268,43 @@ public class Battle
 		for (int i = 0; i < entity.delList.Length; i++)
 		{
 			BattleMSG.GeneratedBlock generatedBlock = entity.delList[i];
-			if (i < num2)
+			if (i < foodCount)
 			{
 				// Only the first FoodsThresholdForTween foods fly out with a tween and go to the
 				// dynamic batch. The rest appear at their final spot in the static batch.
-				bool flag = i < SystemConfig.FoodsThresholdForTween;
+				bool isTween = i < SystemConfig.FoodsThresholdForTween;
 				// Each dropped food consumes the next server-assigned ID. The increment writes
 				// back into the ref struct, so the end log shows the next unused ID.
-				uint num3 = entity.startEntityId++;
-				// Called only for the first num2 blocks. It always makes exactly four random
+				uint foodEntityID = entity.startEntityId++;
+				// Called only for the first foodCount blocks. It always makes exactly four random
 				// draws, so the random state stays in step with the server.
 				Battle.FoodPositionUnit foodPositionUnit = this.GenerateCollisionFoodsPosition((float)generatedBlock.size, (float)generatedBlock.x, (float)generatedBlock.y, localRotateCenterX, localRotateCenterY, rotateCenterX, rotateCenterY, sinValue, cosValue);
-				MultiSpriteFoodBatch multiSpriteFoodBatch = (!flag) ? foodBatch : kDynamic;
-				if (flag)
+				MultiSpriteFoodBatch multiSpriteFoodBatch = (!isTween) ? foodBatch : kDynamic;
+				if (isTween)
 				{
 					Vector3 startPos = new Vector3(foodPositionUnit.startPosX, foodPositionUnit.startPosY, UnityEngine.Random.Range(0f, 0.1f));
 					Vector3 toPos = new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, startPos.z);
 					if(sprite != null)
                     {
-						multiSpriteFoodBatch.AddTweenBlock(num3, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, sprite);
+						multiSpriteFoodBatch.AddTweenBlock(foodEntityID, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, sprite);
 					}
                     else
                     {
-						multiSpriteFoodBatch.AddTweenBlock(num3, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
+						multiSpriteFoodBatch.AddTweenBlock(foodEntityID, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 					}
 				}
 				else
 				{
 					if(sprite != null)
                     {
-						multiSpriteFoodBatch.AddBlock(num3, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, sprite);
+						multiSpriteFoodBatch.AddBlock(foodEntityID, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, sprite);
 					}
                     else
                     {
-						multiSpriteFoodBatch.AddBlock(num3, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, skinID);
+						multiSpriteFoodBatch.AddBlock(foodEntityID, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, skinID);
 					}
 				}
-				Singleton<FoodBatchManager>.Instance.BindFoodBatch(num3, multiSpriteFoodBatch.ID);
+				Singleton<FoodBatchManager>.Instance.BindFoodBatch(foodEntityID, multiSpriteFoodBatch.ID);
 			}
 			// Every removed cell is collected, including those that produce no food, so the model
 			// and the rank count lose the full amount.
@@ -1314,8 +1314,8 @@ public class Battle
 		this.UpdateRankItem(entity.entityId, -linkedList.Count);
 		if (this.m_IsWriteLogToFile)
 		{
-			string line2 = string.Format("结束玩家掉落:随机数种子{0} 随机次数:{1} 结束时实体id {2}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count, entity.startEntityId);
-			this.WriteLog(line2);
+			string line = string.Format("结束玩家掉落:随机数种子{0} 随机次数:{1} 结束时实体id {2}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count, entity.startEntityId);
+			this.WriteLog(line);
 		}
 	}
 	/// <summary>
@@ -1385,25 +1385,25 @@ public class Battle
 		{
 			List<Vector2> list = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
-			ushort num = bytesStream.ReadUInt16();
+			ushort count = bytesStream.ReadUInt16();
 			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)num; i++)
+			for (int i = 0; i < (int)count; i++)
 			{
 				// Same layout as the 16-bit variant, but the coordinates are single bytes,
 				// limiting them to 0..255.
-				short num2 = (short)bytesStream.ReadByte();
-				short num3 = (short)bytesStream.ReadByte();
-				short num4 = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)num4; j++)
+				short x = (short)bytesStream.ReadByte();
+				short y = (short)bytesStream.ReadByte();
+				short size = (short)bytesStream.ReadByte();
+				for (int j = 0; j < (int)size; j++)
 				{
-					for (int k = 0; k < (int)num4; k++)
+					for (int k = 0; k < (int)size; k++)
 					{
-						list.Add(new Vector2((float)(num2 + j), (float)(num3 + k)));
+						list.Add(new Vector2((float)(x + j), (float)(y + k)));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)num2, (float)num3);
-				blockUnitInfo.scale = new Vector3((float)num4, (float)num4, 1f);
+				blockUnitInfo.position = new Vector3((float)x, (float)y);
+				blockUnitInfo.scale = new Vector3((float)size, (float)size, 1f);
 				// Each block is stored by its lower-left cell. The pivot moves to the centre of
 				// the n*n square: for example, size 3 at (2,2) is centred at (3,3).
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
@@ -1423,23 +1423,23 @@ public class Battle
 		{
 			List<Vector2> list = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
-			ushort num = bytesStream.ReadUInt16();
+			ushort count = bytesStream.ReadUInt16();
 			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)num; i++)
+			for (int i = 0; i < (int)count; i++)
 			{
-				short num2 = bytesStream.ReadInt16();
-				short num3 = bytesStream.ReadInt16();
-				short num4 = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)num4; j++)
+				short x = bytesStream.ReadInt16();
+				short y = bytesStream.ReadInt16();
+				short size = (short)bytesStream.ReadByte();
+				for (int j = 0; j < (int)size; j++)
 				{
-					for (int k = 0; k < (int)num4; k++)
+					for (int k = 0; k < (int)size; k++)
 					{
-						list.Add(new Vector2((float)(num2 + j), (float)(num3 + k)));
+						list.Add(new Vector2((float)(x + j), (float)(y + k)));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)num2, (float)num3);
-				blockUnitInfo.scale = new Vector3((float)num4, (float)num4, 1f);
+				blockUnitInfo.position = new Vector3((float)x, (float)y);
+				blockUnitInfo.scale = new Vector3((float)size, (float)size, 1f);
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
 				linkedList.AddLast(blockUnitInfo);
 			}
@@ -1505,16 +1505,16 @@ public class Battle
 			float radiusFromRotationCenterToBorder = mainPlayerModel.GetRadiusFromRotationCenterToBorder();
 			if (bScaleWithRate)
 			{
-				float num = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
-				num *= this.m_fViewAreaRate;
-				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, num);
+				float size = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+				size *= this.m_fViewAreaRate;
+				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, size);
 				this.m_MainPlayerViewRadius = radiusFromRotationCenterToBorder;
 			}
 			else if (radiusFromRotationCenterToBorder != this.m_MainPlayerViewRadius)
 			{
-				float num2 = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
-				num2 *= this.m_fViewAreaRate;
-				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, num2);
+				float size = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+				size *= this.m_fViewAreaRate;
+				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, size);
 				this.m_MainPlayerViewRadius = radiusFromRotationCenterToBorder;
 			}
 		}
@@ -1788,8 +1788,8 @@ public class Battle
 						Model model = Singleton<ModelManager>.Instance.GetModel(value.entityID);
 						if (model != null)
 						{
-							bool flag = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-							if (flag)
+							bool inView = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
+							if (inView)
 							{
 								model.HidePosGuide();
 							}
@@ -1877,8 +1877,8 @@ public class Battle
 			{
 				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
 				// A runner-up with no model loaded here has no guide to show.
-				bool flag = model2 == null || cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
-				if (flag)
+				bool hideGuide = model2 == null || cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
+				if (hideGuide)
 				{
 					Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
 				}
@@ -1896,15 +1896,15 @@ public class Battle
 		}
 		else
 		{
-			bool flag2 = model == null || cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-			if (flag2)
+			bool hideGuide = model == null || cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
+			if (hideGuide)
 			{
 				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
 			}
 			else
 			{
-				Vector3 screenPos2 = MathTools.CalcScreenIntersectionWithOrthCamera(model.transform.position, cameraPosition, cameraRect, 0.05f);
-				model.ShowPosGuide(screenPos2, Model.PosGuideType.SingleBattle_Top1);
+				Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(model.transform.position, cameraPosition, cameraRect, 0.05f);
+				model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top1);
 			}
 		}
 		this.m_LastTop1EntityID = rankItem.entityID;
@@ -1983,12 +1983,12 @@ public class Battle
 				List<uint> list = this.GetMainPlayerTeam();
 				for (int i = 0; i < list.Count; i++)
 				{
-					uint num = list[i];
-					Vector2 playerPosition = this.GetPlayerPosition(num);
+					uint entityID = list[i];
+					Vector2 playerPosition = this.GetPlayerPosition(entityID);
 					// Positions are normalised to 0..1 of the map for the minimap.
 					playerPosition.x /= (float)this.m_RoomData.mapWidth;
 					playerPosition.y /= (float)this.m_RoomData.mapHeight;
-					if (Singleton<ModelManager>.Instance.MainPlayerEntityID == num)
+					if (Singleton<ModelManager>.Instance.MainPlayerEntityID == entityID)
 					{
 						UIBattleManager.Instance.SetMiniMapMainPlayerPos(playerPosition.x, playerPosition.y);
 					}
@@ -2071,33 +2071,33 @@ public class Battle
 		MSG.SC_Battle_Info_Notify sC_Battle_Info_Notify = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
 		MSG.Battle_Info_Notify content = sC_Battle_Info_Notify.content;
 		BattleInfoNotifyType type = (BattleInfoNotifyType)content.type;
-		float num = (float)content.posX * SystemConfig.FloatIntRate;
-		float num2 = (float)content.posY * SystemConfig.FloatIntRate;
+		float posX = (float)content.posX * SystemConfig.FloatIntRate;
+		float posY = (float)content.posY * SystemConfig.FloatIntRate;
 		// The notify position is normalised to minimap coordinates.
-		float x = num / (float)this.m_RoomData.mapWidth;
-		float y = num2 / (float)this.m_RoomData.mapHeight;
-		int num3 = 0;
-		int num4 = 0;
+		float x = posX / (float)this.m_RoomData.mapWidth;
+		float y = posY / (float)this.m_RoomData.mapHeight;
+		int soundID = 0;
+		int textID = 0;
 		// Unknown types keep sound 0 and text 0.
 		switch (type)
 		{
 		case BattleInfoNotifyType.Gather:
-			num3 = SystemConfig.TeamNotifySoundGather;
-			num4 = SystemConfig.TextIDTeamNotifyGather;
+			soundID = SystemConfig.TeamNotifySoundGather;
+			textID = SystemConfig.TextIDTeamNotifyGather;
 			break;
 		case BattleInfoNotifyType.Danger:
-			num3 = SystemConfig.TeamNotifySoundRetreat;
-			num4 = SystemConfig.TextIDTeamNotifyDanger;
+			soundID = SystemConfig.TeamNotifySoundRetreat;
+			textID = SystemConfig.TextIDTeamNotifyDanger;
 			break;
 		case BattleInfoNotifyType.Attack:
-			num3 = SystemConfig.TeamNotifySoundAttack;
-			num4 = SystemConfig.TextIDTeamNotifyAttack;
+			soundID = SystemConfig.TeamNotifySoundAttack;
+			textID = SystemConfig.TextIDTeamNotifyAttack;
 			break;
 		}
-		Singleton<LuaBridge>.Instance.PlaySceneSound(num3);
+		Singleton<LuaBridge>.Instance.PlaySceneSound(soundID);
 		string mainPlayerTeamName = this.GetMainPlayerTeamName();
 		string entityName = this.GetEntityName(content.entityID);
-		string languageText = Singleton<LuaBridge>.Instance.GetLanguageText(num4);
+		string languageText = Singleton<LuaBridge>.Instance.GetLanguageText(textID);
 		string text = string.Format(SystemConfig.TeamNotifyTextFormat, mainPlayerTeamName, entityName, languageText);
 		if (UIBattleManager.Instance != null)
 		{
@@ -2189,9 +2189,9 @@ public class Battle
 				}
 				else
 				{
-					List<Battle.RankItem> singleBattleSortedRankList2 = this.GetSingleBattleSortedRankList();
-					this.UpdateRankListUI(singleBattleSortedRankList2);
-					this.Top1Top2PositionGuideLoop(singleBattleSortedRankList2);
+					List<Battle.RankItem> singleBattleSortedRankList = this.GetSingleBattleSortedRankList();
+					this.UpdateRankListUI(singleBattleSortedRankList);
+					this.Top1Top2PositionGuideLoop(singleBattleSortedRankList);
 				}
 				this.UpdateMainPlayerCameraOrthographicSize(false, 0f);
 				if (this.m_ActionRankListUpdateNotify != null)
@@ -2348,20 +2348,20 @@ public class Battle
 		ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetMainPlayerModelUnit();
 		if (modelUnit != null)
 		{
-			bool flag = false;
-			Model.FlagBornProtect flag2 = (Model.FlagBornProtect)modelUnit.m_ProtectState;
+			bool canUse = false;
+			Model.FlagBornProtect protectState = (Model.FlagBornProtect)modelUnit.m_ProtectState;
 			// Skill and accelerate are available only at or above the block threshold and outside
 			// birth protection.
-			if (modelUnit.BlockNum >= this.m_AccelerateBlockNumThreshold && flag2 == Model.FlagBornProtect.NotProtect)
+			if (modelUnit.BlockNum >= this.m_AccelerateBlockNumThreshold && protectState == Model.FlagBornProtect.NotProtect)
 			{
-				flag = true;
+				canUse = true;
 			}
 			else
 			{
-				flag = false;
+				canUse = false;
 			}
-			UIBattleManager.Instance.UpdateSkillBtnState(flag);
-			this.UpdateAccelerateBtnState(flag);
+			UIBattleManager.Instance.UpdateSkillBtnState(canUse);
+			this.UpdateAccelerateBtnState(canUse);
 		}
 		else
 		{
@@ -2445,10 +2445,10 @@ public class Battle
 		{
 			sC_Ping.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
 		}
-		float num = (float)(TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime);
+		float roundTrip = (float)(TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime);
 		// Half the round trip is shown. For example, 120 ms round trip shows 60.
-		float num2 = num * 0.5f;
-		this.UpdatePingNum(num2);
+		float ping = roundTrip * 0.5f;
+		this.UpdatePingNum(ping);
 		this.m_IsNetException = false;
 	}
 	private void UpdatePingNum(float ping)
@@ -2464,11 +2464,11 @@ public class Battle
 		}
 		if (SingletonMonoBehaviour<DebugFPSUI>.HasInstance())
 		{
-			Action action2 = delegate
+			Action action = delegate
 			{
 				SingletonMonoBehaviour<DebugFPSUI>.Instance.BattleServerPing = Mathf.Ceil(ping);
 			};
-			ThreadCommunicationServer.RunAction(action2);
+			ThreadCommunicationServer.RunAction(action);
 		}
 	}
 	private void ResetPingCount()
@@ -2612,8 +2612,8 @@ public class Battle
 		}
 		// Number of food skins available. It is only logged when zero; the division below still
 		// runs.
-		int num = this.m_FoodSkinEndID - this.m_FoodSkinStartID;
-		if (num == 0)
+		int skinCount = this.m_FoodSkinEndID - this.m_FoodSkinStartID;
+		if (skinCount == 0)
 		{
 			UnityEngine.Debug.LogError("Battle.GenerateFoods:皮肤配置错误");
 		}
@@ -2635,19 +2635,19 @@ public class Battle
 			float angle = (float)((int)(this.m_RoomData.random.GetRandom() % 359L));
 			// The modulus is mapWidth - 1. A mapWidth of 1 makes it zero and the modulo throws,
 			// and a mapWidth of 0 wraps the unsigned subtraction.
-			double num2 = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapWidth - 1u))) + this.m_RoomData.random.GetRandom01());
-			double num3 = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapHeight - 1u))) + this.m_RoomData.random.GetRandom01());
+			double x = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapWidth - 1u))) + this.m_RoomData.random.GetRandom01());
+			double y = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapHeight - 1u))) + this.m_RoomData.random.GetRandom01());
 			// The skin is drawn from the half-open range [m_FoodSkinStartID, m_FoodSkinEndID). If
-			// start equals end, num is 0 and this modulo throws after the error log above.
-			int skinID = (int)(this.m_RoomData.random.GetRandom() % (long)num + (long)this.m_FoodSkinStartID);
+			// start equals end, skinCount is 0 and this modulo throws after the error log above.
+			int skinID = (int)(this.m_RoomData.random.GetRandom() % (long)skinCount + (long)this.m_FoodSkinStartID);
 			// Positions and angle are packed back into the wire's hundredths so CreateFoodByBatch
 			// handles server-sent and locally generated food the same way. For example, x 37.25
 			// becomes posX 3725.
 			BattleMSG.FoodInfo entity = new BattleMSG.FoodInfo
 			{
 				entityId = entityID,
-				posX = (ushort)(num2 * 100.0),
-				posY = (ushort)(num3 * 100.0),
+				posX = (ushort)(x * 100.0),
+				posY = (ushort)(y * 100.0),
 				angle = (int)(angle * 100f),
 				skinId = (ushort)skinID,
 				isMoveToTarget = 0
@@ -2659,22 +2659,22 @@ public class Battle
 			}
 			if (this.m_IsWriteLogToFile)
 			{
-				string line2 = string.Format("当前实体ID:{0} 随机数种子:{1} 随机次数:{2} 位置:{3}_{4} 角度:{5}", new object[]
+				string line = string.Format("当前实体ID:{0} 随机数种子:{1} 随机次数:{2} 位置:{3}_{4} 角度:{5}", new object[]
 				{
 					entityID,
 					this.m_RoomData.random.Seed,
 					this.m_RoomData.random.Count,
-					num2,
-					num3,
+					x,
+					y,
 					angle
 				});
-				this.WriteLog(line2);
+				this.WriteLog(line);
 			}
 		}
 		if (this.m_IsWriteLogToFile)
 		{
-			string line3 = string.Format("结束食物刷新:随机数种子{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count);
-			this.WriteLog(line3);
+			string line = string.Format("结束食物刷新:随机数种子{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count);
+			this.WriteLog(line);
 		}
 	}
 	private void GenerateCollisionFoods()
@@ -2687,54 +2687,54 @@ public class Battle
 	/// </summary>
 	private Battle.FoodPositionUnit GenerateCollisionFoodsPosition(float blockSize, float blockX, float blockY, float localRotateCenterX, float localRotateCenterY, float rotateCenterX, float rotateCenterY, float sinValue, float cosValue)
 	{
-		float num = blockX - localRotateCenterX;
-		float num2 = blockY - localRotateCenterY;
+		float localX = blockX - localRotateCenterX;
+		float localY = blockY - localRotateCenterY;
 		// Standard 2D rotation: x' = x cos - y sin, y' = y cos + x sin. For example, local offset
 		// (1,0) at 90 degrees becomes (0,1) before the world center is added.
-		float num3 = num * cosValue - num2 * sinValue + rotateCenterX;
-		float num4 = num2 * cosValue + num * sinValue + rotateCenterY;
+		float startX = localX * cosValue - localY * sinValue + rotateCenterX;
+		float startY = localY * cosValue + localX * sinValue + rotateCenterY;
 		// Draw order is fixed at angle, x offset, y offset, x fraction, y fraction. It must not be
 		// reordered.
 		float angle = (float)((int)(this.m_RoomData.random.GetRandom() % 359L));
 		// The offset magnitude is 3..blockSize+7 cells. For example, for blockSize 1 it is 3..8.
-		long num5 = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
-		long num6 = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
+		long offsetX = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
+		long offsetY = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
 		// Even magnitudes go negative and odd ones stay positive, so the sign comes from the same
 		// draw and costs no extra random call.
-		if (num5 % 2L == 0L)
+		if (offsetX % 2L == 0L)
 		{
-			num5 = -num5;
+			offsetX = -offsetX;
 		}
-		if (num6 % 2L == 0L)
+		if (offsetY % 2L == 0L)
 		{
-			num6 = -num6;
+			offsetY = -offsetY;
 		}
-		float num7 = num3 + (float)num5 + (float)this.m_RoomData.random.GetRandom01();
-		float num8 = num4 + (float)num6 + (float)this.m_RoomData.random.GetRandom01();
+		float toX = startX + (float)offsetX + (float)this.m_RoomData.random.GetRandom01();
+		float toY = startY + (float)offsetY + (float)this.m_RoomData.random.GetRandom01();
 		// The landing point is clamped to the map rectangle [0, mapWidth] x [0, mapHeight]. The
 		// start point is not clamped.
-		if (num7 > (float)this.m_RoomData.mapWidth)
+		if (toX > (float)this.m_RoomData.mapWidth)
 		{
-			num7 = (float)this.m_RoomData.mapWidth;
+			toX = (float)this.m_RoomData.mapWidth;
 		}
-		if (num7 < 0f)
+		if (toX < 0f)
 		{
-			num7 = 0f;
+			toX = 0f;
 		}
-		if (num8 > (float)this.m_RoomData.mapHeight)
+		if (toY > (float)this.m_RoomData.mapHeight)
 		{
-			num8 = (float)this.m_RoomData.mapHeight;
+			toY = (float)this.m_RoomData.mapHeight;
 		}
-		if (num8 < 0f)
+		if (toY < 0f)
 		{
-			num8 = 0f;
+			toY = 0f;
 		}
 		return new Battle.FoodPositionUnit
 		{
-			startPosX = num3,
-			startPosY = num4,
-			toPosX = num7,
-			toPosY = num8,
+			startPosX = startX,
+			startPosY = startY,
+			toPosX = toX,
+			toPosY = toY,
 			angle = angle
 		};
 	}
@@ -2763,8 +2763,8 @@ public class Battle
 	/// </summary>
 	private void NewFoodSpray(uint sourceEntityID, uint foodEntityID, uint bulletSkinID, Battle.FoodPositionUnit unit)
 	{
-		int num = (int)bulletSkinID;
-		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(num);
+		int skinID = (int)bulletSkinID;
+		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(skinID);
 
 		Sprite sprite = null;
 		Model model = Singleton<ModelManager>.Instance.GetModel(sourceEntityID);
@@ -2777,7 +2777,7 @@ public class Battle
 		Vector3 startPos = new Vector3(unit.startPosX, unit.startPosY, UnityEngine.Random.Range(0, 0.1f));
 		Vector3 toPos = new Vector3(unit.toPosX, unit.toPosY, startPos.z);
 
-		foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, num);
+		foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 		Singleton<FoodBatchManager>.Instance.BindFoodBatch(foodEntityID, foodBatch.ID);
 	}
 	/// <summary>
@@ -2786,13 +2786,13 @@ public class Battle
 	/// </summary>
 	private void NewFood(uint sourceEntityID, uint foodEntityID, uint bulletSkinID, Battle.FoodPositionUnit unit, bool isMoveToTarget)
 	{
-		int num = Singleton<ModelManager>.Instance.GetSkinID(sourceEntityID);
-		if (num == 0)
+		int skinID = Singleton<ModelManager>.Instance.GetSkinID(sourceEntityID);
+		if (skinID == 0)
 		{
-			num = this.m_FoodSkinStartID;
+			skinID = this.m_FoodSkinStartID;
 		}
-		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(num);
-		MultiSpriteFoodBatch staticFoodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(num);
+		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(skinID);
+		MultiSpriteFoodBatch staticFoodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(skinID);
 
 		Sprite sprite = null;
 		Model model = Singleton<ModelManager>.Instance.GetModel(sourceEntityID);
@@ -2813,7 +2813,7 @@ public class Battle
 			}
             else
             {
-				foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, num);
+				foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 			}
 		}
 		else
@@ -2824,7 +2824,7 @@ public class Battle
 			}
 			else
             {
-				foodBatch.AddBlock(foodEntityID, new Vector3(unit.toPosX, unit.toPosY, UnityEngine.Random.Range(0, 0.1f)), unit.angle, num);
+				foodBatch.AddBlock(foodEntityID, new Vector3(unit.toPosX, unit.toPosY, UnityEngine.Random.Range(0, 0.1f)), unit.angle, skinID);
 			}
 			
 		}
@@ -2901,15 +2901,15 @@ public class Battle
 		DateTime dateTime = DateTime.FromBinary(msg.ctime);
 		TimeSpan ts = DateTime.Now - dateTime;
 		// One-way delay is estimated as half the round trip.
-		double num = ts.TotalMilliseconds * 0.5;
+		double delay = ts.TotalMilliseconds * 0.5;
 		// Only the lowest delay seen so far updates the server clock, as the fastest reply is the
 		// least skewed sample. m_TimeOffset starts at MaxValue so the first reply always applies.
-		if (this.m_TimeOffset > num)
+		if (this.m_TimeOffset > delay)
 		{
-			this.m_TimeOffset = num;
-			DateTime dateTime2 = TimeManager.ParseServerMilliSecond(msg.stime);
-			dateTime2 = dateTime2.AddMilliseconds(num);
-			TimeManager.Instance.SetCurrentBattleServerDateTime(dateTime2);
+			this.m_TimeOffset = delay;
+			DateTime serverDateTime = TimeManager.ParseServerMilliSecond(msg.stime);
+			serverDateTime = serverDateTime.AddMilliseconds(delay);
+			TimeManager.Instance.SetCurrentBattleServerDateTime(serverDateTime);
 		}
 		Action action = delegate
 		{
@@ -2937,8 +2937,8 @@ public class Battle
 	}
 	public double CalcIntervalMilliSecondWithBatteServerNow(long passMilliSecond)
 	{
-		long num = this.m_RoomData.battleStartTime + passMilliSecond;
-		double intervalMilliSecondFromBattleServerNow = TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(num);
+		long serverTime = this.m_RoomData.battleStartTime + passMilliSecond;
+		double intervalMilliSecondFromBattleServerNow = TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(serverTime);
 		return intervalMilliSecondFromBattleServerNow;
 	}
 	public long CalcBattleServerTimeByPassMilliSecond(long passMilliSecond)
