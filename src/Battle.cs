@@ -382,7 +382,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.FoodInfo entity = new BattleMSG.FoodInfo
 				{
@@ -409,7 +409,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -434,7 +434,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.BulletInfo bulletInfo = default(BattleMSG.BulletInfo);
 				bulletInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -460,7 +460,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.Entity entity = default(BattleMSG.Entity);
 				entity.entityId = bytesStream.ReadVariantUInt24();
@@ -521,7 +521,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
 				this.RemoveEntity(entityId);
@@ -564,14 +564,14 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
 				ushort blockCount = bytesStream.ReadUInt16();
 				LinkedList<Vector2> addedBlocks = new LinkedList<Vector2>();
-				for (int j = 0; j < (int)blockCount; j++)
+				for (int j = 0; j < blockCount; j++)
 				{
-					addedBlocks.AddLast(new Vector2((float)bytesStream.ReadInt16(), (float)bytesStream.ReadInt16()));
+					addedBlocks.AddLast(new Vector2(bytesStream.ReadInt16(), bytesStream.ReadInt16()));
 				}
 				// Added blocks are unit cells, so the rank count rises by the list length.
 				Singleton<ModelManager>.Instance.AddAndDeleteBlocks(entityId, addedBlocks, null);
@@ -589,7 +589,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.EntityUpdate entityUpdate;
 				entityUpdate = default(BattleMSG.EntityUpdate);
@@ -602,7 +602,7 @@ public class Battle
 				{
 					short x = bytesStream.ReadInt16();
 					short y = bytesStream.ReadInt16();
-					short size = (short)bytesStream.ReadByte();
+					short size = bytesStream.ReadByte();
 					// A square of size n at (x,y) becomes n*n unit cells, so rank counts and food
 					// drops work per cell. For example, size 2 at (3,4) gives (3,4), (3,5), (4,4),
 					// (4,5).
@@ -642,7 +642,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -707,7 +707,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
 				sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
@@ -748,7 +748,7 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.SC_Sync_Rotate sC_Sync_Rotate = default(BattleMSG.SC_Sync_Rotate);
 				sC_Sync_Rotate.entityId = bytesStream.ReadVariantUInt24();
@@ -856,7 +856,7 @@ public class Battle
 				{
 					// Attribute 3 is in percent, so 100 means a rate of 1. At 1 the camera returns
 					// to the size saved before expansion.
-					float viewAreaRate = (float)attrib.attribVlue / 100f;
+					float viewAreaRate = attrib.attribVlue / 100f;
 					this.m_fViewAreaRate = viewAreaRate;
 					Model mainPlayerModel = Singleton<ModelManager>.Instance.GetMainPlayerModel();
 					if (mainPlayerModel != null)
@@ -979,12 +979,12 @@ public class Battle
 		try
 		{
 			ushort count = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
-				uint posX = (uint)bytesStream.ReadUInt16();
-				uint posY = (uint)bytesStream.ReadUInt16();
-				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, (float)posX * SystemConfig.FloatIntRate, (float)posY * SystemConfig.FloatIntRate);
+				uint posX = bytesStream.ReadUInt16();
+				uint posY = bytesStream.ReadUInt16();
+				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, posX * SystemConfig.FloatIntRate, posY * SystemConfig.FloatIntRate);
 			}
 		}
 		catch (Exception e)
@@ -1231,7 +1231,7 @@ public class Battle
 		float rotateCenterY = (float)entity.rotateCenterY * SystemConfig.FloatIntRate;
 		// The food count is the rounded-up share of removed unit cells. For example, 7 cells at
 		// foodRate 50 gives ceil(3.5) = 4 foods, taken from the first 4 entries of delList.
-		int foodCount = Mathf.CeilToInt((float)entity.delList.Count * ((float)entity.foodRate * 0.01f));
+		int foodCount = Mathf.CeilToInt(entity.delList.Count * (entity.foodRate * 0.01f));
 		if (foodCount == 0)
 		{
 			UnityEngine.Debug.LogErrorFormat("Battle.RemoveEntityBlocks:刷出狗粮数量为0，比例为{0}", new object[]
@@ -1387,23 +1387,23 @@ public class Battle
 			uint entityId = bytesStream.ReadVariantUInt24();
 			ushort count = bytesStream.ReadUInt16();
 			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				// Same layout as the 16-bit variant, but the coordinates are single bytes,
 				// limiting them to 0..255.
-				short x = (short)bytesStream.ReadByte();
-				short y = (short)bytesStream.ReadByte();
-				short size = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)size; j++)
+				short x = bytesStream.ReadByte();
+				short y = bytesStream.ReadByte();
+				short size = bytesStream.ReadByte();
+				for (int j = 0; j < size; j++)
 				{
-					for (int k = 0; k < (int)size; k++)
+					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2((float)(x + j), (float)(y + k)));
+						list.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)x, (float)y);
-				blockUnitInfo.scale = new Vector3((float)size, (float)size, 1f);
+				blockUnitInfo.position = new Vector3(x, y);
+				blockUnitInfo.scale = new Vector3(size, size, 1f);
 				// Each block is stored by its lower-left cell. The pivot moves to the centre of
 				// the n*n square: for example, size 3 at (2,2) is centred at (3,3).
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
@@ -1425,21 +1425,21 @@ public class Battle
 			uint entityId = bytesStream.ReadVariantUInt24();
 			ushort count = bytesStream.ReadUInt16();
 			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				short x = bytesStream.ReadInt16();
 				short y = bytesStream.ReadInt16();
-				short size = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)size; j++)
+				short size = bytesStream.ReadByte();
+				for (int j = 0; j < size; j++)
 				{
-					for (int k = 0; k < (int)size; k++)
+					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2((float)(x + j), (float)(y + k)));
+						list.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)x, (float)y);
-				blockUnitInfo.scale = new Vector3((float)size, (float)size, 1f);
+				blockUnitInfo.position = new Vector3(x, y);
+				blockUnitInfo.scale = new Vector3(size, size, 1f);
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
 				linkedList.AddLast(blockUnitInfo);
 			}
@@ -2071,11 +2071,11 @@ public class Battle
 		MSG.SC_Battle_Info_Notify sC_Battle_Info_Notify = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
 		MSG.Battle_Info_Notify content = sC_Battle_Info_Notify.content;
 		BattleInfoNotifyType type = (BattleInfoNotifyType)content.type;
-		float posX = (float)content.posX * SystemConfig.FloatIntRate;
-		float posY = (float)content.posY * SystemConfig.FloatIntRate;
+		float posX = content.posX * SystemConfig.FloatIntRate;
+		float posY = content.posY * SystemConfig.FloatIntRate;
 		// The notify position is normalised to minimap coordinates.
-		float x = posX / (float)this.m_RoomData.mapWidth;
-		float y = posY / (float)this.m_RoomData.mapHeight;
+		float x = posX / this.m_RoomData.mapWidth;
+		float y = posY / this.m_RoomData.mapHeight;
 		int soundID = 0;
 		int textID = 0;
 		// Unknown types keep sound 0 and text 0.
@@ -2445,7 +2445,7 @@ public class Battle
 		{
 			sC_Ping.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
 		}
-		float roundTrip = (float)(TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime);
+		float roundTrip = TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime;
 		// Half the round trip is shown. For example, 120 ms round trip shows 60.
 		float ping = roundTrip * 0.5f;
 		this.UpdatePingNum(ping);
@@ -2709,21 +2709,21 @@ public class Battle
 		{
 			offsetY = -offsetY;
 		}
-		float toX = startX + (float)offsetX + (float)this.m_RoomData.random.GetRandom01();
-		float toY = startY + (float)offsetY + (float)this.m_RoomData.random.GetRandom01();
+		float toX = startX + offsetX + (float)this.m_RoomData.random.GetRandom01();
+		float toY = startY + offsetY + (float)this.m_RoomData.random.GetRandom01();
 		// The landing point is clamped to the map rectangle [0, mapWidth] x [0, mapHeight]. The
 		// start point is not clamped.
-		if (toX > (float)this.m_RoomData.mapWidth)
+		if (toX > this.m_RoomData.mapWidth)
 		{
-			toX = (float)this.m_RoomData.mapWidth;
+			toX = this.m_RoomData.mapWidth;
 		}
 		if (toX < 0f)
 		{
 			toX = 0f;
 		}
-		if (toY > (float)this.m_RoomData.mapHeight)
+		if (toY > this.m_RoomData.mapHeight)
 		{
-			toY = (float)this.m_RoomData.mapHeight;
+			toY = this.m_RoomData.mapHeight;
 		}
 		if (toY < 0f)
 		{
