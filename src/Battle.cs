@@ -757,7 +757,7 @@ public class Battle
 				sC_Sync_Rotate.stime = bytesStream.ReadUInt32();
 				sC_Sync_Rotate.firstBlockPosX = bytesStream.ReadInt16();
 				sC_Sync_Rotate.firstBlockPosY = bytesStream.ReadInt16();
-				this.OnOnMsgEntityRotate(sC_Sync_Rotate.entityId, (int)sC_Sync_Rotate.firstBlockPosX, (int)sC_Sync_Rotate.firstBlockPosY, (int)sC_Sync_Rotate.rotate, sC_Sync_Rotate.angle, sC_Sync_Rotate.stime);
+				this.OnMsgEntityRotate(sC_Sync_Rotate.entityId, (int)sC_Sync_Rotate.firstBlockPosX, (int)sC_Sync_Rotate.firstBlockPosY, (int)sC_Sync_Rotate.rotate, sC_Sync_Rotate.angle, sC_Sync_Rotate.stime);
 			}
 		}
 		catch (Exception e)
@@ -765,7 +765,7 @@ public class Battle
 			UnityEngine.Debug.LogException(e);
 		}
 	}
-	private void OnOnMsgEntityRotate(uint entityID, int firstBlockPosX, int firstBlockPosY, int rotate, int angle, long stime)
+	private void OnMsgEntityRotate(uint entityID, int firstBlockPosX, int firstBlockPosY, int rotate, int angle, long stime)
 	{
 		if (entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
@@ -775,7 +775,7 @@ public class Battle
 			// client/server rotation mismatch.
 			if (modelRotationVelocity == 0f && rotate != 0 || (modelRotationVelocity != 0f && rotate == 0))
 			{
-				UnityEngine.Debug.LogErrorFormat("Battle.OnOnMsgEntityRotate:Server {0}, Client {1}", new object[]
+				UnityEngine.Debug.LogErrorFormat("Battle.OnMsgEntityRotate:Server {0}, Client {1}", new object[]
 				{
 					(float)rotate * SystemConfig.FloatIntRate,
 					modelRotationVelocity
@@ -2844,7 +2844,7 @@ public class Battle
 			Singleton<ModelManager>.Instance.SetModelPosition(sC_Entity_Into_Fov.entityId, vector.x, vector.y, 0L, false);
 			Singleton<ModelManager>.Instance.SetModelRotation(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startAngle * SystemConfig.FloatIntRate, 0L, false);
 			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startPosX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startPosY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedY * SystemConfig.FloatIntRate, sC_Entity_Into_Fov.moveTime, true);
-			this.OnOnMsgEntityRotate(sC_Entity_Into_Fov.entityId, (int)sC_Entity_Into_Fov.firstBlockPosX, (int)sC_Entity_Into_Fov.firstBlockPosY, (int)sC_Entity_Into_Fov.rotate, sC_Entity_Into_Fov.startAngle, sC_Entity_Into_Fov.rotTime);
+			this.OnMsgEntityRotate(sC_Entity_Into_Fov.entityId, (int)sC_Entity_Into_Fov.firstBlockPosX, (int)sC_Entity_Into_Fov.firstBlockPosY, (int)sC_Entity_Into_Fov.rotate, sC_Entity_Into_Fov.startAngle, sC_Entity_Into_Fov.rotTime);
 			Singleton<ModelManager>.Instance.EnterCameraView(sC_Entity_Into_Fov.entityId);
 		}
 		catch (Exception e)
