@@ -199,7 +199,7 @@ public class Battle
 		NetManager.AddListener(69, new Action<byte[]>(this.OnMsgUpdateEntitySpeedNew), true);
 		NetManager.AddListener(72, new Action<byte[]>(this.OnMsgUpdateEntityTurnSmoothTime), true);
 		NetManager.AddListener(73, new Action<byte[]>(this.OnMsgEnterCameraView), true);
-		NetManager.AddListener(74, new Action<byte[]>(this.OnMsgLevelCameraView), true);
+		NetManager.AddListener(74, new Action<byte[]>(this.OnMsgLeaveCameraView), true);
 		NetManager.AddListener(55, new Action<byte[]>(this.OnMsgUpdateRotateCenter), true);
 		NetManager.AddListener(56, new Action<byte[]>(this.OnMsgUpdateCoreBlockInfo), true);
 		NetManager.AddListener(57, new Action<byte[]>(this.OnMsgSyncAccelerateCD), true);
@@ -263,7 +263,7 @@ public class Battle
 		NetManager.RemoveListener(69, new Action<byte[]>(this.OnMsgUpdateEntitySpeedNew));
 		NetManager.RemoveListener(72, new Action<byte[]>(this.OnMsgUpdateEntityTurnSmoothTime));
 		NetManager.RemoveListener(73, new Action<byte[]>(this.OnMsgEnterCameraView));
-		NetManager.RemoveListener(74, new Action<byte[]>(this.OnMsgLevelCameraView));
+		NetManager.RemoveListener(74, new Action<byte[]>(this.OnMsgLeaveCameraView));
 		NetManager.RemoveListener(57, new Action<byte[]>(this.OnMsgSyncAccelerateCD));
 		NetManager.RemoveListener(39, new Action<byte[]>(this.OnMsgAccelerateStart));
 		NetManager.RemoveListener(52, new Action<byte[]>(this.OnMsgFrameAccelerateFinish));
@@ -2852,7 +2852,7 @@ public class Battle
 			UnityEngine.Debug.LogException(e);
 		}
 	}
-	private void OnMsgLevelCameraView(byte[] data)
+	private void OnMsgLeaveCameraView(byte[] data)
 	{
 		try
 		{
