@@ -1028,20 +1028,20 @@ public class Battle
 	{
 		if ((int)entity.isMoveToTarget == 1)
 		{
-			var foodBath = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(entity.skinId);
+			var foodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(entity.skinId);
 			// A random z in [0,0.1) spreads the sprites in depth so overlapping foods do not
 			// flicker. The tween keeps the same z.
 			Vector3 startPos = new Vector3((float)entity.posX * SystemConfig.FloatIntRate, (float)entity.posY * SystemConfig.FloatIntRate, UnityEngine.Random.Range(0, 0.1f));
 			Vector3 toPos = new Vector3((float)entity.toPosX * SystemConfig.FloatIntRate, (float)entity.toPosY * SystemConfig.FloatIntRate, startPos.z);
-			foodBath.AddTweenBlock(entity.entityId, startPos, entity.angle * SystemConfig.FloatIntRate, toPos, SystemConfig.FoodsTweenTime, entity.skinId);
-			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBath.ID);
+			foodBatch.AddTweenBlock(entity.entityId, startPos, entity.angle * SystemConfig.FloatIntRate, toPos, SystemConfig.FoodsTweenTime, entity.skinId);
+			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBatch.ID);
 		}
 		else
 		{
-			var foodBath = Singleton<FoodBatchManager>.Instance.GetFoodBatch(entity.skinId);
+			var foodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(entity.skinId);
 			Vector3 toPos = new Vector3((float)entity.posX * SystemConfig.FloatIntRate, (float)entity.posY * SystemConfig.FloatIntRate, UnityEngine.Random.Range(0, 0.1f));
-			foodBath.AddBlock(entity.entityId, toPos, entity.angle * SystemConfig.FloatIntRate, entity.skinId);
-			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBath.ID);
+			foodBatch.AddBlock(entity.entityId, toPos, entity.angle * SystemConfig.FloatIntRate, entity.skinId);
+			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBatch.ID);
 		}
 	}
 
