@@ -76,7 +76,7 @@ public class Battle
     public uint m_MVPEntityID = 0;
     private System.Collections.IEnumerator m_CoroutineUpdateRankList;
     private bool m_RankCollapse = false;
-    private List<RankItem> _emptyRankList = new List<RankItem>();
+    private List<RankItem> m_EmptyRankList = new List<RankItem>();
     public int m_TotalPingCount = 3;
     public int m_CurrentPingCount = 0;
     public float m_PingInterval = 3f;
@@ -101,7 +101,7 @@ public class Battle
     private StreamWriter m_LogWriter;
     private bool m_CanAccelerateState = false;
     public Action<bool> UpdateAccelerateState;
-    private HashSet<string> m_DictPreloadRes = new HashSet<string>();
+    private HashSet<string> m_PreloadResSet = new HashSet<string>();
 	/// <summary>
 	/// The order matters: message listeners and loops start before any match data arrives. The food
 	/// block list needs its single origin cell before any food is created.
@@ -2327,11 +2327,11 @@ public class Battle
 			// The MVP is marked only while that entity still exists; otherwise 0 is passed.
 			if (Singleton<ModelManager>.Instance.IsModelUnitExsit(this.m_MVPEntityID))
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this._emptyRankList, rankItem, this.m_MVPEntityID);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, rankItem, this.m_MVPEntityID);
 			}
 			else
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this._emptyRankList, rankItem, 0u);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, rankItem, 0u);
 			}
 			this.UpdateSkillBtnState();
 		}
@@ -3327,9 +3327,9 @@ public class Battle
 	{
 		// The set keeps each path once, so UnPreLoadAllRes releases each once, while the preload
 		// call itself runs every time.
-		if (!this.m_DictPreloadRes.Contains(resPath))
+		if (!this.m_PreloadResSet.Contains(resPath))
 		{
-			this.m_DictPreloadRes.Add(resPath);
+			this.m_PreloadResSet.Add(resPath);
 		}
 		DriverLuaAPI.PreloadResources(resPath, true, finish);
 	}
@@ -3339,7 +3339,7 @@ public class Battle
 	}
 	private void UnPreLoadAllRes()
 	{
-		HashSet<string>.Enumerator enumerator = this.m_DictPreloadRes.GetEnumerator();
+		HashSet<string>.Enumerator enumerator = this.m_PreloadResSet.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			this.UnPreLoadRes(enumerator.Current);
