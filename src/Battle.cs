@@ -306,27 +306,27 @@ public class Battle
 	{
 		UnityEngine.Debug.Log("Battle.OnMsgStartGame");
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_StartGame sC_StartGame = Serializer.Deserialize<MSG.SC_StartGame>(memoryStream);
+		MSG.SC_StartGame msg = Serializer.Deserialize<MSG.SC_StartGame>(memoryStream);
 		// Any non-zero code ignores the message, which keeps the previous RoomData and leaves the
 		// minimap loop stopped.
-		if (sC_StartGame.code != 0u)
+		if (msg.code != 0u)
 		{
 			return;
 		}
 		// RoomData is replaced, not reset. Later handlers that read m_RoomData (random, map size,
 		// times) must run after a successful start.
 		this.m_RoomData = new RoomData();
-		Singleton<ModelManager>.Instance.MainPlayerEntityID = sC_StartGame.entityId;
-		this.m_RoomData.mapWidth = sC_StartGame.mapWidth;
-		this.m_RoomData.mapHeight = sC_StartGame.mapHeight;
+		Singleton<ModelManager>.Instance.MainPlayerEntityID = msg.entityId;
+		this.m_RoomData.mapWidth = msg.mapWidth;
+		this.m_RoomData.mapHeight = msg.mapHeight;
 		// The map spans (0,0) to (width,height). The clamps and the minimap normalisation in this
 		// class assume this origin.
-		MySceneManager.SetMapSize(0f, 0f, (float)sC_StartGame.mapWidth, (float)sC_StartGame.mapHeight);
-		this.m_RoomData.roomdID = sC_StartGame.roomId;
+		MySceneManager.SetMapSize(0f, 0f, (float)msg.mapWidth, (float)msg.mapHeight);
+		this.m_RoomData.roomdID = msg.roomId;
 		// Every client starts from the same seed and then discards skip draws, so its position in
 		// the sequence matches the server's for the running match.
-		this.m_RoomData.random = new LCGRandom((long)((ulong)sC_StartGame.seed));
-		for (int i = 0; (long)i < (long)((ulong)sC_StartGame.skip); i++)
+		this.m_RoomData.random = new LCGRandom((long)((ulong)msg.seed));
+		for (int i = 0; (long)i < (long)((ulong)msg.skip); i++)
 		{
 			this.m_RoomData.random.GetRandom();
 		}
@@ -334,13 +334,13 @@ public class Battle
 		{
 			UnityEngine.Debug.LogError(string.Format("当前随机数种子:{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count));
 		}
-		this.m_BattleType = (BattleType)sC_StartGame.roomType;
-		this.m_RoomData.battleStartTime = (long)sC_StartGame.startTime;
-		this.m_RoomData.battleEndTime = sC_StartGame.endTime;
-		this.m_BlockGenerateType = (BlockGenerateType)sC_StartGame.generateType;
-		SystemConfig.SteelGearDisappearTime = (float)sC_StartGame.hardGearDisTimeSec;
-		SystemConfig.SteelGearAppearTime = (float)sC_StartGame.hardGearNewTimeSec;
-		SystemConfig.MaxSingleBlockSize = (int)sC_StartGame.maxPartSize;
+		this.m_BattleType = (BattleType)msg.roomType;
+		this.m_RoomData.battleStartTime = (long)msg.startTime;
+		this.m_RoomData.battleEndTime = msg.endTime;
+		this.m_BlockGenerateType = (BlockGenerateType)msg.generateType;
+		SystemConfig.SteelGearDisappearTime = (float)msg.hardGearDisTimeSec;
+		SystemConfig.SteelGearAppearTime = (float)msg.hardGearNewTimeSec;
+		SystemConfig.MaxSingleBlockSize = (int)msg.maxPartSize;
 		this.StartMiniMapLoop();
 	}
 	/// <summary>
@@ -365,14 +365,14 @@ public class Battle
 	private void OnMsgSyncAccelerateCD(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Sync_Spray_CD sC_Sync_Spray_CD = Serializer.Deserialize<MSG.SC_Sync_Spray_CD>(memoryStream);
-		Singleton<ModelManager>.Instance.SetAccelerationCDTime(sC_Sync_Spray_CD.entityId, sC_Sync_Spray_CD.cd);
+		MSG.SC_Sync_Spray_CD msg = Serializer.Deserialize<MSG.SC_Sync_Spray_CD>(memoryStream);
+		Singleton<ModelManager>.Instance.SetAccelerationCDTime(msg.entityId, msg.cd);
 	}
 	private void OnMsgUpdateRotateCenter(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Update_Center sC_Update_Center = Serializer.Deserialize<MSG.SC_Update_Center>(memoryStream);
-		this.OnMsgEntityUpdateRotateCenter(sC_Update_Center);
+		MSG.SC_Update_Center msg = Serializer.Deserialize<MSG.SC_Update_Center>(memoryStream);
+		this.OnMsgEntityUpdateRotateCenter(msg);
 	}
 	private void OnMsgFrameFood(byte[] data)
 	{
@@ -537,8 +537,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_kill_ntf sC_kill_ntf = Serializer.Deserialize<MSG.SC_kill_ntf>(memoryStream);
-			Singleton<ModelManager>.Instance.PlayKillEffect(sC_kill_ntf.killerEid, sC_kill_ntf.deadEid);
+			MSG.SC_kill_ntf msg = Serializer.Deserialize<MSG.SC_kill_ntf>(memoryStream);
+			Singleton<ModelManager>.Instance.PlayKillEffect(msg.killerEid, msg.deadEid);
 		}
 		catch (Exception e)
 		{
@@ -550,8 +550,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_First_Kill_ntf sC_First_Kill_ntf = Serializer.Deserialize<MSG.SC_First_Kill_ntf>(memoryStream);
-			Singleton<ModelManager>.Instance.PlayKillEffect(sC_First_Kill_ntf.killerEid, sC_First_Kill_ntf.deadEid);
+			MSG.SC_First_Kill_ntf msg = Serializer.Deserialize<MSG.SC_First_Kill_ntf>(memoryStream);
+			Singleton<ModelManager>.Instance.PlayKillEffect(msg.killerEid, msg.deadEid);
 		}
 		catch (Exception e)
 		{
@@ -660,13 +660,13 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Spray sC_Spray = Serializer.Deserialize<MSG.SC_Spray>(memoryStream);
-			if (sC_Spray.isTriggerByCastSkill)
+			MSG.SC_Spray msg = Serializer.Deserialize<MSG.SC_Spray>(memoryStream);
+			if (msg.isTriggerByCastSkill)
 			{
 				Singleton<ModelManager>.Instance.AccelerateStart(Singleton<ModelManager>.Instance.MainPlayerEntityID);
 				UIBattleManager.Instance.SetSkillButtonGray(true);
 			}
-			UIBattleManager.Instance.SetAccelerateCD((float)sC_Spray.cd * 0.001f);
+			UIBattleManager.Instance.SetAccelerateCD((float)msg.cd * 0.001f);
 		}
 		catch (Exception e)
 		{
@@ -678,20 +678,20 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
-			sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
-			sC_Sync_Move.posX = bytesStream.ReadUInt16();
-			sC_Sync_Move.posY = bytesStream.ReadUInt16();
-			sC_Sync_Move.velX = bytesStream.ReadInt16();
-			sC_Sync_Move.velY = bytesStream.ReadInt16();
-			sC_Sync_Move.stime = bytesStream.ReadUInt32();
-			sC_Sync_Move.startVexX = bytesStream.ReadInt16();
-			sC_Sync_Move.startVexY = bytesStream.ReadInt16();
+			BattleMSG.SC_Sync_Move msg = default(BattleMSG.SC_Sync_Move);
+			msg.entityId = bytesStream.ReadVariantUInt24();
+			msg.posX = bytesStream.ReadUInt16();
+			msg.posY = bytesStream.ReadUInt16();
+			msg.velX = bytesStream.ReadInt16();
+			msg.velY = bytesStream.ReadInt16();
+			msg.stime = bytesStream.ReadUInt32();
+			msg.startVexX = bytesStream.ReadInt16();
+			msg.startVexY = bytesStream.ReadInt16();
 			// true updates only the velocity, because an accelerate finish must not snap the
 			// position.
-			this.OnMsgEntityMove(ref sC_Sync_Move, true);
-			Singleton<ModelManager>.Instance.AccelerateFinish(sC_Sync_Move.entityId);
-			if (sC_Sync_Move.entityId == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+			this.OnMsgEntityMove(ref msg, true);
+			Singleton<ModelManager>.Instance.AccelerateFinish(msg.entityId);
+			if (msg.entityId == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 			{
 				UIBattleManager.Instance.SetSkillButtonGray(false);
 			}
@@ -709,21 +709,21 @@ public class Battle
 			ushort count = bytesStream.ReadUInt16();
 			for (int i = 0; i < count; i++)
 			{
-				BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
-				sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
-				sC_Sync_Move.posX = bytesStream.ReadUInt16();
-				sC_Sync_Move.posY = bytesStream.ReadUInt16();
-				sC_Sync_Move.velX = bytesStream.ReadInt16();
-				sC_Sync_Move.velY = bytesStream.ReadInt16();
-				sC_Sync_Move.stime = bytesStream.ReadUInt32();
-				sC_Sync_Move.startVexX = bytesStream.ReadInt16();
-				sC_Sync_Move.startVexY = bytesStream.ReadInt16();
-				ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetModelUnit(sC_Sync_Move.entityId);
+				BattleMSG.SC_Sync_Move msg = default(BattleMSG.SC_Sync_Move);
+				msg.entityId = bytesStream.ReadVariantUInt24();
+				msg.posX = bytesStream.ReadUInt16();
+				msg.posY = bytesStream.ReadUInt16();
+				msg.velX = bytesStream.ReadInt16();
+				msg.velY = bytesStream.ReadInt16();
+				msg.stime = bytesStream.ReadUInt32();
+				msg.startVexX = bytesStream.ReadInt16();
+				msg.startVexY = bytesStream.ReadInt16();
+				ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetModelUnit(msg.entityId);
 				// Stop flags are kept only for non-main players. The main player's state comes
 				// from local input.
 				if (!modelUnit.IsMainPlayer())
 				{
-					if ((sC_Sync_Move.velX == 0 && sC_Sync_Move.velY == 0))
+					if ((msg.velX == 0 && msg.velY == 0))
                     {
 						modelUnit.m_bStoped = true;
 					}
@@ -734,7 +734,7 @@ public class Battle
 				}
 				// false means a full sync of position, start velocity and target velocity at the
 				// server time.
-				this.OnMsgEntityMove(ref sC_Sync_Move, false);
+				this.OnMsgEntityMove(ref msg, false);
 			}
 		}
 		catch (Exception e)
@@ -750,14 +750,14 @@ public class Battle
 			ushort count = bytesStream.ReadUInt16();
 			for (int i = 0; i < count; i++)
 			{
-				BattleMSG.SC_Sync_Rotate sC_Sync_Rotate = default(BattleMSG.SC_Sync_Rotate);
-				sC_Sync_Rotate.entityId = bytesStream.ReadVariantUInt24();
-				sC_Sync_Rotate.rotate = bytesStream.ReadInt16();
-				sC_Sync_Rotate.angle = bytesStream.ReadInt32();
-				sC_Sync_Rotate.stime = bytesStream.ReadUInt32();
-				sC_Sync_Rotate.firstBlockPosX = bytesStream.ReadInt16();
-				sC_Sync_Rotate.firstBlockPosY = bytesStream.ReadInt16();
-				this.OnMsgEntityRotate(sC_Sync_Rotate.entityId, (int)sC_Sync_Rotate.firstBlockPosX, (int)sC_Sync_Rotate.firstBlockPosY, (int)sC_Sync_Rotate.rotate, sC_Sync_Rotate.angle, sC_Sync_Rotate.stime);
+				BattleMSG.SC_Sync_Rotate msg = default(BattleMSG.SC_Sync_Rotate);
+				msg.entityId = bytesStream.ReadVariantUInt24();
+				msg.rotate = bytesStream.ReadInt16();
+				msg.angle = bytesStream.ReadInt32();
+				msg.stime = bytesStream.ReadUInt32();
+				msg.firstBlockPosX = bytesStream.ReadInt16();
+				msg.firstBlockPosY = bytesStream.ReadInt16();
+				this.OnMsgEntityRotate(msg.entityId, (int)msg.firstBlockPosX, (int)msg.firstBlockPosY, (int)msg.rotate, msg.angle, msg.stime);
 			}
 		}
 		catch (Exception e)
@@ -793,8 +793,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Core_Block sC_Update_Core_Block = Serializer.Deserialize<MSG.SC_Update_Core_Block>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(sC_Update_Core_Block.entityId, new Vector2((float)sC_Update_Core_Block.coreBlockIndexX * SystemConfig.FloatIntRate, (float)sC_Update_Core_Block.coreBlockIndexY * SystemConfig.FloatIntRate), (int)sC_Update_Core_Block.coreBlockSize);
+			MSG.SC_Update_Core_Block msg = Serializer.Deserialize<MSG.SC_Update_Core_Block>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(msg.entityId, new Vector2((float)msg.coreBlockIndexX * SystemConfig.FloatIntRate, (float)msg.coreBlockIndexY * SystemConfig.FloatIntRate), (int)msg.coreBlockSize);
 		}
 		catch (Exception e)
 		{
@@ -804,17 +804,17 @@ public class Battle
 	private void OnMsgFrameUpdateSkillTimeClip(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Update_TimeClip sC_Update_TimeClip = Serializer.Deserialize<MSG.SC_Update_TimeClip>(memoryStream);
+		MSG.SC_Update_TimeClip msg = Serializer.Deserialize<MSG.SC_Update_TimeClip>(memoryStream);
 
 		m_bStartLoopIceBullet = true;
 		// Integer division drops any part below one second. For example, 2500 ms becomes 2.
-		m_fSavedTime = sC_Update_TimeClip.savedTimeMS / 1000;
+		m_fSavedTime = msg.savedTimeMS / 1000;
 		// Setting the flag restarts LeftTimeLoopIceBlock, which counts up from the saved time.
-		m_iCurrentMaxIceBulletCount = sC_Update_TimeClip.curMaxSavedCount;
+		m_iCurrentMaxIceBulletCount = msg.curMaxSavedCount;
 		var kConfig = ConfigManager.GetSkillConfig(1008, true);
 		float fEach = kConfig.clip_recover_time_ms / 1000;
 
-		sC_Update_TimeClip.startTimeMS -= sC_Update_TimeClip.savedTimeMS;
+		msg.startTimeMS -= msg.savedTimeMS;
 	}
 	private void OnMsgUpdateEntitySpeedNew(byte[] data)
 	{
@@ -825,10 +825,10 @@ public class Battle
 				return;
             }
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Attribs sC_Update_Attribs = Serializer.Deserialize<MSG.SC_Update_Attribs>(memoryStream);
-			for (int i = 0; i < sC_Update_Attribs.Attribs.Count; i++)
+			MSG.SC_Update_Attribs msg = Serializer.Deserialize<MSG.SC_Update_Attribs>(memoryStream);
+			for (int i = 0; i < msg.Attribs.Count; i++)
 			{
-				MSG.Attrib attrib = sC_Update_Attribs.Attribs[i];
+				MSG.Attrib attrib = msg.Attribs[i];
 				if (attrib.attribId == 1)
 				{
 					uint mainPlayerEntityID = Singleton<ModelManager>.Instance.MainPlayerEntityID;
@@ -919,8 +919,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Turn_Duration sC_Update_Turn_Duration = Serializer.Deserialize<MSG.SC_Update_Turn_Duration>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * (float)sC_Update_Turn_Duration.turnDuration);
+			MSG.SC_Update_Turn_Duration msg = Serializer.Deserialize<MSG.SC_Update_Turn_Duration>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * (float)msg.turnDuration);
 		}
 		catch (Exception e)
 		{
@@ -932,8 +932,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_God_Mode sC_Update_God_Mode = Serializer.Deserialize<MSG.SC_Update_God_Mode>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateEntityProtectState(sC_Update_God_Mode.entityId, sC_Update_God_Mode.godMode);
+			MSG.SC_Update_God_Mode msg = Serializer.Deserialize<MSG.SC_Update_God_Mode>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateEntityProtectState(msg.entityId, msg.godMode);
 		}
 		catch (Exception e)
 		{
@@ -945,15 +945,15 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Kill_Info sC_Update_Kill_Info = Serializer.Deserialize<MSG.SC_Update_Kill_Info>(memoryStream);
+			MSG.SC_Update_Kill_Info msg = Serializer.Deserialize<MSG.SC_Update_Kill_Info>(memoryStream);
 			if (UIBattleManager.Instance != null)
 			{
-				UIBattleManager.Instance.UpdateKillDeathInfo(sC_Update_Kill_Info.killCount, sC_Update_Kill_Info.dieCount);
+				UIBattleManager.Instance.UpdateKillDeathInfo(msg.killCount, msg.dieCount);
 			}
 			// Needs m_RoomData, so it must not arrive before start game; otherwise the exception
 			// is logged.
-			this.m_RoomData.mainPlayerDeathCount = sC_Update_Kill_Info.dieCount;
-			this.m_RoomData.mainPlayerKillCount = sC_Update_Kill_Info.killCount;
+			this.m_RoomData.mainPlayerDeathCount = msg.dieCount;
+			this.m_RoomData.mainPlayerKillCount = msg.killCount;
 		}
 		catch (Exception e)
 		{
@@ -965,8 +965,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Sync_Mvp sC_Sync_Mvp = Serializer.Deserialize<MSG.SC_Sync_Mvp>(memoryStream);
-			this.m_MVPEntityID = sC_Sync_Mvp.entityId;
+			MSG.SC_Sync_Mvp msg = Serializer.Deserialize<MSG.SC_Sync_Mvp>(memoryStream);
+			this.m_MVPEntityID = msg.entityId;
 		}
 		catch (Exception e)
 		{
@@ -2068,8 +2068,8 @@ public class Battle
 	private void OnMsgBattleInfoNotify(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Battle_Info_Notify sC_Battle_Info_Notify = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
-		MSG.Battle_Info_Notify content = sC_Battle_Info_Notify.content;
+		MSG.SC_Battle_Info_Notify msg = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
+		MSG.Battle_Info_Notify content = msg.content;
 		BattleInfoNotifyType type = (BattleInfoNotifyType)content.type;
 		float posX = content.posX * SystemConfig.FloatIntRate;
 		float posY = content.posY * SystemConfig.FloatIntRate;
@@ -2439,13 +2439,13 @@ public class Battle
 		}
 		this.m_CurrentPingCount = this.m_TotalPingCount;
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Ping sC_Ping = Serializer.Deserialize<MSG.SC_Ping>(memoryStream);
+		MSG.SC_Ping msg = Serializer.Deserialize<MSG.SC_Ping>(memoryStream);
 		// A zero echo time is replaced with now, so the ping reads as 0 rather than a huge value.
-		if (sC_Ping.ctime == 0u)
+		if (msg.ctime == 0u)
 		{
-			sC_Ping.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
+			msg.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
 		}
-		float roundTrip = TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime;
+		float roundTrip = TimeManager.Instance.GetPassMilliSecondFromGameStart() - msg.ctime;
 		// Half the round trip is shown. For example, 120 ms round trip shows 60.
 		float ping = roundTrip * 0.5f;
 		this.UpdatePingNum(ping);
@@ -2604,10 +2604,10 @@ public class Battle
 	private void GenerateFoods(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Flush_Food sC_Flush_Food = Serializer.Deserialize<MSG.SC_Flush_Food>(memoryStream);
+		MSG.SC_Flush_Food msg = Serializer.Deserialize<MSG.SC_Flush_Food>(memoryStream);
 		if (this.m_IsWriteLogToFile)
 		{
-			string line = string.Format("开始食物刷新:随机数种子{0} 开始实体ID:{1}", sC_Flush_Food.seed, sC_Flush_Food.startEntityId);
+			string line = string.Format("开始食物刷新:随机数种子{0} 开始实体ID:{1}", msg.seed, msg.startEntityId);
 			this.WriteLog(line);
 		}
 		// Number of food skins available. It is only logged when zero; the division below still
@@ -2620,15 +2620,15 @@ public class Battle
 		// Reseeding and zeroing Count before the loop makes this batch depend only on the server
 		// seed. Any change to the order or number of GetRandom calls below breaks agreement with
 		// the server's food IDs and positions.
-		this.m_RoomData.random.Seed = sC_Flush_Food.seed;
+		this.m_RoomData.random.Seed = msg.seed;
 		this.m_RoomData.random.Count = 0;
-		for (int i = 0; i < (int)sC_Flush_Food.count; i++)
+		for (int i = 0; i < (int)msg.count; i++)
 		{
 			uint entityID;
 			// Post-increment in the old style: entityID takes the current startEntityId and the
 			// message field moves on by one. The client then assigns consecutive IDs that must
 			// match the IDs the server gave the same foods.
-			sC_Flush_Food.startEntityId = (entityID = sC_Flush_Food.startEntityId) + 1u;
+			msg.startEntityId = (entityID = msg.startEntityId) + 1u;
 			// Four draws per food in a fixed order: angle, x, y, then skin. GetRandom01 adds two
 			// more draws inside the x and y expressions. For example, with mapWidth 100 the
 			// integer part of x is in 0..98 and the fraction adds [0,1), so x stays below 99.
@@ -2755,8 +2755,8 @@ public class Battle
 	public void OnMsgDebug(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Debug sC_Debug = Serializer.Deserialize<MSG.SC_Debug>(memoryStream);
-		UnityEngine.Debug.LogError(sC_Debug.msg);
+		MSG.SC_Debug msg = Serializer.Deserialize<MSG.SC_Debug>(memoryStream);
+		UnityEngine.Debug.LogError(msg.msg);
 	}
 	/// <summary>
 	/// Spray food always goes to the dynamic (tween) batch of the bullet skin.
@@ -2839,13 +2839,13 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Entity_Into_Fov sC_Entity_Into_Fov = Serializer.Deserialize<MSG.SC_Entity_Into_Fov>(memoryStream);
-			Vector2 vector = (Vector2)Singleton<ModelManager>.Instance.CalcPosition(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startPosX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startPosY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedY * SystemConfig.FloatIntRate, sC_Entity_Into_Fov.moveTime);
-			Singleton<ModelManager>.Instance.SetModelPosition(sC_Entity_Into_Fov.entityId, vector.x, vector.y, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelRotation(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startAngle * SystemConfig.FloatIntRate, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startPosX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startPosY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedY * SystemConfig.FloatIntRate, sC_Entity_Into_Fov.moveTime, true);
-			this.OnMsgEntityRotate(sC_Entity_Into_Fov.entityId, (int)sC_Entity_Into_Fov.firstBlockPosX, (int)sC_Entity_Into_Fov.firstBlockPosY, (int)sC_Entity_Into_Fov.rotate, sC_Entity_Into_Fov.startAngle, sC_Entity_Into_Fov.rotTime);
-			Singleton<ModelManager>.Instance.EnterCameraView(sC_Entity_Into_Fov.entityId);
+			MSG.SC_Entity_Into_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Into_Fov>(memoryStream);
+			Vector2 vector = (Vector2)Singleton<ModelManager>.Instance.CalcPosition(msg.entityId, (float)msg.startPosX * SystemConfig.FloatIntRate, (float)msg.startPosY * SystemConfig.FloatIntRate, (float)msg.startSpeedX * SystemConfig.FloatIntRate, (float)msg.startSpeedY * SystemConfig.FloatIntRate, (float)msg.targetSpeedX * SystemConfig.FloatIntRate, (float)msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime);
+			Singleton<ModelManager>.Instance.SetModelPosition(msg.entityId, vector.x, vector.y, 0L, false);
+			Singleton<ModelManager>.Instance.SetModelRotation(msg.entityId, (float)msg.startAngle * SystemConfig.FloatIntRate, 0L, false);
+			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(msg.entityId, (float)msg.startPosX * SystemConfig.FloatIntRate, (float)msg.startPosY * SystemConfig.FloatIntRate, (float)msg.startSpeedX * SystemConfig.FloatIntRate, (float)msg.startSpeedY * SystemConfig.FloatIntRate, (float)msg.targetSpeedX * SystemConfig.FloatIntRate, (float)msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime, true);
+			this.OnMsgEntityRotate(msg.entityId, (int)msg.firstBlockPosX, (int)msg.firstBlockPosY, (int)msg.rotate, msg.startAngle, msg.rotTime);
+			Singleton<ModelManager>.Instance.EnterCameraView(msg.entityId);
 		}
 		catch (Exception e)
 		{
@@ -2857,8 +2857,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Entity_Leave_Fov sC_Entity_Leave_Fov = Serializer.Deserialize<MSG.SC_Entity_Leave_Fov>(memoryStream);
-			Singleton<ModelManager>.Instance.LevelCameraView(sC_Entity_Leave_Fov.entityId);
+			MSG.SC_Entity_Leave_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Leave_Fov>(memoryStream);
+			Singleton<ModelManager>.Instance.LevelCameraView(msg.entityId);
 		}
 		catch (Exception e)
 		{
