@@ -321,12 +321,12 @@ public class Battle
 		this.m_RoomData.mapHeight = msg.mapHeight;
 		// The map spans (0,0) to (width,height). The clamps and the minimap normalisation in this
 		// class assume this origin.
-		MySceneManager.SetMapSize(0f, 0f, (float)msg.mapWidth, (float)msg.mapHeight);
+		MySceneManager.SetMapSize(0f, 0f, msg.mapWidth, msg.mapHeight);
 		this.m_RoomData.roomdID = msg.roomId;
 		// Every client starts from the same seed and then discards skip draws, so its position in
 		// the sequence matches the server's for the running match.
-		this.m_RoomData.random = new LCGRandom((long)((ulong)msg.seed));
-		for (int i = 0; (long)i < (long)((ulong)msg.skip); i++)
+		this.m_RoomData.random = new LCGRandom(msg.seed);
+		for (int i = 0; i < msg.skip; i++)
 		{
 			this.m_RoomData.random.GetRandom();
 		}
@@ -338,8 +338,8 @@ public class Battle
 		this.m_RoomData.battleStartTime = (long)msg.startTime;
 		this.m_RoomData.battleEndTime = msg.endTime;
 		this.m_BlockGenerateType = (BlockGenerateType)msg.generateType;
-		SystemConfig.SteelGearDisappearTime = (float)msg.hardGearDisTimeSec;
-		SystemConfig.SteelGearAppearTime = (float)msg.hardGearNewTimeSec;
+		SystemConfig.SteelGearDisappearTime = msg.hardGearDisTimeSec;
+		SystemConfig.SteelGearAppearTime = msg.hardGearNewTimeSec;
 		SystemConfig.MaxSingleBlockSize = (int)msg.maxPartSize;
 		this.StartMiniMapLoop();
 	}
@@ -666,7 +666,7 @@ public class Battle
 				Singleton<ModelManager>.Instance.AccelerateStart(Singleton<ModelManager>.Instance.MainPlayerEntityID);
 				UIBattleManager.Instance.SetSkillButtonGray(true);
 			}
-			UIBattleManager.Instance.SetAccelerateCD((float)msg.cd * 0.001f);
+			UIBattleManager.Instance.SetAccelerateCD(msg.cd * 0.001f);
 		}
 		catch (Exception e)
 		{
@@ -757,7 +757,7 @@ public class Battle
 				msg.stime = bytesStream.ReadUInt32();
 				msg.firstBlockPosX = bytesStream.ReadInt16();
 				msg.firstBlockPosY = bytesStream.ReadInt16();
-				this.OnMsgEntityRotate(msg.entityId, (int)msg.firstBlockPosX, (int)msg.firstBlockPosY, (int)msg.rotate, msg.angle, msg.stime);
+				this.OnMsgEntityRotate(msg.entityId, msg.firstBlockPosX, msg.firstBlockPosY, msg.rotate, msg.angle, msg.stime);
 			}
 		}
 		catch (Exception e)
@@ -794,7 +794,7 @@ public class Battle
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
 			MSG.SC_Update_Core_Block msg = Serializer.Deserialize<MSG.SC_Update_Core_Block>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(msg.entityId, new Vector2((float)msg.coreBlockIndexX * SystemConfig.FloatIntRate, (float)msg.coreBlockIndexY * SystemConfig.FloatIntRate), (int)msg.coreBlockSize);
+			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(msg.entityId, new Vector2(msg.coreBlockIndexX * SystemConfig.FloatIntRate, msg.coreBlockIndexY * SystemConfig.FloatIntRate), (int)msg.coreBlockSize);
 		}
 		catch (Exception e)
 		{
@@ -920,7 +920,7 @@ public class Battle
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
 			MSG.SC_Update_Turn_Duration msg = Serializer.Deserialize<MSG.SC_Update_Turn_Duration>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * (float)msg.turnDuration);
+			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * msg.turnDuration);
 		}
 		catch (Exception e)
 		{
@@ -2840,11 +2840,11 @@ public class Battle
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
 			MSG.SC_Entity_Into_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Into_Fov>(memoryStream);
-			Vector2 vector = (Vector2)Singleton<ModelManager>.Instance.CalcPosition(msg.entityId, (float)msg.startPosX * SystemConfig.FloatIntRate, (float)msg.startPosY * SystemConfig.FloatIntRate, (float)msg.startSpeedX * SystemConfig.FloatIntRate, (float)msg.startSpeedY * SystemConfig.FloatIntRate, (float)msg.targetSpeedX * SystemConfig.FloatIntRate, (float)msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime);
+			Vector2 vector = Singleton<ModelManager>.Instance.CalcPosition(msg.entityId, msg.startPosX * SystemConfig.FloatIntRate, msg.startPosY * SystemConfig.FloatIntRate, msg.startSpeedX * SystemConfig.FloatIntRate, msg.startSpeedY * SystemConfig.FloatIntRate, msg.targetSpeedX * SystemConfig.FloatIntRate, msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime);
 			Singleton<ModelManager>.Instance.SetModelPosition(msg.entityId, vector.x, vector.y, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelRotation(msg.entityId, (float)msg.startAngle * SystemConfig.FloatIntRate, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(msg.entityId, (float)msg.startPosX * SystemConfig.FloatIntRate, (float)msg.startPosY * SystemConfig.FloatIntRate, (float)msg.startSpeedX * SystemConfig.FloatIntRate, (float)msg.startSpeedY * SystemConfig.FloatIntRate, (float)msg.targetSpeedX * SystemConfig.FloatIntRate, (float)msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime, true);
-			this.OnMsgEntityRotate(msg.entityId, (int)msg.firstBlockPosX, (int)msg.firstBlockPosY, (int)msg.rotate, msg.startAngle, msg.rotTime);
+			Singleton<ModelManager>.Instance.SetModelRotation(msg.entityId, msg.startAngle * SystemConfig.FloatIntRate, 0L, false);
+			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(msg.entityId, msg.startPosX * SystemConfig.FloatIntRate, msg.startPosY * SystemConfig.FloatIntRate, msg.startSpeedX * SystemConfig.FloatIntRate, msg.startSpeedY * SystemConfig.FloatIntRate, msg.targetSpeedX * SystemConfig.FloatIntRate, msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime, true);
+			this.OnMsgEntityRotate(msg.entityId, msg.firstBlockPosX, msg.firstBlockPosY, msg.rotate, msg.startAngle, msg.rotTime);
 			Singleton<ModelManager>.Instance.EnterCameraView(msg.entityId);
 		}
 		catch (Exception e)
