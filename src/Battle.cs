@@ -1092,7 +1092,7 @@ public class Battle
 		{
 			if (SystemConfig.IsRenameGameObject)
 			{
-				if (entity.entityType == 5)
+				if ((EntityType)entity.entityType == EntityType.MoveFood)
 				{
 					Singleton<ModelManager>.Instance.SetModelGameObjectName(entity.entityId, string.Format("MoveFood_{0}", entity.entityId));
 				}
@@ -1135,7 +1135,7 @@ public class Battle
 		Singleton<ModelManager>.Instance.CreateModel(entity.entityId, action);
 		this.CacheEntityInfo(entity.entityId, entity.roleName, entity.skinId);
 		// Entity type 5 is named MoveFood above and is kept out of the ranking.
-		if (entity.entityType != 5)
+		if ((EntityType)entity.entityType != EntityType.MoveFood)
 		{
 			// The initial rank size is the block count from the message, and each entity counts as
 			// a one-member team.
@@ -1221,8 +1221,8 @@ public class Battle
 		this.m_RoomData.random.Seed = entity.seed;
 		this.m_RoomData.random.Count = 0;
 		// The angle arrives in hundredths of a degree. It is scaled by FloatIntRate and then
-		// converted to radians, since 0.017453292 is pi/180.
-		float radian = 0.017453292f * entity.angle * SystemConfig.FloatIntRate;
+		// converted to radians.
+		float radian = Mathf.Deg2Rad * entity.angle * SystemConfig.FloatIntRate;
 		float sinValue = Mathf.Sin(radian);
 		float cosValue = Mathf.Cos(radian);
 		float localRotateCenterX = (float)entity.centerX * SystemConfig.FloatIntRate;
