@@ -196,7 +196,7 @@ public class UIBattleManager : MonoBehaviour
             // node.
             if (kModle.m_SkillID == 1008)
             {
-                if (kModle.m_ProtectState == 1)
+                if (kModle.m_ProtectState == (int)Model.FlagBornProtect.NotProtect)
                 {
                     SetIceBulletHide(false);
                 }
@@ -829,7 +829,7 @@ public class UIBattleManager : MonoBehaviour
                 ModelUnit kModelUnit = ModelManager.Instance.GetMainPlayerModelUnit();
                 // A protect state of 1 shows the charge node and grays the skill button. Any other
                 // state hides the node but leaves the gray state unchanged.
-                if (kModelUnit.m_ProtectState == 1)
+                if (kModelUnit.m_ProtectState == (int)Model.FlagBornProtect.NotProtect)
                 {
                     m_kNodeIceBullet.gameObject.SetActive(true);
                     SetSkillButtonGray(true);
