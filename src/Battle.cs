@@ -3168,7 +3168,7 @@ public class Battle
         {
 			uint uiEntityID = msg.entityIDList[i];
 			Singleton<ModelManager>.Instance.AddBuff(uiEntityID, msg.bufferID);
-			// These four buffs grey out the skill button for the main player. The group at 2936
+			// These four buffs grey out the skill button for the main player. The group below
 			// blocks the move button.
 			if (msg.bufferID == 5 || msg.bufferID == 28 || msg.bufferID == 35 || msg.bufferID == 36)
             {
