@@ -1931,8 +1931,7 @@ public class Battle
 		Model model = Singleton<ModelManager>.Instance.GetModel(entityID);
 		if (model != null)
 		{
-			bool result = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-			return result;
+			return cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
 		}
 		return false;
 	}
@@ -2938,8 +2937,7 @@ public class Battle
 	public double CalcIntervalMilliSecondWithBatteServerNow(long passMilliSecond)
 	{
 		long serverTime = this.m_RoomData.battleStartTime + passMilliSecond;
-		double intervalMilliSecondFromBattleServerNow = TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(serverTime);
-		return intervalMilliSecondFromBattleServerNow;
+		return TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(serverTime);
 	}
 	public long CalcBattleServerTimeByPassMilliSecond(long passMilliSecond)
 	{
