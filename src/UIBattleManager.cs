@@ -249,7 +249,6 @@ public class UIBattleManager : MonoBehaviour
             ++rankCount;
         }
 
-        BattleType btType = BattleManager.CurrentBattle.m_BattleType;
         bool isTeam = BattleManager.CurrentBattle.IsTeamBattle();
         Action<int, Transform> OnItemRender = (int index, Transform tran) =>
         {
