@@ -1813,29 +1813,29 @@ public class Battle
 		{
 			return;
 		}
-		Battle.RankItem rankItem = list[0];
-		Battle.RankItem rankItem2 = list[1];
+		Battle.RankItem top1Item = list[0];
+		Battle.RankItem top2Item = list[1];
 		// Markers show only once the leader reaches Top1Top2PositionGuideThreshold blocks.
-		if (rankItem.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
+		if (top1Item.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
 		{
 			this.ShowHideMiniMapTop1Pos(false, 0u);
 			this.ShowHideMiniMapTop2Pos(false, 0u);
 			return;
 		}
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(false, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(false, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
-		else if (rankItem2.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		else if (top2Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(false, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(false, top2Item.entityID);
 		}
 		else
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
 	}
 	private void Top1Top2PositionGuideLoop(List<Battle.RankItem> list)
@@ -1844,18 +1844,18 @@ public class Battle
 		{
 			return;
 		}
-		Battle.RankItem rankItem = list[0];
-		Battle.RankItem rankItem2 = list[1];
+		Battle.RankItem top1Item = list[0];
+		Battle.RankItem top2Item = list[1];
 		// The previous frame's guides are hidden first, so a player who dropped out of the top two
 		// loses the arrow.
 		Singleton<ModelManager>.Instance.HidePosGuide(this.m_LastTop1EntityID);
 		Singleton<ModelManager>.Instance.HidePosGuide(this.m_LastTop2EntityID);
 		this.m_LastTop1EntityID = 0u;
 		this.m_LastTop2EntityID = 0u;
-		if (rankItem.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
+		if (top1Item.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
 		{
-			Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
-			Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+			Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
+			Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 			this.ShowHideMiniMapTop1Pos(false, 0u);
 			this.ShowHideMiniMapTop2Pos(false, 0u);
 			return;
@@ -1867,63 +1867,63 @@ public class Battle
 		}
 		Vector3 cameraPosition = SingletonMonoBehaviour<CameraManager>.Instance.GetSceneCameraPosition();
 		Rect cameraRect = SingletonMonoBehaviour<CameraManager>.Instance.GetSceneCameraViewRect();
-		Model model = Singleton<ModelManager>.Instance.GetModel(rankItem.entityID);
-		Model model2 = Singleton<ModelManager>.Instance.GetModel(rankItem2.entityID);
+		Model top1Model = Singleton<ModelManager>.Instance.GetModel(top1Item.entityID);
+		Model top2Model = Singleton<ModelManager>.Instance.GetModel(top2Item.entityID);
 		// When the main player leads, only the runner-up is guided, and only if it also passes the
 		// threshold.
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			if (rankItem2.blockNum >= SystemConfig.Top1Top2PositionGuideThreshold)
+			if (top2Item.blockNum >= SystemConfig.Top1Top2PositionGuideThreshold)
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
 				// A runner-up with no model loaded here has no guide to show.
-				bool hideGuide = model2 == null || cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
+				bool hideGuide = top2Model == null || cameraRect.Overlaps(top2Model.BlockBorderRectInGlobalWorld, true);
 				if (hideGuide)
 				{
-					Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+					Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 				}
 				else
 				{
-					Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(model2.transform.position, cameraPosition, cameraRect, 0.05f);
-					model2.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top2);
+					Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(top2Model.transform.position, cameraPosition, cameraRect, 0.05f);
+					top2Model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top2);
 				}
 			}
 			else
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 			}
 		}
 		else
 		{
-			bool hideGuide = model == null || cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
+			bool hideGuide = top1Model == null || cameraRect.Overlaps(top1Model.BlockBorderRectInGlobalWorld, true);
 			if (hideGuide)
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
 			}
 			else
 			{
-				Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(model.transform.position, cameraPosition, cameraRect, 0.05f);
-				model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top1);
+				Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(top1Model.transform.position, cameraPosition, cameraRect, 0.05f);
+				top1Model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top1);
 			}
 		}
-		this.m_LastTop1EntityID = rankItem.entityID;
-		this.m_LastTop2EntityID = rankItem2.entityID;
+		this.m_LastTop1EntityID = top1Item.entityID;
+		this.m_LastTop2EntityID = top2Item.entityID;
 		// The minimap never marks the main player's own rank slot.
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(false, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(false, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
-		else if (rankItem2.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		else if (top2Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(false, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(false, top2Item.entityID);
 		}
 		else
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
 	}
 	private bool IsPlayerInRect(uint entityID, Rect cameraRect)
