@@ -1724,10 +1724,10 @@ public class Battle
 	}
 	public bool IsSameTeamWithMainPlayer(uint entityID)
 	{
-		Battle.RankItem rankItem = this.GetRankItem(Singleton<ModelManager>.Instance.MainPlayerEntityID);
-		Battle.RankItem rankItem2 = this.GetRankItem(entityID);
+		Battle.RankItem mainPlayerItem = this.GetRankItem(Singleton<ModelManager>.Instance.MainPlayerEntityID);
+		Battle.RankItem otherItem = this.GetRankItem(entityID);
 		// False when either player has no rank item.
-		return rankItem != null && rankItem2 != null && rankItem.teamID == rankItem2.teamID;
+		return mainPlayerItem != null && otherItem != null && mainPlayerItem.teamID == otherItem.teamID;
 	}
 	public List<uint> GetMainPlayerTeam()
 	{
@@ -2299,24 +2299,24 @@ public class Battle
 	{
 		if (UIBattleManager.Instance != null)
 		{
-			Battle.RankItem rankItem = null;
-			this.m_DictRankItem.TryGetValue(Singleton<ModelManager>.Instance.MainPlayerEntityID, out rankItem);
-			if (this.IsTeamBattle() && rankItem != null)
+			Battle.RankItem mainPlayerItem = null;
+			this.m_DictRankItem.TryGetValue(Singleton<ModelManager>.Instance.MainPlayerEntityID, out mainPlayerItem);
+			if (this.IsTeamBattle() && mainPlayerItem != null)
 			{
-				Battle.RankItem rankItem2 = null;
+				Battle.RankItem teamItem = null;
 				for (int i = 0; i < list.Count; i++)
 				{
-					if (list[i].teamID == rankItem.teamID)
+					if (list[i].teamID == mainPlayerItem.teamID)
 					{
-						rankItem2 = list[i];
+						teamItem = list[i];
 						break;
 					}
 				}
-				if (rankItem2 != null)
+				if (teamItem != null)
 				{
 					// In a team battle, the main player's item shows its team's rank instead of
 					// its personal rank.
-					rankItem.rank = rankItem2.rank;
+					mainPlayerItem.rank = teamItem.rank;
 				}
 				else
 				{
@@ -2326,11 +2326,11 @@ public class Battle
 			// The MVP is marked only while that entity still exists; otherwise 0 is passed.
 			if (Singleton<ModelManager>.Instance.IsModelUnitExsit(this.m_MVPEntityID))
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, rankItem, this.m_MVPEntityID);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, mainPlayerItem, this.m_MVPEntityID);
 			}
 			else
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, rankItem, 0u);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, mainPlayerItem, 0u);
 			}
 			this.UpdateSkillBtnState();
 		}
