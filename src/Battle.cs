@@ -2396,11 +2396,11 @@ public class Battle
 				if (this.m_NetManager != null)
 				{
 					MemoryStream memoryStream = new MemoryStream();
-					MSG.CS_Ping instance = new MSG.CS_Ping
+					MSG.CS_Ping msg = new MSG.CS_Ping
 					{
 						ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart()
 					};
-					Serializer.Serialize<MSG.CS_Ping>(memoryStream, instance);
+					Serializer.Serialize<MSG.CS_Ping>(memoryStream, msg);
 					this.m_NetManager.SendBuffer(100, memoryStream.GetBuffer(), (int)memoryStream.Position, false, false);
 					// If no reply comes within 1 s, the ping is shown as 500.
 					Action onTimeout = delegate()
@@ -2740,12 +2740,12 @@ public class Battle
 	[DoNotToLua]
 	public void SendDebugMsg()
 	{
-		MSG.CS_Debug instance = new MSG.CS_Debug
+		MSG.CS_Debug msg = new MSG.CS_Debug
 		{
 			msg = string.Empty
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Debug>(memoryStream, instance);
+		Serializer.Serialize<MSG.CS_Debug>(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(115, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
@@ -2882,12 +2882,12 @@ public class Battle
 	}
 	private void ServerTimeReqImp()
 	{
-		MSG.CS_Time_Req instance = new MSG.CS_Time_Req
+		MSG.CS_Time_Req msg = new MSG.CS_Time_Req
 		{
 			ctime = DateTime.Now.ToBinary()
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Time_Req>(memoryStream, instance);
+		Serializer.Serialize<MSG.CS_Time_Req>(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(102, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
@@ -3234,16 +3234,16 @@ public class Battle
 			// Assigns consecutive food IDs starting at startFoodId, as GenerateFoods does.
 			msg.startFoodId = (foodEntityID = msg.startFoodId) + 1;
 
-			var unit = GetSkillSprayFoodPosition(m_RoomData.random, basePosx, basePosy, baseAngle, angleRange, minR, maxR);
+			var toPos = GetSkillSprayFoodPosition(m_RoomData.random, basePosx, basePosy, baseAngle, angleRange, minR, maxR);
 			// The spray starts at the base point and tweens to the computed target. angle is left
 			// at its default of 0.
-			FoodPositionUnit unit1 = new FoodPositionUnit();
-			unit1.startPosX = basePosx;
-			unit1.startPosY = basePosy;
+			FoodPositionUnit foodPosition = new FoodPositionUnit();
+			foodPosition.startPosX = basePosx;
+			foodPosition.startPosY = basePosy;
 
-			unit1.toPosX = unit.x;
-			unit1.toPosY = unit.y;
-			NewFoodSpray(entityID, foodEntityID, msg.skinId, unit1);
+			foodPosition.toPosX = toPos.x;
+			foodPosition.toPosY = toPos.y;
+			NewFoodSpray(entityID, foodEntityID, msg.skinId, foodPosition);
 		}
 	}
 
