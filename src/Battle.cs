@@ -2400,7 +2400,7 @@ public class Battle
 					{
 						ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart()
 					};
-					Serializer.Serialize<MSG.CS_Ping>(memoryStream, msg);
+					Serializer.Serialize(memoryStream, msg);
 					this.m_NetManager.SendBuffer(100, memoryStream.GetBuffer(), (int)memoryStream.Position, false, false);
 					// If no reply comes within 1 s, the ping is shown as 500.
 					Action onTimeout = delegate()
@@ -2745,7 +2745,7 @@ public class Battle
 			msg = string.Empty
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Debug>(memoryStream, msg);
+		Serializer.Serialize(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(115, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
@@ -2887,7 +2887,7 @@ public class Battle
 			ctime = DateTime.Now.ToBinary()
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Time_Req>(memoryStream, msg);
+		Serializer.Serialize(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(102, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
