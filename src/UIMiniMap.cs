@@ -69,7 +69,7 @@ public class UIMiniMap : MonoBehaviour
         if (index >= m_ListTeamMatePos.Count)
         {
             Transform first = m_ListTeamMatePos[0];
-            var copy = GameObject.Instantiate(first.gameObject) as GameObject;
+            var copy = GameObject.Instantiate(first.gameObject);
             copy.transform.parent = first.parent;
             m_ListTeamMatePos.Add(copy.transform);
         }
@@ -121,7 +121,7 @@ public class UIMiniMap : MonoBehaviour
         if (index >= m_ListSteelGearPos.Count)
         {
             Transform first = m_ListSteelGearPos[0];
-            var copy = GameObject.Instantiate(first.gameObject) as GameObject;
+            var copy = GameObject.Instantiate(first.gameObject);
             copy.transform.parent = first.parent;
             m_ListSteelGearPos.Add(copy.transform);
         }
