@@ -57,7 +57,7 @@ IDragHandler
 	public void OnDrag (PointerEventData eventData)
 	{
 		Vector2 pos = GetInterpolationPosition (eventData);
-		m_Joystick.position = (Vector3)pos;	
+		m_Joystick.position = pos;	
 		// Fraction of the way across the region, e.g. pos.x at min plus 30 percent of the width
 		// gives 0.3.
 		float xPercent = (pos.x - m_MinPosX) / m_RegionRect.width;
