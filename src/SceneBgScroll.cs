@@ -92,12 +92,12 @@ public class SceneBgScroll : PlayerMoveObserver
         // Only the direction of movement counts, not its length. At a rate of 0.1 and 60 fps, the
         // offset grows about 0.0017 per notified frame. A zero delta normalizes to zero and
         // changes nothing.
-        Vector2 dic = delta.normalized;
-        Vector2 delta2 = Time.deltaTime * dic * m_UVSpeedRate;
+        Vector2 dir = delta.normalized;
+        Vector2 uvDelta = Time.deltaTime * dir * m_UVSpeedRate;
         // Per-axis multiplier: -1 reverses an axis and 0 freezes it.
-        delta2.x = delta2.x * m_UVDir.x;
-        delta2.y = delta2.y * m_UVDir.y;
-        m_UVOffset = m_UVOffset + delta2; //因为上面的UV坐标是向下更新的,这里是给偏移补正
+        uvDelta.x = uvDelta.x * m_UVDir.x;
+        uvDelta.y = uvDelta.y * m_UVDir.y;
+        m_UVOffset = m_UVOffset + uvDelta; //因为上面的UV坐标是向下更新的,这里是给偏移补正
         if (m_Material != null)
         {
             m_Material.SetFloat("_ScrollX", m_UVOffset.x);
