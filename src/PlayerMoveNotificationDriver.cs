@@ -56,15 +56,15 @@ public class PlayerMoveNotificationDriver : MonoBehaviour
             m_TargetLastPosition = targetTransform.position;
         }
 
-        Vector3 toEdgeDelta = targetTransform.position - m_TargetLastPosition;
+        Vector3 delta = targetTransform.position - m_TargetLastPosition;
 
         // The baseline moves only when some axis exceeds 0.1, so small steps add up. For example,
         // 0.06 per frame sends nothing on the first frame and a delta of 0.12 on the second.
-        if (Mathf.Abs(toEdgeDelta.x) > 0.1f || Mathf.Abs(toEdgeDelta.y) > 0.1f || Mathf.Abs(toEdgeDelta.z) > 0.1f)
+        if (Mathf.Abs(delta.x) > 0.1f || Mathf.Abs(delta.y) > 0.1f || Mathf.Abs(delta.z) > 0.1f)
         {
             for (int i = 0; i < m_List.Count; i++)
             {
-                m_List[i].UpdateDelta(toEdgeDelta);
+                m_List[i].UpdateDelta(delta);
             }
             m_TargetLastPosition = targetTransform.position;
         }
