@@ -1383,10 +1383,10 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> blockPositions = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
 			ushort count = bytesStream.ReadUInt16();
-			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
+			LinkedList<BlockUnitInfo> blockInfos = new LinkedList<BlockUnitInfo>();
 			for (int i = 0; i < count; i++)
 			{
 				// Same layout as the 16-bit variant, but the coordinates are single bytes,
@@ -1398,7 +1398,7 @@ public class Battle
 				{
 					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2(x + j, y + k));
+						blockPositions.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
@@ -1407,9 +1407,9 @@ public class Battle
 				// Each block is stored by its lower-left cell. The pivot moves to the centre of
 				// the n*n square: for example, size 3 at (2,2) is centred at (3,3).
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
-				linkedList.AddLast(blockUnitInfo);
+				blockInfos.AddLast(blockUnitInfo);
 			}
-			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, list, linkedList);
+			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, blockPositions, blockInfos);
 		}
 		catch (Exception e)
 		{
@@ -1421,10 +1421,10 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> blockPositions = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
 			ushort count = bytesStream.ReadUInt16();
-			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
+			LinkedList<BlockUnitInfo> blockInfos = new LinkedList<BlockUnitInfo>();
 			for (int i = 0; i < count; i++)
 			{
 				short x = bytesStream.ReadInt16();
@@ -1434,16 +1434,16 @@ public class Battle
 				{
 					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2(x + j, y + k));
+						blockPositions.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
 				blockUnitInfo.position = new Vector3(x, y);
 				blockUnitInfo.scale = new Vector3(size, size, 1f);
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
-				linkedList.AddLast(blockUnitInfo);
+				blockInfos.AddLast(blockUnitInfo);
 			}
-			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, list, linkedList);
+			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, blockPositions, blockInfos);
 		}
 		catch (Exception e)
 		{
@@ -2231,21 +2231,21 @@ public class Battle
 	}
     private List<Battle.RankItem> GetTeamBattleSortedRankList()
 	{
-		Dictionary<uint, Battle.RankItem> dictionary = new Dictionary<uint, Battle.RankItem>();
+		Dictionary<uint, Battle.RankItem> teamItems = new Dictionary<uint, Battle.RankItem>();
 		Dictionary<uint, Battle.RankItem>.Enumerator enumerator = this.m_DictRankItem.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			Battle.RankItem value = enumerator.Current.Value;
-			if (!dictionary.ContainsKey(value.teamID))
+			if (!teamItems.ContainsKey(value.teamID))
 			{
 				// The team aggregate gets entity ID 0 and starts from the first member's blocks.
 				// Later members add blocks and bump the member count.
-				dictionary.Add(value.teamID, new Battle.RankItem(0u, value.teamName, value.blockNum, value.teamID, value.teamName, 1));
+				teamItems.Add(value.teamID, new Battle.RankItem(0u, value.teamName, value.blockNum, value.teamID, value.teamName, 1));
 			}
 			else
 			{
-				dictionary[value.teamID].blockNum += value.blockNum;
-				dictionary[value.teamID].teamMemberCount++;
+				teamItems[value.teamID].blockNum += value.blockNum;
+				teamItems[value.teamID].teamMemberCount++;
 			}
 		}
 		Comparison<Battle.RankItem> sort = delegate (Battle.RankItem x, Battle.RankItem y)
@@ -2260,7 +2260,7 @@ public class Battle
 			}
 			return 1;
 		};
-		List<Battle.RankItem> list = new List<Battle.RankItem>(dictionary.Values);
+		List<Battle.RankItem> list = new List<Battle.RankItem>(teamItems.Values);
 		list.Sort(sort);
 		for (int i = 0; i < list.Count; i++)
 		{
