@@ -76,7 +76,7 @@ public class Battle
     public uint m_MVPEntityID = 0;
     private System.Collections.IEnumerator m_CoroutineUpdateRankList;
     private bool m_RankCollapse = false;
-    private List<RankItem> _emptyRankList = new List<RankItem>();
+    private List<RankItem> m_EmptyRankList = new List<RankItem>();
     public int m_TotalPingCount = 3;
     public int m_CurrentPingCount = 0;
     public float m_PingInterval = 3f;
@@ -101,7 +101,7 @@ public class Battle
     private StreamWriter m_LogWriter;
     private bool m_CanAccelerateState = false;
     public Action<bool> UpdateAccelerateState;
-    private HashSet<string> m_DictPreloadRes = new HashSet<string>();
+    private HashSet<string> m_PreloadResSet = new HashSet<string>();
 	/// <summary>
 	/// The order matters: message listeners and loops start before any match data arrives. The food
 	/// block list needs its single origin cell before any food is created.
@@ -199,7 +199,7 @@ public class Battle
 		NetManager.AddListener(69, new Action<byte[]>(this.OnMsgUpdateEntitySpeedNew), true);
 		NetManager.AddListener(72, new Action<byte[]>(this.OnMsgUpdateEntityTurnSmoothTime), true);
 		NetManager.AddListener(73, new Action<byte[]>(this.OnMsgEnterCameraView), true);
-		NetManager.AddListener(74, new Action<byte[]>(this.OnMsgLevelCameraView), true);
+		NetManager.AddListener(74, new Action<byte[]>(this.OnMsgLeaveCameraView), true);
 		NetManager.AddListener(55, new Action<byte[]>(this.OnMsgUpdateRotateCenter), true);
 		NetManager.AddListener(56, new Action<byte[]>(this.OnMsgUpdateCoreBlockInfo), true);
 		NetManager.AddListener(57, new Action<byte[]>(this.OnMsgSyncAccelerateCD), true);
@@ -263,7 +263,7 @@ public class Battle
 		NetManager.RemoveListener(69, new Action<byte[]>(this.OnMsgUpdateEntitySpeedNew));
 		NetManager.RemoveListener(72, new Action<byte[]>(this.OnMsgUpdateEntityTurnSmoothTime));
 		NetManager.RemoveListener(73, new Action<byte[]>(this.OnMsgEnterCameraView));
-		NetManager.RemoveListener(74, new Action<byte[]>(this.OnMsgLevelCameraView));
+		NetManager.RemoveListener(74, new Action<byte[]>(this.OnMsgLeaveCameraView));
 		NetManager.RemoveListener(57, new Action<byte[]>(this.OnMsgSyncAccelerateCD));
 		NetManager.RemoveListener(39, new Action<byte[]>(this.OnMsgAccelerateStart));
 		NetManager.RemoveListener(52, new Action<byte[]>(this.OnMsgFrameAccelerateFinish));
@@ -306,27 +306,27 @@ public class Battle
 	{
 		UnityEngine.Debug.Log("Battle.OnMsgStartGame");
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_StartGame sC_StartGame = Serializer.Deserialize<MSG.SC_StartGame>(memoryStream);
+		MSG.SC_StartGame msg = Serializer.Deserialize<MSG.SC_StartGame>(memoryStream);
 		// Any non-zero code ignores the message, which keeps the previous RoomData and leaves the
 		// minimap loop stopped.
-		if (sC_StartGame.code != 0u)
+		if (msg.code != 0u)
 		{
 			return;
 		}
 		// RoomData is replaced, not reset. Later handlers that read m_RoomData (random, map size,
 		// times) must run after a successful start.
 		this.m_RoomData = new RoomData();
-		Singleton<ModelManager>.Instance.MainPlayerEntityID = sC_StartGame.entityId;
-		this.m_RoomData.mapWidth = sC_StartGame.mapWidth;
-		this.m_RoomData.mapHeight = sC_StartGame.mapHeight;
+		Singleton<ModelManager>.Instance.MainPlayerEntityID = msg.entityId;
+		this.m_RoomData.mapWidth = msg.mapWidth;
+		this.m_RoomData.mapHeight = msg.mapHeight;
 		// The map spans (0,0) to (width,height). The clamps and the minimap normalisation in this
 		// class assume this origin.
-		MySceneManager.SetMapSize(0f, 0f, (float)sC_StartGame.mapWidth, (float)sC_StartGame.mapHeight);
-		this.m_RoomData.roomdID = sC_StartGame.roomId;
+		MySceneManager.SetMapSize(0f, 0f, msg.mapWidth, msg.mapHeight);
+		this.m_RoomData.roomdID = msg.roomId;
 		// Every client starts from the same seed and then discards skip draws, so its position in
 		// the sequence matches the server's for the running match.
-		this.m_RoomData.random = new LCGRandom((long)((ulong)sC_StartGame.seed));
-		for (int i = 0; (long)i < (long)((ulong)sC_StartGame.skip); i++)
+		this.m_RoomData.random = new LCGRandom(msg.seed);
+		for (int i = 0; i < msg.skip; i++)
 		{
 			this.m_RoomData.random.GetRandom();
 		}
@@ -334,13 +334,13 @@ public class Battle
 		{
 			UnityEngine.Debug.LogError(string.Format("当前随机数种子:{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count));
 		}
-		this.m_BattleType = (BattleType)sC_StartGame.roomType;
-		this.m_RoomData.battleStartTime = (long)sC_StartGame.startTime;
-		this.m_RoomData.battleEndTime = sC_StartGame.endTime;
-		this.m_BlockGenerateType = (BlockGenerateType)sC_StartGame.generateType;
-		SystemConfig.SteelGearDisappearTime = (float)sC_StartGame.hardGearDisTimeSec;
-		SystemConfig.SteelGearAppearTime = (float)sC_StartGame.hardGearNewTimeSec;
-		SystemConfig.MaxSingleBlockSize = (int)sC_StartGame.maxPartSize;
+		this.m_BattleType = (BattleType)msg.roomType;
+		this.m_RoomData.battleStartTime = (long)msg.startTime;
+		this.m_RoomData.battleEndTime = msg.endTime;
+		this.m_BlockGenerateType = (BlockGenerateType)msg.generateType;
+		SystemConfig.SteelGearDisappearTime = msg.hardGearDisTimeSec;
+		SystemConfig.SteelGearAppearTime = msg.hardGearNewTimeSec;
+		SystemConfig.MaxSingleBlockSize = (int)msg.maxPartSize;
 		this.StartMiniMapLoop();
 	}
 	/// <summary>
@@ -365,14 +365,14 @@ public class Battle
 	private void OnMsgSyncAccelerateCD(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Sync_Spray_CD sC_Sync_Spray_CD = Serializer.Deserialize<MSG.SC_Sync_Spray_CD>(memoryStream);
-		Singleton<ModelManager>.Instance.SetAccelerationCDTime(sC_Sync_Spray_CD.entityId, sC_Sync_Spray_CD.cd);
+		MSG.SC_Sync_Spray_CD msg = Serializer.Deserialize<MSG.SC_Sync_Spray_CD>(memoryStream);
+		Singleton<ModelManager>.Instance.SetAccelerationCDTime(msg.entityId, msg.cd);
 	}
 	private void OnMsgUpdateRotateCenter(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Update_Center sC_Update_Center = Serializer.Deserialize<MSG.SC_Update_Center>(memoryStream);
-		this.OnMsgEntityUpdateRotateCenter(sC_Update_Center);
+		MSG.SC_Update_Center msg = Serializer.Deserialize<MSG.SC_Update_Center>(memoryStream);
+		this.OnMsgEntityUpdateRotateCenter(msg);
 	}
 	private void OnMsgFrameFood(byte[] data)
 	{
@@ -381,8 +381,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.FoodInfo entity = new BattleMSG.FoodInfo
 				{
@@ -408,8 +408,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -433,8 +433,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.BulletInfo bulletInfo = default(BattleMSG.BulletInfo);
 				bulletInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -459,8 +459,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.Entity entity = default(BattleMSG.Entity);
 				entity.entityId = bytesStream.ReadVariantUInt24();
@@ -520,8 +520,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
 				this.RemoveEntity(entityId);
@@ -537,8 +537,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_kill_ntf sC_kill_ntf = Serializer.Deserialize<MSG.SC_kill_ntf>(memoryStream);
-			Singleton<ModelManager>.Instance.PlayKillEffect(sC_kill_ntf.killerEid, sC_kill_ntf.deadEid);
+			MSG.SC_kill_ntf msg = Serializer.Deserialize<MSG.SC_kill_ntf>(memoryStream);
+			Singleton<ModelManager>.Instance.PlayKillEffect(msg.killerEid, msg.deadEid);
 		}
 		catch (Exception e)
 		{
@@ -550,8 +550,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_First_Kill_ntf sC_First_Kill_ntf = Serializer.Deserialize<MSG.SC_First_Kill_ntf>(memoryStream);
-			Singleton<ModelManager>.Instance.PlayKillEffect(sC_First_Kill_ntf.killerEid, sC_First_Kill_ntf.deadEid);
+			MSG.SC_First_Kill_ntf msg = Serializer.Deserialize<MSG.SC_First_Kill_ntf>(memoryStream);
+			Singleton<ModelManager>.Instance.PlayKillEffect(msg.killerEid, msg.deadEid);
 		}
 		catch (Exception e)
 		{
@@ -563,19 +563,19 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
-				uint num2 = bytesStream.ReadVariantUInt24();
-				ushort num3 = bytesStream.ReadUInt16();
-				LinkedList<Vector2> linkedList = new LinkedList<Vector2>();
-				for (int j = 0; j < (int)num3; j++)
+				uint entityId = bytesStream.ReadVariantUInt24();
+				ushort blockCount = bytesStream.ReadUInt16();
+				LinkedList<Vector2> addedBlocks = new LinkedList<Vector2>();
+				for (int j = 0; j < blockCount; j++)
 				{
-					linkedList.AddLast(new Vector2((float)bytesStream.ReadInt16(), (float)bytesStream.ReadInt16()));
+					addedBlocks.AddLast(new Vector2(bytesStream.ReadInt16(), bytesStream.ReadInt16()));
 				}
 				// Added blocks are unit cells, so the rank count rises by the list length.
-				Singleton<ModelManager>.Instance.AddAndDeleteBlocks(num2, linkedList, null);
-				this.UpdateRankItem(num2, linkedList.Count);
+				Singleton<ModelManager>.Instance.AddAndDeleteBlocks(entityId, addedBlocks, null);
+				this.UpdateRankItem(entityId, addedBlocks.Count);
 			}
 		}
 		catch (Exception e)
@@ -588,8 +588,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.EntityUpdate entityUpdate;
 				entityUpdate = default(BattleMSG.EntityUpdate);
@@ -602,18 +602,18 @@ public class Battle
 				{
 					short x = bytesStream.ReadInt16();
 					short y = bytesStream.ReadInt16();
-					short num2 = (short)bytesStream.ReadByte();
+					short size = bytesStream.ReadByte();
 					// A square of size n at (x,y) becomes n*n unit cells, so rank counts and food
 					// drops work per cell. For example, size 2 at (3,4) gives (3,4), (3,5), (4,4),
 					// (4,5).
-					for (short num3 = 0; num3 < num2; num3 += 1)
+					for (short dx = 0; dx < size; dx += 1)
 					{
-						for (short num4 = 0; num4 < num2; num4 += 1)
+						for (short dy = 0; dy < size; dy += 1)
 						{
 							BattleMSG.GeneratedBlock item = default(BattleMSG.GeneratedBlock);
-							item.x = (short)(x + num3);
-							item.y = (short)(y + num4);
-							item.size = num2;
+							item.x = (short)(x + dx);
+							item.y = (short)(y + dy);
+							item.size = size;
 							entityUpdate.delList.Add(item);
 						}
 					}
@@ -641,8 +641,8 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				BattleMSG.GearInfo gearInfo = default(BattleMSG.GearInfo);
 				gearInfo.entityId = bytesStream.ReadVariantUInt24();
@@ -660,13 +660,13 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Spray sC_Spray = Serializer.Deserialize<MSG.SC_Spray>(memoryStream);
-			if (sC_Spray.isTriggerByCastSkill)
+			MSG.SC_Spray msg = Serializer.Deserialize<MSG.SC_Spray>(memoryStream);
+			if (msg.isTriggerByCastSkill)
 			{
 				Singleton<ModelManager>.Instance.AccelerateStart(Singleton<ModelManager>.Instance.MainPlayerEntityID);
 				UIBattleManager.Instance.SetSkillButtonGray(true);
 			}
-			UIBattleManager.Instance.SetAccelerateCD((float)sC_Spray.cd * 0.001f);
+			UIBattleManager.Instance.SetAccelerateCD(msg.cd * 0.001f);
 		}
 		catch (Exception e)
 		{
@@ -678,20 +678,20 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
-			sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
-			sC_Sync_Move.posX = bytesStream.ReadUInt16();
-			sC_Sync_Move.posY = bytesStream.ReadUInt16();
-			sC_Sync_Move.velX = bytesStream.ReadInt16();
-			sC_Sync_Move.velY = bytesStream.ReadInt16();
-			sC_Sync_Move.stime = bytesStream.ReadUInt32();
-			sC_Sync_Move.startVexX = bytesStream.ReadInt16();
-			sC_Sync_Move.startVexY = bytesStream.ReadInt16();
+			BattleMSG.SC_Sync_Move msg = default(BattleMSG.SC_Sync_Move);
+			msg.entityId = bytesStream.ReadVariantUInt24();
+			msg.posX = bytesStream.ReadUInt16();
+			msg.posY = bytesStream.ReadUInt16();
+			msg.velX = bytesStream.ReadInt16();
+			msg.velY = bytesStream.ReadInt16();
+			msg.stime = bytesStream.ReadUInt32();
+			msg.startVexX = bytesStream.ReadInt16();
+			msg.startVexY = bytesStream.ReadInt16();
 			// true updates only the velocity, because an accelerate finish must not snap the
 			// position.
-			this.OnMsgEntityMove(ref sC_Sync_Move, true);
-			Singleton<ModelManager>.Instance.AccelerateFinish(sC_Sync_Move.entityId);
-			if (sC_Sync_Move.entityId == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+			this.OnMsgEntityMove(ref msg, true);
+			Singleton<ModelManager>.Instance.AccelerateFinish(msg.entityId);
+			if (msg.entityId == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 			{
 				UIBattleManager.Instance.SetSkillButtonGray(false);
 			}
@@ -706,24 +706,24 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
-				BattleMSG.SC_Sync_Move sC_Sync_Move = default(BattleMSG.SC_Sync_Move);
-				sC_Sync_Move.entityId = bytesStream.ReadVariantUInt24();
-				sC_Sync_Move.posX = bytesStream.ReadUInt16();
-				sC_Sync_Move.posY = bytesStream.ReadUInt16();
-				sC_Sync_Move.velX = bytesStream.ReadInt16();
-				sC_Sync_Move.velY = bytesStream.ReadInt16();
-				sC_Sync_Move.stime = bytesStream.ReadUInt32();
-				sC_Sync_Move.startVexX = bytesStream.ReadInt16();
-				sC_Sync_Move.startVexY = bytesStream.ReadInt16();
-				ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetModelUnit(sC_Sync_Move.entityId);
+				BattleMSG.SC_Sync_Move msg = default(BattleMSG.SC_Sync_Move);
+				msg.entityId = bytesStream.ReadVariantUInt24();
+				msg.posX = bytesStream.ReadUInt16();
+				msg.posY = bytesStream.ReadUInt16();
+				msg.velX = bytesStream.ReadInt16();
+				msg.velY = bytesStream.ReadInt16();
+				msg.stime = bytesStream.ReadUInt32();
+				msg.startVexX = bytesStream.ReadInt16();
+				msg.startVexY = bytesStream.ReadInt16();
+				ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetModelUnit(msg.entityId);
 				// Stop flags are kept only for non-main players. The main player's state comes
 				// from local input.
 				if (!modelUnit.IsMainPlayer())
 				{
-					if ((sC_Sync_Move.velX == 0 && sC_Sync_Move.velY == 0))
+					if ((msg.velX == 0 && msg.velY == 0))
                     {
 						modelUnit.m_bStoped = true;
 					}
@@ -734,7 +734,7 @@ public class Battle
 				}
 				// false means a full sync of position, start velocity and target velocity at the
 				// server time.
-				this.OnMsgEntityMove(ref sC_Sync_Move, false);
+				this.OnMsgEntityMove(ref msg, false);
 			}
 		}
 		catch (Exception e)
@@ -747,17 +747,17 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
-				BattleMSG.SC_Sync_Rotate sC_Sync_Rotate = default(BattleMSG.SC_Sync_Rotate);
-				sC_Sync_Rotate.entityId = bytesStream.ReadVariantUInt24();
-				sC_Sync_Rotate.rotate = bytesStream.ReadInt16();
-				sC_Sync_Rotate.angle = bytesStream.ReadInt32();
-				sC_Sync_Rotate.stime = bytesStream.ReadUInt32();
-				sC_Sync_Rotate.firstBlockPosX = bytesStream.ReadInt16();
-				sC_Sync_Rotate.firstBlockPosY = bytesStream.ReadInt16();
-				this.OnOnMsgEntityRotate(sC_Sync_Rotate.entityId, (int)sC_Sync_Rotate.firstBlockPosX, (int)sC_Sync_Rotate.firstBlockPosY, (int)sC_Sync_Rotate.rotate, sC_Sync_Rotate.angle, sC_Sync_Rotate.stime);
+				BattleMSG.SC_Sync_Rotate msg = default(BattleMSG.SC_Sync_Rotate);
+				msg.entityId = bytesStream.ReadVariantUInt24();
+				msg.rotate = bytesStream.ReadInt16();
+				msg.angle = bytesStream.ReadInt32();
+				msg.stime = bytesStream.ReadUInt32();
+				msg.firstBlockPosX = bytesStream.ReadInt16();
+				msg.firstBlockPosY = bytesStream.ReadInt16();
+				this.OnMsgEntityRotate(msg.entityId, msg.firstBlockPosX, msg.firstBlockPosY, msg.rotate, msg.angle, msg.stime);
 			}
 		}
 		catch (Exception e)
@@ -765,7 +765,7 @@ public class Battle
 			UnityEngine.Debug.LogException(e);
 		}
 	}
-	private void OnOnMsgEntityRotate(uint entityID, int firstBlockPosX, int firstBlockPosY, int rotate, int angle, long stime)
+	private void OnMsgEntityRotate(uint entityID, int firstBlockPosX, int firstBlockPosY, int rotate, int angle, long stime)
 	{
 		if (entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
@@ -775,7 +775,7 @@ public class Battle
 			// client/server rotation mismatch.
 			if (modelRotationVelocity == 0f && rotate != 0 || (modelRotationVelocity != 0f && rotate == 0))
 			{
-				UnityEngine.Debug.LogErrorFormat("Battle.OnOnMsgEntityRotate:Server {0}, Client {1}", new object[]
+				UnityEngine.Debug.LogErrorFormat("Battle.OnMsgEntityRotate:Server {0}, Client {1}", new object[]
 				{
 					(float)rotate * SystemConfig.FloatIntRate,
 					modelRotationVelocity
@@ -793,8 +793,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Core_Block sC_Update_Core_Block = Serializer.Deserialize<MSG.SC_Update_Core_Block>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(sC_Update_Core_Block.entityId, new Vector2((float)sC_Update_Core_Block.coreBlockIndexX * SystemConfig.FloatIntRate, (float)sC_Update_Core_Block.coreBlockIndexY * SystemConfig.FloatIntRate), (int)sC_Update_Core_Block.coreBlockSize);
+			MSG.SC_Update_Core_Block msg = Serializer.Deserialize<MSG.SC_Update_Core_Block>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateCoreBlockInfoFromServer(msg.entityId, new Vector2(msg.coreBlockIndexX * SystemConfig.FloatIntRate, msg.coreBlockIndexY * SystemConfig.FloatIntRate), (int)msg.coreBlockSize);
 		}
 		catch (Exception e)
 		{
@@ -804,17 +804,17 @@ public class Battle
 	private void OnMsgFrameUpdateSkillTimeClip(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Update_TimeClip sC_Update_TimeClip = Serializer.Deserialize<MSG.SC_Update_TimeClip>(memoryStream);
+		MSG.SC_Update_TimeClip msg = Serializer.Deserialize<MSG.SC_Update_TimeClip>(memoryStream);
 
 		m_bStartLoopIceBullet = true;
 		// Integer division drops any part below one second. For example, 2500 ms becomes 2.
-		m_fSavedTime = sC_Update_TimeClip.savedTimeMS / 1000;
+		m_fSavedTime = msg.savedTimeMS / 1000;
 		// Setting the flag restarts LeftTimeLoopIceBlock, which counts up from the saved time.
-		m_iCurrentMaxIceBulletCount = sC_Update_TimeClip.curMaxSavedCount;
+		m_iCurrentMaxIceBulletCount = msg.curMaxSavedCount;
 		var kConfig = ConfigManager.GetSkillConfig(1008, true);
 		float fEach = kConfig.clip_recover_time_ms / 1000;
 
-		sC_Update_TimeClip.startTimeMS -= sC_Update_TimeClip.savedTimeMS;
+		msg.startTimeMS -= msg.savedTimeMS;
 	}
 	private void OnMsgUpdateEntitySpeedNew(byte[] data)
 	{
@@ -825,17 +825,17 @@ public class Battle
 				return;
             }
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Attribs sC_Update_Attribs = Serializer.Deserialize<MSG.SC_Update_Attribs>(memoryStream);
-			for (int i = 0; i < sC_Update_Attribs.Attribs.Count; i++)
+			MSG.SC_Update_Attribs msg = Serializer.Deserialize<MSG.SC_Update_Attribs>(memoryStream);
+			for (int i = 0; i < msg.Attribs.Count; i++)
 			{
-				MSG.Attrib attrib = sC_Update_Attribs.Attribs[i];
+				MSG.Attrib attrib = msg.Attribs[i];
 				if (attrib.attribId == 1)
 				{
 					uint mainPlayerEntityID = Singleton<ModelManager>.Instance.MainPlayerEntityID;
 					// Attribute 1 is move speed. After it changes, the current direction is
 					// re-sent locally and to Lua so movement picks up the new speed at once.
-					float num = SystemConfig.FloatIntRate * attrib.attribVlue;
-					Singleton<ModelManager>.Instance.UpdateModelBaseSpeed(mainPlayerEntityID, num);
+					float moveSpeed = SystemConfig.FloatIntRate * attrib.attribVlue;
+					Singleton<ModelManager>.Instance.UpdateModelBaseSpeed(mainPlayerEntityID, moveSpeed);
 					Model mainPlayerModel = Singleton<ModelManager>.Instance.GetMainPlayerModel();
 					if (mainPlayerModel != null)
 					{
@@ -848,24 +848,24 @@ public class Battle
 				}
 				else if (attrib.attribId == 2)
 				{
-					uint mainPlayerEntityID2 = Singleton<ModelManager>.Instance.MainPlayerEntityID;
+					uint mainPlayerEntityID = Singleton<ModelManager>.Instance.MainPlayerEntityID;
 					float modelRotationVelocity = SystemConfig.FloatIntRate * attrib.attribVlue;
-					Singleton<ModelManager>.Instance.UpdateModelBaseRotationSpeed(mainPlayerEntityID2, modelRotationVelocity);
+					Singleton<ModelManager>.Instance.UpdateModelBaseRotationSpeed(mainPlayerEntityID, modelRotationVelocity);
 				}
 				else if (attrib.attribId == 3)
 				{
 					// Attribute 3 is in percent, so 100 means a rate of 1. At 1 the camera returns
 					// to the size saved before expansion.
-					float num2 = (float)attrib.attribVlue / 100f;
-					this.m_fViewAreaRate = num2;
-					Model mainPlayerModel2 = Singleton<ModelManager>.Instance.GetMainPlayerModel();
-					if (mainPlayerModel2 != null)
+					float viewAreaRate = attrib.attribVlue / 100f;
+					this.m_fViewAreaRate = viewAreaRate;
+					Model mainPlayerModel = Singleton<ModelManager>.Instance.GetMainPlayerModel();
+					if (mainPlayerModel != null)
 					{
-						float radiusFromRotationCenterToBorder = mainPlayerModel2.GetRadiusFromRotationCenterToBorder();
-						float num3 = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+						float radiusFromRotationCenterToBorder = mainPlayerModel.GetRadiusFromRotationCenterToBorder();
+						float orthographicSize = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
 						// Exact float compare: 100/100f gives exactly 1, so only the value 100
 						// restores the view.
-						if (num2 == 1f)
+						if (viewAreaRate == 1f)
 						{
 							SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, this.m_fViewAreaBeforeExpanded);
 						}
@@ -873,8 +873,8 @@ public class Battle
 						{
 							// The unscaled size is saved before expanding, so a later value of 100
 							// can restore it.
-							this.m_fViewAreaBeforeExpanded = num3;
-							this.UpdateMainPlayerCameraOrthographicSize(true, num2);
+							this.m_fViewAreaBeforeExpanded = orthographicSize;
+							this.UpdateMainPlayerCameraOrthographicSize(true, viewAreaRate);
 						}
 					}
 				}
@@ -919,8 +919,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Turn_Duration sC_Update_Turn_Duration = Serializer.Deserialize<MSG.SC_Update_Turn_Duration>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * (float)sC_Update_Turn_Duration.turnDuration);
+			MSG.SC_Update_Turn_Duration msg = Serializer.Deserialize<MSG.SC_Update_Turn_Duration>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateModelTurnSmoothTime(Singleton<ModelManager>.Instance.MainPlayerEntityID, SystemConfig.FloatIntRate * msg.turnDuration);
 		}
 		catch (Exception e)
 		{
@@ -932,8 +932,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_God_Mode sC_Update_God_Mode = Serializer.Deserialize<MSG.SC_Update_God_Mode>(memoryStream);
-			Singleton<ModelManager>.Instance.UpdateEntityProtectState(sC_Update_God_Mode.entityId, sC_Update_God_Mode.godMode);
+			MSG.SC_Update_God_Mode msg = Serializer.Deserialize<MSG.SC_Update_God_Mode>(memoryStream);
+			Singleton<ModelManager>.Instance.UpdateEntityProtectState(msg.entityId, msg.godMode);
 		}
 		catch (Exception e)
 		{
@@ -945,15 +945,15 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Update_Kill_Info sC_Update_Kill_Info = Serializer.Deserialize<MSG.SC_Update_Kill_Info>(memoryStream);
+			MSG.SC_Update_Kill_Info msg = Serializer.Deserialize<MSG.SC_Update_Kill_Info>(memoryStream);
 			if (UIBattleManager.Instance != null)
 			{
-				UIBattleManager.Instance.UpdateKillDeathInfo(sC_Update_Kill_Info.killCount, sC_Update_Kill_Info.dieCount);
+				UIBattleManager.Instance.UpdateKillDeathInfo(msg.killCount, msg.dieCount);
 			}
 			// Needs m_RoomData, so it must not arrive before start game; otherwise the exception
 			// is logged.
-			this.m_RoomData.mainPlayerDeathCount = sC_Update_Kill_Info.dieCount;
-			this.m_RoomData.mainPlayerKillCount = sC_Update_Kill_Info.killCount;
+			this.m_RoomData.mainPlayerDeathCount = msg.dieCount;
+			this.m_RoomData.mainPlayerKillCount = msg.killCount;
 		}
 		catch (Exception e)
 		{
@@ -965,8 +965,8 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Sync_Mvp sC_Sync_Mvp = Serializer.Deserialize<MSG.SC_Sync_Mvp>(memoryStream);
-			this.m_MVPEntityID = sC_Sync_Mvp.entityId;
+			MSG.SC_Sync_Mvp msg = Serializer.Deserialize<MSG.SC_Sync_Mvp>(memoryStream);
+			this.m_MVPEntityID = msg.entityId;
 		}
 		catch (Exception e)
 		{
@@ -978,13 +978,13 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			ushort num = bytesStream.ReadUInt16();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			for (int i = 0; i < count; i++)
 			{
 				uint entityId = bytesStream.ReadVariantUInt24();
-				uint num2 = (uint)bytesStream.ReadUInt16();
-				uint posY = (uint)bytesStream.ReadUInt16();
-				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, (float)num2 * SystemConfig.FloatIntRate, (float)posY * SystemConfig.FloatIntRate);
+				uint posX = bytesStream.ReadUInt16();
+				uint posY = bytesStream.ReadUInt16();
+				Singleton<ModelManager>.Instance.UpdateSteelGearPosition(entityId, posX * SystemConfig.FloatIntRate, posY * SystemConfig.FloatIntRate);
 			}
 		}
 		catch (Exception e)
@@ -1028,20 +1028,20 @@ public class Battle
 	{
 		if ((int)entity.isMoveToTarget == 1)
 		{
-			var foodBath = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(entity.skinId);
+			var foodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(entity.skinId);
 			// A random z in [0,0.1) spreads the sprites in depth so overlapping foods do not
 			// flicker. The tween keeps the same z.
 			Vector3 startPos = new Vector3((float)entity.posX * SystemConfig.FloatIntRate, (float)entity.posY * SystemConfig.FloatIntRate, UnityEngine.Random.Range(0, 0.1f));
 			Vector3 toPos = new Vector3((float)entity.toPosX * SystemConfig.FloatIntRate, (float)entity.toPosY * SystemConfig.FloatIntRate, startPos.z);
-			foodBath.AddTweenBlock(entity.entityId, startPos, entity.angle * SystemConfig.FloatIntRate, toPos, SystemConfig.FoodsTweenTime, entity.skinId);
-			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBath.ID);
+			foodBatch.AddTweenBlock(entity.entityId, startPos, entity.angle * SystemConfig.FloatIntRate, toPos, SystemConfig.FoodsTweenTime, entity.skinId);
+			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBatch.ID);
 		}
 		else
 		{
-			var foodBath = Singleton<FoodBatchManager>.Instance.GetFoodBatch(entity.skinId);
+			var foodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(entity.skinId);
 			Vector3 toPos = new Vector3((float)entity.posX * SystemConfig.FloatIntRate, (float)entity.posY * SystemConfig.FloatIntRate, UnityEngine.Random.Range(0, 0.1f));
-			foodBath.AddBlock(entity.entityId, toPos, entity.angle * SystemConfig.FloatIntRate, entity.skinId);
-			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBath.ID);
+			foodBatch.AddBlock(entity.entityId, toPos, entity.angle * SystemConfig.FloatIntRate, entity.skinId);
+			Singleton<FoodBatchManager>.Instance.BindFoodBatch(entity.entityId, foodBatch.ID);
 		}
 	}
 
@@ -1092,7 +1092,7 @@ public class Battle
 		{
 			if (SystemConfig.IsRenameGameObject)
 			{
-				if (entity.entityType == 5)
+				if ((EntityType)entity.entityType == EntityType.MoveFood)
 				{
 					Singleton<ModelManager>.Instance.SetModelGameObjectName(entity.entityId, string.Format("MoveFood_{0}", entity.entityId));
 				}
@@ -1135,7 +1135,7 @@ public class Battle
 		Singleton<ModelManager>.Instance.CreateModel(entity.entityId, action);
 		this.CacheEntityInfo(entity.entityId, entity.roleName, entity.skinId);
 		// Entity type 5 is named MoveFood above and is kept out of the ranking.
-		if (entity.entityType != 5)
+		if ((EntityType)entity.entityType != EntityType.MoveFood)
 		{
 			// The initial rank size is the block count from the message, and each entity counts as
 			// a one-member team.
@@ -1221,18 +1221,18 @@ public class Battle
 		this.m_RoomData.random.Seed = entity.seed;
 		this.m_RoomData.random.Count = 0;
 		// The angle arrives in hundredths of a degree. It is scaled by FloatIntRate and then
-		// converted to radians, since 0.017453292 is pi/180.
-		float num = 0.017453292f * entity.angle * SystemConfig.FloatIntRate;
-		float sinValue = Mathf.Sin(num);
-		float cosValue = Mathf.Cos(num);
+		// converted to radians.
+		float radian = Mathf.Deg2Rad * entity.angle * SystemConfig.FloatIntRate;
+		float sinValue = Mathf.Sin(radian);
+		float cosValue = Mathf.Cos(radian);
 		float localRotateCenterX = (float)entity.centerX * SystemConfig.FloatIntRate;
 		float localRotateCenterY = (float)entity.centerY * SystemConfig.FloatIntRate;
 		float rotateCenterX = (float)entity.rotateCenterX * SystemConfig.FloatIntRate;
 		float rotateCenterY = (float)entity.rotateCenterY * SystemConfig.FloatIntRate;
 		// The food count is the rounded-up share of removed unit cells. For example, 7 cells at
 		// foodRate 50 gives ceil(3.5) = 4 foods, taken from the first 4 entries of delList.
-		int num2 = Mathf.CeilToInt((float)entity.delList.Count * ((float)entity.foodRate * 0.01f));
-		if (num2 == 0)
+		int foodCount = Mathf.CeilToInt(entity.delList.Count * (entity.foodRate * 0.01f));
+		if (foodCount == 0)
 		{
 			UnityEngine.Debug.LogErrorFormat("Battle.RemoveEntityBlocks:刷出狗粮数量为0，比例为{0}", new object[]
 			{
@@ -1249,7 +1249,7 @@ public class Battle
 		MultiSpriteFoodBatch foodBatch = null;
 		// Large drops, at least half of FoodsBatchMaxNum, get a fresh static batch so one batch is
 		// not overfilled. Smaller drops share the existing batch for the skin.
-		if (num2 >= SystemConfig.FoodsBatchMaxNum * 0.5f)
+		if (foodCount >= SystemConfig.FoodsBatchMaxNum * 0.5f)
 		{
 			foodBatch = Singleton<FoodBatchManager>.Instance.GetNewFoodBatch(skinID);
 		}
@@ -1268,43 +1268,43 @@ public class Battle
 		for (int i = 0; i < entity.delList.Length; i++)
 		{
 			BattleMSG.GeneratedBlock generatedBlock = entity.delList[i];
-			if (i < num2)
+			if (i < foodCount)
 			{
 				// Only the first FoodsThresholdForTween foods fly out with a tween and go to the
 				// dynamic batch. The rest appear at their final spot in the static batch.
-				bool flag = i < SystemConfig.FoodsThresholdForTween;
+				bool isTween = i < SystemConfig.FoodsThresholdForTween;
 				// Each dropped food consumes the next server-assigned ID. The increment writes
 				// back into the ref struct, so the end log shows the next unused ID.
-				uint num3 = entity.startEntityId++;
-				// Called only for the first num2 blocks. It always makes exactly four random
+				uint foodEntityID = entity.startEntityId++;
+				// Called only for the first foodCount blocks. It always makes exactly four random
 				// draws, so the random state stays in step with the server.
 				Battle.FoodPositionUnit foodPositionUnit = this.GenerateCollisionFoodsPosition((float)generatedBlock.size, (float)generatedBlock.x, (float)generatedBlock.y, localRotateCenterX, localRotateCenterY, rotateCenterX, rotateCenterY, sinValue, cosValue);
-				MultiSpriteFoodBatch multiSpriteFoodBatch = (!flag) ? foodBatch : kDynamic;
-				if (flag)
+				MultiSpriteFoodBatch multiSpriteFoodBatch = (!isTween) ? foodBatch : kDynamic;
+				if (isTween)
 				{
 					Vector3 startPos = new Vector3(foodPositionUnit.startPosX, foodPositionUnit.startPosY, UnityEngine.Random.Range(0f, 0.1f));
 					Vector3 toPos = new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, startPos.z);
 					if(sprite != null)
                     {
-						multiSpriteFoodBatch.AddTweenBlock(num3, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, sprite);
+						multiSpriteFoodBatch.AddTweenBlock(foodEntityID, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, sprite);
 					}
                     else
                     {
-						multiSpriteFoodBatch.AddTweenBlock(num3, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
+						multiSpriteFoodBatch.AddTweenBlock(foodEntityID, startPos, foodPositionUnit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 					}
 				}
 				else
 				{
 					if(sprite != null)
                     {
-						multiSpriteFoodBatch.AddBlock(num3, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, sprite);
+						multiSpriteFoodBatch.AddBlock(foodEntityID, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, sprite);
 					}
                     else
                     {
-						multiSpriteFoodBatch.AddBlock(num3, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, skinID);
+						multiSpriteFoodBatch.AddBlock(foodEntityID, new Vector3(foodPositionUnit.toPosX, foodPositionUnit.toPosY, UnityEngine.Random.Range(0f, 0.1f)), foodPositionUnit.angle, skinID);
 					}
 				}
-				Singleton<FoodBatchManager>.Instance.BindFoodBatch(num3, multiSpriteFoodBatch.ID);
+				Singleton<FoodBatchManager>.Instance.BindFoodBatch(foodEntityID, multiSpriteFoodBatch.ID);
 			}
 			// Every removed cell is collected, including those that produce no food, so the model
 			// and the rank count lose the full amount.
@@ -1314,8 +1314,8 @@ public class Battle
 		this.UpdateRankItem(entity.entityId, -linkedList.Count);
 		if (this.m_IsWriteLogToFile)
 		{
-			string line2 = string.Format("结束玩家掉落:随机数种子{0} 随机次数:{1} 结束时实体id {2}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count, entity.startEntityId);
-			this.WriteLog(line2);
+			string line = string.Format("结束玩家掉落:随机数种子{0} 随机次数:{1} 结束时实体id {2}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count, entity.startEntityId);
+			this.WriteLog(line);
 		}
 	}
 	/// <summary>
@@ -1383,33 +1383,33 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> blockPositions = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
-			ushort num = bytesStream.ReadUInt16();
-			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			LinkedList<BlockUnitInfo> blockInfos = new LinkedList<BlockUnitInfo>();
+			for (int i = 0; i < count; i++)
 			{
 				// Same layout as the 16-bit variant, but the coordinates are single bytes,
 				// limiting them to 0..255.
-				short num2 = (short)bytesStream.ReadByte();
-				short num3 = (short)bytesStream.ReadByte();
-				short num4 = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)num4; j++)
+				short x = bytesStream.ReadByte();
+				short y = bytesStream.ReadByte();
+				short size = bytesStream.ReadByte();
+				for (int j = 0; j < size; j++)
 				{
-					for (int k = 0; k < (int)num4; k++)
+					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2((float)(num2 + j), (float)(num3 + k)));
+						blockPositions.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)num2, (float)num3);
-				blockUnitInfo.scale = new Vector3((float)num4, (float)num4, 1f);
+				blockUnitInfo.position = new Vector3(x, y);
+				blockUnitInfo.scale = new Vector3(size, size, 1f);
 				// Each block is stored by its lower-left cell. The pivot moves to the centre of
 				// the n*n square: for example, size 3 at (2,2) is centred at (3,3).
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
-				linkedList.AddLast(blockUnitInfo);
+				blockInfos.AddLast(blockUnitInfo);
 			}
-			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, list, linkedList);
+			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, blockPositions, blockInfos);
 		}
 		catch (Exception e)
 		{
@@ -1421,29 +1421,29 @@ public class Battle
 		BytesStream bytesStream = new BytesStream(data);
 		try
 		{
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> blockPositions = new List<Vector2>();
 			uint entityId = bytesStream.ReadVariantUInt24();
-			ushort num = bytesStream.ReadUInt16();
-			LinkedList<BlockUnitInfo> linkedList = new LinkedList<BlockUnitInfo>();
-			for (int i = 0; i < (int)num; i++)
+			ushort count = bytesStream.ReadUInt16();
+			LinkedList<BlockUnitInfo> blockInfos = new LinkedList<BlockUnitInfo>();
+			for (int i = 0; i < count; i++)
 			{
-				short num2 = bytesStream.ReadInt16();
-				short num3 = bytesStream.ReadInt16();
-				short num4 = (short)bytesStream.ReadByte();
-				for (int j = 0; j < (int)num4; j++)
+				short x = bytesStream.ReadInt16();
+				short y = bytesStream.ReadInt16();
+				short size = bytesStream.ReadByte();
+				for (int j = 0; j < size; j++)
 				{
-					for (int k = 0; k < (int)num4; k++)
+					for (int k = 0; k < size; k++)
 					{
-						list.Add(new Vector2((float)(num2 + j), (float)(num3 + k)));
+						blockPositions.Add(new Vector2(x + j, y + k));
 					}
 				}
 				BlockUnitInfo blockUnitInfo = new BlockUnitInfo();
-				blockUnitInfo.position = new Vector3((float)num2, (float)num3);
-				blockUnitInfo.scale = new Vector3((float)num4, (float)num4, 1f);
+				blockUnitInfo.position = new Vector3(x, y);
+				blockUnitInfo.scale = new Vector3(size, size, 1f);
 				blockUnitInfo.position += (blockUnitInfo.scale - Vector3.one) * 0.5f;
-				linkedList.AddLast(blockUnitInfo);
+				blockInfos.AddLast(blockUnitInfo);
 			}
-			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, list, linkedList);
+			Singleton<ModelManager>.Instance.CombineBlockByServer(entityId, blockPositions, blockInfos);
 		}
 		catch (Exception e)
 		{
@@ -1505,16 +1505,16 @@ public class Battle
 			float radiusFromRotationCenterToBorder = mainPlayerModel.GetRadiusFromRotationCenterToBorder();
 			if (bScaleWithRate)
 			{
-				float num = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
-				num *= this.m_fViewAreaRate;
-				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, num);
+				float size = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+				size *= this.m_fViewAreaRate;
+				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, size);
 				this.m_MainPlayerViewRadius = radiusFromRotationCenterToBorder;
 			}
 			else if (radiusFromRotationCenterToBorder != this.m_MainPlayerViewRadius)
 			{
-				float num2 = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
-				num2 *= this.m_fViewAreaRate;
-				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, num2);
+				float size = Singleton<LuaBridge>.Instance.GetSceneCameraOrthographicSizeByRadius(radiusFromRotationCenterToBorder);
+				size *= this.m_fViewAreaRate;
+				SingletonMonoBehaviour<CameraManager>.Instance.SetSceneCameraOrthographicSize(SystemConfig.SceneCameraOrthographicTweenDuration, size);
 				this.m_MainPlayerViewRadius = radiusFromRotationCenterToBorder;
 			}
 		}
@@ -1724,10 +1724,10 @@ public class Battle
 	}
 	public bool IsSameTeamWithMainPlayer(uint entityID)
 	{
-		Battle.RankItem rankItem = this.GetRankItem(Singleton<ModelManager>.Instance.MainPlayerEntityID);
-		Battle.RankItem rankItem2 = this.GetRankItem(entityID);
+		Battle.RankItem mainPlayerItem = this.GetRankItem(Singleton<ModelManager>.Instance.MainPlayerEntityID);
+		Battle.RankItem otherItem = this.GetRankItem(entityID);
 		// False when either player has no rank item.
-		return rankItem != null && rankItem2 != null && rankItem.teamID == rankItem2.teamID;
+		return mainPlayerItem != null && otherItem != null && mainPlayerItem.teamID == otherItem.teamID;
 	}
 	public List<uint> GetMainPlayerTeam()
 	{
@@ -1788,8 +1788,8 @@ public class Battle
 						Model model = Singleton<ModelManager>.Instance.GetModel(value.entityID);
 						if (model != null)
 						{
-							bool flag = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-							if (flag)
+							bool inView = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
+							if (inView)
 							{
 								model.HidePosGuide();
 							}
@@ -1813,29 +1813,29 @@ public class Battle
 		{
 			return;
 		}
-		Battle.RankItem rankItem = list[0];
-		Battle.RankItem rankItem2 = list[1];
+		Battle.RankItem top1Item = list[0];
+		Battle.RankItem top2Item = list[1];
 		// Markers show only once the leader reaches Top1Top2PositionGuideThreshold blocks.
-		if (rankItem.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
+		if (top1Item.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
 		{
 			this.ShowHideMiniMapTop1Pos(false, 0u);
 			this.ShowHideMiniMapTop2Pos(false, 0u);
 			return;
 		}
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(false, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(false, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
-		else if (rankItem2.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		else if (top2Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(false, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(false, top2Item.entityID);
 		}
 		else
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
 	}
 	private void Top1Top2PositionGuideLoop(List<Battle.RankItem> list)
@@ -1844,18 +1844,18 @@ public class Battle
 		{
 			return;
 		}
-		Battle.RankItem rankItem = list[0];
-		Battle.RankItem rankItem2 = list[1];
+		Battle.RankItem top1Item = list[0];
+		Battle.RankItem top2Item = list[1];
 		// The previous frame's guides are hidden first, so a player who dropped out of the top two
 		// loses the arrow.
 		Singleton<ModelManager>.Instance.HidePosGuide(this.m_LastTop1EntityID);
 		Singleton<ModelManager>.Instance.HidePosGuide(this.m_LastTop2EntityID);
 		this.m_LastTop1EntityID = 0u;
 		this.m_LastTop2EntityID = 0u;
-		if (rankItem.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
+		if (top1Item.blockNum < SystemConfig.Top1Top2PositionGuideThreshold)
 		{
-			Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
-			Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+			Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
+			Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 			this.ShowHideMiniMapTop1Pos(false, 0u);
 			this.ShowHideMiniMapTop2Pos(false, 0u);
 			return;
@@ -1867,63 +1867,63 @@ public class Battle
 		}
 		Vector3 cameraPosition = SingletonMonoBehaviour<CameraManager>.Instance.GetSceneCameraPosition();
 		Rect cameraRect = SingletonMonoBehaviour<CameraManager>.Instance.GetSceneCameraViewRect();
-		Model model = Singleton<ModelManager>.Instance.GetModel(rankItem.entityID);
-		Model model2 = Singleton<ModelManager>.Instance.GetModel(rankItem2.entityID);
+		Model top1Model = Singleton<ModelManager>.Instance.GetModel(top1Item.entityID);
+		Model top2Model = Singleton<ModelManager>.Instance.GetModel(top2Item.entityID);
 		// When the main player leads, only the runner-up is guided, and only if it also passes the
 		// threshold.
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			if (rankItem2.blockNum >= SystemConfig.Top1Top2PositionGuideThreshold)
+			if (top2Item.blockNum >= SystemConfig.Top1Top2PositionGuideThreshold)
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
 				// A runner-up with no model loaded here has no guide to show.
-				bool flag = model2 == null || cameraRect.Overlaps(model2.BlockBorderRectInGlobalWorld, true);
-				if (flag)
+				bool hideGuide = top2Model == null || cameraRect.Overlaps(top2Model.BlockBorderRectInGlobalWorld, true);
+				if (hideGuide)
 				{
-					Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+					Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 				}
 				else
 				{
-					Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(model2.transform.position, cameraPosition, cameraRect, 0.05f);
-					model2.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top2);
+					Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(top2Model.transform.position, cameraPosition, cameraRect, 0.05f);
+					top2Model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top2);
 				}
 			}
 			else
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem2.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top2Item.entityID);
 			}
 		}
 		else
 		{
-			bool flag2 = model == null || cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-			if (flag2)
+			bool hideGuide = top1Model == null || cameraRect.Overlaps(top1Model.BlockBorderRectInGlobalWorld, true);
+			if (hideGuide)
 			{
-				Singleton<ModelManager>.Instance.HidePosGuide(rankItem.entityID);
+				Singleton<ModelManager>.Instance.HidePosGuide(top1Item.entityID);
 			}
 			else
 			{
-				Vector3 screenPos2 = MathTools.CalcScreenIntersectionWithOrthCamera(model.transform.position, cameraPosition, cameraRect, 0.05f);
-				model.ShowPosGuide(screenPos2, Model.PosGuideType.SingleBattle_Top1);
+				Vector3 screenPos = MathTools.CalcScreenIntersectionWithOrthCamera(top1Model.transform.position, cameraPosition, cameraRect, 0.05f);
+				top1Model.ShowPosGuide(screenPos, Model.PosGuideType.SingleBattle_Top1);
 			}
 		}
-		this.m_LastTop1EntityID = rankItem.entityID;
-		this.m_LastTop2EntityID = rankItem2.entityID;
+		this.m_LastTop1EntityID = top1Item.entityID;
+		this.m_LastTop2EntityID = top2Item.entityID;
 		// The minimap never marks the main player's own rank slot.
-		if (rankItem.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		if (top1Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(false, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(false, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
-		else if (rankItem2.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
+		else if (top2Item.entityID == Singleton<ModelManager>.Instance.MainPlayerEntityID)
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(false, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(false, top2Item.entityID);
 		}
 		else
 		{
-			this.ShowHideMiniMapTop1Pos(true, rankItem.entityID);
-			this.ShowHideMiniMapTop2Pos(true, rankItem2.entityID);
+			this.ShowHideMiniMapTop1Pos(true, top1Item.entityID);
+			this.ShowHideMiniMapTop2Pos(true, top2Item.entityID);
 		}
 	}
 	private bool IsPlayerInRect(uint entityID, Rect cameraRect)
@@ -1931,8 +1931,7 @@ public class Battle
 		Model model = Singleton<ModelManager>.Instance.GetModel(entityID);
 		if (model != null)
 		{
-			bool result = cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
-			return result;
+			return cameraRect.Overlaps(model.BlockBorderRectInGlobalWorld, true);
 		}
 		return false;
 	}
@@ -1983,12 +1982,12 @@ public class Battle
 				List<uint> list = this.GetMainPlayerTeam();
 				for (int i = 0; i < list.Count; i++)
 				{
-					uint num = list[i];
-					Vector2 playerPosition = this.GetPlayerPosition(num);
+					uint entityID = list[i];
+					Vector2 playerPosition = this.GetPlayerPosition(entityID);
 					// Positions are normalised to 0..1 of the map for the minimap.
 					playerPosition.x /= (float)this.m_RoomData.mapWidth;
 					playerPosition.y /= (float)this.m_RoomData.mapHeight;
-					if (Singleton<ModelManager>.Instance.MainPlayerEntityID == num)
+					if (Singleton<ModelManager>.Instance.MainPlayerEntityID == entityID)
 					{
 						UIBattleManager.Instance.SetMiniMapMainPlayerPos(playerPosition.x, playerPosition.y);
 					}
@@ -2068,36 +2067,36 @@ public class Battle
 	private void OnMsgBattleInfoNotify(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Battle_Info_Notify sC_Battle_Info_Notify = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
-		MSG.Battle_Info_Notify content = sC_Battle_Info_Notify.content;
+		MSG.SC_Battle_Info_Notify msg = Serializer.Deserialize<MSG.SC_Battle_Info_Notify>(memoryStream);
+		MSG.Battle_Info_Notify content = msg.content;
 		BattleInfoNotifyType type = (BattleInfoNotifyType)content.type;
-		float num = (float)content.posX * SystemConfig.FloatIntRate;
-		float num2 = (float)content.posY * SystemConfig.FloatIntRate;
+		float posX = content.posX * SystemConfig.FloatIntRate;
+		float posY = content.posY * SystemConfig.FloatIntRate;
 		// The notify position is normalised to minimap coordinates.
-		float x = num / (float)this.m_RoomData.mapWidth;
-		float y = num2 / (float)this.m_RoomData.mapHeight;
-		int num3 = 0;
-		int num4 = 0;
+		float x = posX / this.m_RoomData.mapWidth;
+		float y = posY / this.m_RoomData.mapHeight;
+		int soundID = 0;
+		int textID = 0;
 		// Unknown types keep sound 0 and text 0.
 		switch (type)
 		{
 		case BattleInfoNotifyType.Gather:
-			num3 = SystemConfig.TeamNotifySoundGather;
-			num4 = SystemConfig.TextIDTeamNotifyGather;
+			soundID = SystemConfig.TeamNotifySoundGather;
+			textID = SystemConfig.TextIDTeamNotifyGather;
 			break;
 		case BattleInfoNotifyType.Danger:
-			num3 = SystemConfig.TeamNotifySoundRetreat;
-			num4 = SystemConfig.TextIDTeamNotifyDanger;
+			soundID = SystemConfig.TeamNotifySoundRetreat;
+			textID = SystemConfig.TextIDTeamNotifyDanger;
 			break;
 		case BattleInfoNotifyType.Attack:
-			num3 = SystemConfig.TeamNotifySoundAttack;
-			num4 = SystemConfig.TextIDTeamNotifyAttack;
+			soundID = SystemConfig.TeamNotifySoundAttack;
+			textID = SystemConfig.TextIDTeamNotifyAttack;
 			break;
 		}
-		Singleton<LuaBridge>.Instance.PlaySceneSound(num3);
+		Singleton<LuaBridge>.Instance.PlaySceneSound(soundID);
 		string mainPlayerTeamName = this.GetMainPlayerTeamName();
 		string entityName = this.GetEntityName(content.entityID);
-		string languageText = Singleton<LuaBridge>.Instance.GetLanguageText(num4);
+		string languageText = Singleton<LuaBridge>.Instance.GetLanguageText(textID);
 		string text = string.Format(SystemConfig.TeamNotifyTextFormat, mainPlayerTeamName, entityName, languageText);
 		if (UIBattleManager.Instance != null)
 		{
@@ -2189,9 +2188,9 @@ public class Battle
 				}
 				else
 				{
-					List<Battle.RankItem> singleBattleSortedRankList2 = this.GetSingleBattleSortedRankList();
-					this.UpdateRankListUI(singleBattleSortedRankList2);
-					this.Top1Top2PositionGuideLoop(singleBattleSortedRankList2);
+					List<Battle.RankItem> singleBattleSortedRankList = this.GetSingleBattleSortedRankList();
+					this.UpdateRankListUI(singleBattleSortedRankList);
+					this.Top1Top2PositionGuideLoop(singleBattleSortedRankList);
 				}
 				this.UpdateMainPlayerCameraOrthographicSize(false, 0f);
 				if (this.m_ActionRankListUpdateNotify != null)
@@ -2232,21 +2231,21 @@ public class Battle
 	}
     private List<Battle.RankItem> GetTeamBattleSortedRankList()
 	{
-		Dictionary<uint, Battle.RankItem> dictionary = new Dictionary<uint, Battle.RankItem>();
+		Dictionary<uint, Battle.RankItem> teamItems = new Dictionary<uint, Battle.RankItem>();
 		Dictionary<uint, Battle.RankItem>.Enumerator enumerator = this.m_DictRankItem.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			Battle.RankItem value = enumerator.Current.Value;
-			if (!dictionary.ContainsKey(value.teamID))
+			if (!teamItems.ContainsKey(value.teamID))
 			{
 				// The team aggregate gets entity ID 0 and starts from the first member's blocks.
 				// Later members add blocks and bump the member count.
-				dictionary.Add(value.teamID, new Battle.RankItem(0u, value.teamName, value.blockNum, value.teamID, value.teamName, 1));
+				teamItems.Add(value.teamID, new Battle.RankItem(0u, value.teamName, value.blockNum, value.teamID, value.teamName, 1));
 			}
 			else
 			{
-				dictionary[value.teamID].blockNum += value.blockNum;
-				dictionary[value.teamID].teamMemberCount++;
+				teamItems[value.teamID].blockNum += value.blockNum;
+				teamItems[value.teamID].teamMemberCount++;
 			}
 		}
 		Comparison<Battle.RankItem> sort = delegate (Battle.RankItem x, Battle.RankItem y)
@@ -2261,7 +2260,7 @@ public class Battle
 			}
 			return 1;
 		};
-		List<Battle.RankItem> list = new List<Battle.RankItem>(dictionary.Values);
+		List<Battle.RankItem> list = new List<Battle.RankItem>(teamItems.Values);
 		list.Sort(sort);
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -2300,24 +2299,24 @@ public class Battle
 	{
 		if (UIBattleManager.Instance != null)
 		{
-			Battle.RankItem rankItem = null;
-			this.m_DictRankItem.TryGetValue(Singleton<ModelManager>.Instance.MainPlayerEntityID, out rankItem);
-			if (this.IsTeamBattle() && rankItem != null)
+			Battle.RankItem mainPlayerItem = null;
+			this.m_DictRankItem.TryGetValue(Singleton<ModelManager>.Instance.MainPlayerEntityID, out mainPlayerItem);
+			if (this.IsTeamBattle() && mainPlayerItem != null)
 			{
-				Battle.RankItem rankItem2 = null;
+				Battle.RankItem teamItem = null;
 				for (int i = 0; i < list.Count; i++)
 				{
-					if (list[i].teamID == rankItem.teamID)
+					if (list[i].teamID == mainPlayerItem.teamID)
 					{
-						rankItem2 = list[i];
+						teamItem = list[i];
 						break;
 					}
 				}
-				if (rankItem2 != null)
+				if (teamItem != null)
 				{
 					// In a team battle, the main player's item shows its team's rank instead of
 					// its personal rank.
-					rankItem.rank = rankItem2.rank;
+					mainPlayerItem.rank = teamItem.rank;
 				}
 				else
 				{
@@ -2327,11 +2326,11 @@ public class Battle
 			// The MVP is marked only while that entity still exists; otherwise 0 is passed.
 			if (Singleton<ModelManager>.Instance.IsModelUnitExsit(this.m_MVPEntityID))
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this._emptyRankList, rankItem, this.m_MVPEntityID);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, mainPlayerItem, this.m_MVPEntityID);
 			}
 			else
 			{
-				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this._emptyRankList, rankItem, 0u);
+				UIBattleManager.Instance.UpdateRankList((!this.m_RankCollapse) ? list : this.m_EmptyRankList, mainPlayerItem, 0u);
 			}
 			this.UpdateSkillBtnState();
 		}
@@ -2348,20 +2347,20 @@ public class Battle
 		ModelUnit modelUnit = Singleton<ModelManager>.Instance.GetMainPlayerModelUnit();
 		if (modelUnit != null)
 		{
-			bool flag = false;
-			Model.FlagBornProtect flag2 = (Model.FlagBornProtect)modelUnit.m_ProtectState;
+			bool canUse = false;
+			Model.FlagBornProtect protectState = (Model.FlagBornProtect)modelUnit.m_ProtectState;
 			// Skill and accelerate are available only at or above the block threshold and outside
 			// birth protection.
-			if (modelUnit.BlockNum >= this.m_AccelerateBlockNumThreshold && flag2 == Model.FlagBornProtect.NotProtect)
+			if (modelUnit.BlockNum >= this.m_AccelerateBlockNumThreshold && protectState == Model.FlagBornProtect.NotProtect)
 			{
-				flag = true;
+				canUse = true;
 			}
 			else
 			{
-				flag = false;
+				canUse = false;
 			}
-			UIBattleManager.Instance.UpdateSkillBtnState(flag);
-			this.UpdateAccelerateBtnState(flag);
+			UIBattleManager.Instance.UpdateSkillBtnState(canUse);
+			this.UpdateAccelerateBtnState(canUse);
 		}
 		else
 		{
@@ -2397,11 +2396,11 @@ public class Battle
 				if (this.m_NetManager != null)
 				{
 					MemoryStream memoryStream = new MemoryStream();
-					MSG.CS_Ping instance = new MSG.CS_Ping
+					MSG.CS_Ping msg = new MSG.CS_Ping
 					{
 						ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart()
 					};
-					Serializer.Serialize<MSG.CS_Ping>(memoryStream, instance);
+					Serializer.Serialize(memoryStream, msg);
 					this.m_NetManager.SendBuffer(100, memoryStream.GetBuffer(), (int)memoryStream.Position, false, false);
 					// If no reply comes within 1 s, the ping is shown as 500.
 					Action onTimeout = delegate()
@@ -2439,16 +2438,16 @@ public class Battle
 		}
 		this.m_CurrentPingCount = this.m_TotalPingCount;
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Ping sC_Ping = Serializer.Deserialize<MSG.SC_Ping>(memoryStream);
+		MSG.SC_Ping msg = Serializer.Deserialize<MSG.SC_Ping>(memoryStream);
 		// A zero echo time is replaced with now, so the ping reads as 0 rather than a huge value.
-		if (sC_Ping.ctime == 0u)
+		if (msg.ctime == 0u)
 		{
-			sC_Ping.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
+			msg.ctime = TimeManager.Instance.GetPassMilliSecondFromGameStart();
 		}
-		float num = (float)(TimeManager.Instance.GetPassMilliSecondFromGameStart() - sC_Ping.ctime);
+		float roundTrip = TimeManager.Instance.GetPassMilliSecondFromGameStart() - msg.ctime;
 		// Half the round trip is shown. For example, 120 ms round trip shows 60.
-		float num2 = num * 0.5f;
-		this.UpdatePingNum(num2);
+		float ping = roundTrip * 0.5f;
+		this.UpdatePingNum(ping);
 		this.m_IsNetException = false;
 	}
 	private void UpdatePingNum(float ping)
@@ -2464,11 +2463,11 @@ public class Battle
 		}
 		if (SingletonMonoBehaviour<DebugFPSUI>.HasInstance())
 		{
-			Action action2 = delegate
+			Action action = delegate
 			{
 				SingletonMonoBehaviour<DebugFPSUI>.Instance.BattleServerPing = Mathf.Ceil(ping);
 			};
-			ThreadCommunicationServer.RunAction(action2);
+			ThreadCommunicationServer.RunAction(action);
 		}
 	}
 	private void ResetPingCount()
@@ -2604,50 +2603,50 @@ public class Battle
 	private void GenerateFoods(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Flush_Food sC_Flush_Food = Serializer.Deserialize<MSG.SC_Flush_Food>(memoryStream);
+		MSG.SC_Flush_Food msg = Serializer.Deserialize<MSG.SC_Flush_Food>(memoryStream);
 		if (this.m_IsWriteLogToFile)
 		{
-			string line = string.Format("开始食物刷新:随机数种子{0} 开始实体ID:{1}", sC_Flush_Food.seed, sC_Flush_Food.startEntityId);
+			string line = string.Format("开始食物刷新:随机数种子{0} 开始实体ID:{1}", msg.seed, msg.startEntityId);
 			this.WriteLog(line);
 		}
 		// Number of food skins available. It is only logged when zero; the division below still
 		// runs.
-		int num = this.m_FoodSkinEndID - this.m_FoodSkinStartID;
-		if (num == 0)
+		int skinCount = this.m_FoodSkinEndID - this.m_FoodSkinStartID;
+		if (skinCount == 0)
 		{
 			UnityEngine.Debug.LogError("Battle.GenerateFoods:皮肤配置错误");
 		}
 		// Reseeding and zeroing Count before the loop makes this batch depend only on the server
 		// seed. Any change to the order or number of GetRandom calls below breaks agreement with
 		// the server's food IDs and positions.
-		this.m_RoomData.random.Seed = sC_Flush_Food.seed;
+		this.m_RoomData.random.Seed = msg.seed;
 		this.m_RoomData.random.Count = 0;
-		for (int i = 0; i < (int)sC_Flush_Food.count; i++)
+		for (int i = 0; i < (int)msg.count; i++)
 		{
 			uint entityID;
 			// Post-increment in the old style: entityID takes the current startEntityId and the
 			// message field moves on by one. The client then assigns consecutive IDs that must
 			// match the IDs the server gave the same foods.
-			sC_Flush_Food.startEntityId = (entityID = sC_Flush_Food.startEntityId) + 1u;
+			msg.startEntityId = (entityID = msg.startEntityId) + 1u;
 			// Four draws per food in a fixed order: angle, x, y, then skin. GetRandom01 adds two
 			// more draws inside the x and y expressions. For example, with mapWidth 100 the
 			// integer part of x is in 0..98 and the fraction adds [0,1), so x stays below 99.
 			float angle = (float)((int)(this.m_RoomData.random.GetRandom() % 359L));
 			// The modulus is mapWidth - 1. A mapWidth of 1 makes it zero and the modulo throws,
 			// and a mapWidth of 0 wraps the unsigned subtraction.
-			double num2 = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapWidth - 1u))) + this.m_RoomData.random.GetRandom01());
-			double num3 = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapHeight - 1u))) + this.m_RoomData.random.GetRandom01());
+			double x = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapWidth - 1u))) + this.m_RoomData.random.GetRandom01());
+			double y = (double)((ulong)(this.m_RoomData.random.GetRandom() % (long)((ulong)(this.m_RoomData.mapHeight - 1u))) + this.m_RoomData.random.GetRandom01());
 			// The skin is drawn from the half-open range [m_FoodSkinStartID, m_FoodSkinEndID). If
-			// start equals end, num is 0 and this modulo throws after the error log above.
-			int skinID = (int)(this.m_RoomData.random.GetRandom() % (long)num + (long)this.m_FoodSkinStartID);
+			// start equals end, skinCount is 0 and this modulo throws after the error log above.
+			int skinID = (int)(this.m_RoomData.random.GetRandom() % (long)skinCount + (long)this.m_FoodSkinStartID);
 			// Positions and angle are packed back into the wire's hundredths so CreateFoodByBatch
 			// handles server-sent and locally generated food the same way. For example, x 37.25
 			// becomes posX 3725.
 			BattleMSG.FoodInfo entity = new BattleMSG.FoodInfo
 			{
 				entityId = entityID,
-				posX = (ushort)(num2 * 100.0),
-				posY = (ushort)(num3 * 100.0),
+				posX = (ushort)(x * 100.0),
+				posY = (ushort)(y * 100.0),
 				angle = (int)(angle * 100f),
 				skinId = (ushort)skinID,
 				isMoveToTarget = 0
@@ -2659,22 +2658,22 @@ public class Battle
 			}
 			if (this.m_IsWriteLogToFile)
 			{
-				string line2 = string.Format("当前实体ID:{0} 随机数种子:{1} 随机次数:{2} 位置:{3}_{4} 角度:{5}", new object[]
+				string line = string.Format("当前实体ID:{0} 随机数种子:{1} 随机次数:{2} 位置:{3}_{4} 角度:{5}", new object[]
 				{
 					entityID,
 					this.m_RoomData.random.Seed,
 					this.m_RoomData.random.Count,
-					num2,
-					num3,
+					x,
+					y,
 					angle
 				});
-				this.WriteLog(line2);
+				this.WriteLog(line);
 			}
 		}
 		if (this.m_IsWriteLogToFile)
 		{
-			string line3 = string.Format("结束食物刷新:随机数种子{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count);
-			this.WriteLog(line3);
+			string line = string.Format("结束食物刷新:随机数种子{0} 随机次数:{1}", this.m_RoomData.random.Seed, this.m_RoomData.random.Count);
+			this.WriteLog(line);
 		}
 	}
 	private void GenerateCollisionFoods()
@@ -2687,66 +2686,66 @@ public class Battle
 	/// </summary>
 	private Battle.FoodPositionUnit GenerateCollisionFoodsPosition(float blockSize, float blockX, float blockY, float localRotateCenterX, float localRotateCenterY, float rotateCenterX, float rotateCenterY, float sinValue, float cosValue)
 	{
-		float num = blockX - localRotateCenterX;
-		float num2 = blockY - localRotateCenterY;
+		float localX = blockX - localRotateCenterX;
+		float localY = blockY - localRotateCenterY;
 		// Standard 2D rotation: x' = x cos - y sin, y' = y cos + x sin. For example, local offset
 		// (1,0) at 90 degrees becomes (0,1) before the world center is added.
-		float num3 = num * cosValue - num2 * sinValue + rotateCenterX;
-		float num4 = num2 * cosValue + num * sinValue + rotateCenterY;
+		float startX = localX * cosValue - localY * sinValue + rotateCenterX;
+		float startY = localY * cosValue + localX * sinValue + rotateCenterY;
 		// Draw order is fixed at angle, x offset, y offset, x fraction, y fraction. It must not be
 		// reordered.
 		float angle = (float)((int)(this.m_RoomData.random.GetRandom() % 359L));
 		// The offset magnitude is 3..blockSize+7 cells. For example, for blockSize 1 it is 3..8.
-		long num5 = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
-		long num6 = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
+		long offsetX = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
+		long offsetY = this.m_RoomData.random.GetRandom() % (long)((ulong)blockSize + 5uL) + 3L;
 		// Even magnitudes go negative and odd ones stay positive, so the sign comes from the same
 		// draw and costs no extra random call.
-		if (num5 % 2L == 0L)
+		if (offsetX % 2L == 0L)
 		{
-			num5 = -num5;
+			offsetX = -offsetX;
 		}
-		if (num6 % 2L == 0L)
+		if (offsetY % 2L == 0L)
 		{
-			num6 = -num6;
+			offsetY = -offsetY;
 		}
-		float num7 = num3 + (float)num5 + (float)this.m_RoomData.random.GetRandom01();
-		float num8 = num4 + (float)num6 + (float)this.m_RoomData.random.GetRandom01();
+		float toX = startX + offsetX + (float)this.m_RoomData.random.GetRandom01();
+		float toY = startY + offsetY + (float)this.m_RoomData.random.GetRandom01();
 		// The landing point is clamped to the map rectangle [0, mapWidth] x [0, mapHeight]. The
 		// start point is not clamped.
-		if (num7 > (float)this.m_RoomData.mapWidth)
+		if (toX > this.m_RoomData.mapWidth)
 		{
-			num7 = (float)this.m_RoomData.mapWidth;
+			toX = this.m_RoomData.mapWidth;
 		}
-		if (num7 < 0f)
+		if (toX < 0f)
 		{
-			num7 = 0f;
+			toX = 0f;
 		}
-		if (num8 > (float)this.m_RoomData.mapHeight)
+		if (toY > this.m_RoomData.mapHeight)
 		{
-			num8 = (float)this.m_RoomData.mapHeight;
+			toY = this.m_RoomData.mapHeight;
 		}
-		if (num8 < 0f)
+		if (toY < 0f)
 		{
-			num8 = 0f;
+			toY = 0f;
 		}
 		return new Battle.FoodPositionUnit
 		{
-			startPosX = num3,
-			startPosY = num4,
-			toPosX = num7,
-			toPosY = num8,
+			startPosX = startX,
+			startPosY = startY,
+			toPosX = toX,
+			toPosY = toY,
 			angle = angle
 		};
 	}
 	[DoNotToLua]
 	public void SendDebugMsg()
 	{
-		MSG.CS_Debug instance = new MSG.CS_Debug
+		MSG.CS_Debug msg = new MSG.CS_Debug
 		{
 			msg = string.Empty
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Debug>(memoryStream, instance);
+		Serializer.Serialize(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(115, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
@@ -2755,16 +2754,16 @@ public class Battle
 	public void OnMsgDebug(byte[] data)
 	{
 		MemoryStream memoryStream = new MemoryStream(data);
-		MSG.SC_Debug sC_Debug = Serializer.Deserialize<MSG.SC_Debug>(memoryStream);
-		UnityEngine.Debug.LogError(sC_Debug.msg);
+		MSG.SC_Debug msg = Serializer.Deserialize<MSG.SC_Debug>(memoryStream);
+		UnityEngine.Debug.LogError(msg.msg);
 	}
 	/// <summary>
 	/// Spray food always goes to the dynamic (tween) batch of the bullet skin.
 	/// </summary>
 	private void NewFoodSpray(uint sourceEntityID, uint foodEntityID, uint bulletSkinID, Battle.FoodPositionUnit unit)
 	{
-		int num = (int)bulletSkinID;
-		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(num);
+		int skinID = (int)bulletSkinID;
+		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(skinID);
 
 		Sprite sprite = null;
 		Model model = Singleton<ModelManager>.Instance.GetModel(sourceEntityID);
@@ -2777,7 +2776,7 @@ public class Battle
 		Vector3 startPos = new Vector3(unit.startPosX, unit.startPosY, UnityEngine.Random.Range(0, 0.1f));
 		Vector3 toPos = new Vector3(unit.toPosX, unit.toPosY, startPos.z);
 
-		foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, num);
+		foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 		Singleton<FoodBatchManager>.Instance.BindFoodBatch(foodEntityID, foodBatch.ID);
 	}
 	/// <summary>
@@ -2786,13 +2785,13 @@ public class Battle
 	/// </summary>
 	private void NewFood(uint sourceEntityID, uint foodEntityID, uint bulletSkinID, Battle.FoodPositionUnit unit, bool isMoveToTarget)
 	{
-		int num = Singleton<ModelManager>.Instance.GetSkinID(sourceEntityID);
-		if (num == 0)
+		int skinID = Singleton<ModelManager>.Instance.GetSkinID(sourceEntityID);
+		if (skinID == 0)
 		{
-			num = this.m_FoodSkinStartID;
+			skinID = this.m_FoodSkinStartID;
 		}
-		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(num);
-		MultiSpriteFoodBatch staticFoodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(num);
+		MultiSpriteFoodBatch dynamicFoodBatch = Singleton<FoodBatchManager>.Instance.GetDynamicFoodBatch(skinID);
+		MultiSpriteFoodBatch staticFoodBatch = Singleton<FoodBatchManager>.Instance.GetFoodBatch(skinID);
 
 		Sprite sprite = null;
 		Model model = Singleton<ModelManager>.Instance.GetModel(sourceEntityID);
@@ -2813,7 +2812,7 @@ public class Battle
 			}
             else
             {
-				foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, num);
+				foodBatch.AddTweenBlock(foodEntityID, startPos, unit.angle, toPos, SystemConfig.FoodsTweenTime, skinID);
 			}
 		}
 		else
@@ -2824,7 +2823,7 @@ public class Battle
 			}
 			else
             {
-				foodBatch.AddBlock(foodEntityID, new Vector3(unit.toPosX, unit.toPosY, UnityEngine.Random.Range(0, 0.1f)), unit.angle, num);
+				foodBatch.AddBlock(foodEntityID, new Vector3(unit.toPosX, unit.toPosY, UnityEngine.Random.Range(0, 0.1f)), unit.angle, skinID);
 			}
 			
 		}
@@ -2839,26 +2838,26 @@ public class Battle
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Entity_Into_Fov sC_Entity_Into_Fov = Serializer.Deserialize<MSG.SC_Entity_Into_Fov>(memoryStream);
-			Vector2 vector = (Vector2)Singleton<ModelManager>.Instance.CalcPosition(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startPosX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startPosY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedY * SystemConfig.FloatIntRate, sC_Entity_Into_Fov.moveTime);
-			Singleton<ModelManager>.Instance.SetModelPosition(sC_Entity_Into_Fov.entityId, vector.x, vector.y, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelRotation(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startAngle * SystemConfig.FloatIntRate, 0L, false);
-			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(sC_Entity_Into_Fov.entityId, (float)sC_Entity_Into_Fov.startPosX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startPosY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.startSpeedY * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedX * SystemConfig.FloatIntRate, (float)sC_Entity_Into_Fov.targetSpeedY * SystemConfig.FloatIntRate, sC_Entity_Into_Fov.moveTime, true);
-			this.OnOnMsgEntityRotate(sC_Entity_Into_Fov.entityId, (int)sC_Entity_Into_Fov.firstBlockPosX, (int)sC_Entity_Into_Fov.firstBlockPosY, (int)sC_Entity_Into_Fov.rotate, sC_Entity_Into_Fov.startAngle, sC_Entity_Into_Fov.rotTime);
-			Singleton<ModelManager>.Instance.EnterCameraView(sC_Entity_Into_Fov.entityId);
+			MSG.SC_Entity_Into_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Into_Fov>(memoryStream);
+			Vector2 vector = Singleton<ModelManager>.Instance.CalcPosition(msg.entityId, msg.startPosX * SystemConfig.FloatIntRate, msg.startPosY * SystemConfig.FloatIntRate, msg.startSpeedX * SystemConfig.FloatIntRate, msg.startSpeedY * SystemConfig.FloatIntRate, msg.targetSpeedX * SystemConfig.FloatIntRate, msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime);
+			Singleton<ModelManager>.Instance.SetModelPosition(msg.entityId, vector.x, vector.y, 0L, false);
+			Singleton<ModelManager>.Instance.SetModelRotation(msg.entityId, msg.startAngle * SystemConfig.FloatIntRate, 0L, false);
+			Singleton<ModelManager>.Instance.SetModelPositionMovementVelocity(msg.entityId, msg.startPosX * SystemConfig.FloatIntRate, msg.startPosY * SystemConfig.FloatIntRate, msg.startSpeedX * SystemConfig.FloatIntRate, msg.startSpeedY * SystemConfig.FloatIntRate, msg.targetSpeedX * SystemConfig.FloatIntRate, msg.targetSpeedY * SystemConfig.FloatIntRate, msg.moveTime, true);
+			this.OnMsgEntityRotate(msg.entityId, msg.firstBlockPosX, msg.firstBlockPosY, msg.rotate, msg.startAngle, msg.rotTime);
+			Singleton<ModelManager>.Instance.EnterCameraView(msg.entityId);
 		}
 		catch (Exception e)
 		{
 			UnityEngine.Debug.LogException(e);
 		}
 	}
-	private void OnMsgLevelCameraView(byte[] data)
+	private void OnMsgLeaveCameraView(byte[] data)
 	{
 		try
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
-			MSG.SC_Entity_Leave_Fov sC_Entity_Leave_Fov = Serializer.Deserialize<MSG.SC_Entity_Leave_Fov>(memoryStream);
-			Singleton<ModelManager>.Instance.LevelCameraView(sC_Entity_Leave_Fov.entityId);
+			MSG.SC_Entity_Leave_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Leave_Fov>(memoryStream);
+			Singleton<ModelManager>.Instance.LevelCameraView(msg.entityId);
 		}
 		catch (Exception e)
 		{
@@ -2883,12 +2882,12 @@ public class Battle
 	}
 	private void ServerTimeReqImp()
 	{
-		MSG.CS_Time_Req instance = new MSG.CS_Time_Req
+		MSG.CS_Time_Req msg = new MSG.CS_Time_Req
 		{
 			ctime = DateTime.Now.ToBinary()
 		};
 		MemoryStream memoryStream = new MemoryStream();
-		Serializer.Serialize<MSG.CS_Time_Req>(memoryStream, instance);
+		Serializer.Serialize(memoryStream, msg);
 		if (this.m_NetManager != null)
 		{
 			this.m_NetManager.SendBuffer(102, memoryStream.GetBuffer(), (int)memoryStream.Position, true, false);
@@ -2901,15 +2900,15 @@ public class Battle
 		DateTime dateTime = DateTime.FromBinary(msg.ctime);
 		TimeSpan ts = DateTime.Now - dateTime;
 		// One-way delay is estimated as half the round trip.
-		double num = ts.TotalMilliseconds * 0.5;
+		double delay = ts.TotalMilliseconds * 0.5;
 		// Only the lowest delay seen so far updates the server clock, as the fastest reply is the
 		// least skewed sample. m_TimeOffset starts at MaxValue so the first reply always applies.
-		if (this.m_TimeOffset > num)
+		if (this.m_TimeOffset > delay)
 		{
-			this.m_TimeOffset = num;
-			DateTime dateTime2 = TimeManager.ParseServerMilliSecond(msg.stime);
-			dateTime2 = dateTime2.AddMilliseconds(num);
-			TimeManager.Instance.SetCurrentBattleServerDateTime(dateTime2);
+			this.m_TimeOffset = delay;
+			DateTime serverDateTime = TimeManager.ParseServerMilliSecond(msg.stime);
+			serverDateTime = serverDateTime.AddMilliseconds(delay);
+			TimeManager.Instance.SetCurrentBattleServerDateTime(serverDateTime);
 		}
 		Action action = delegate
 		{
@@ -2937,9 +2936,8 @@ public class Battle
 	}
 	public double CalcIntervalMilliSecondWithBatteServerNow(long passMilliSecond)
 	{
-		long num = this.m_RoomData.battleStartTime + passMilliSecond;
-		double intervalMilliSecondFromBattleServerNow = TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(num);
-		return intervalMilliSecondFromBattleServerNow;
+		long serverTime = this.m_RoomData.battleStartTime + passMilliSecond;
+		return TimeManager.Instance.GetIntervalMilliSecondFromBattleServerNow(serverTime);
 	}
 	public long CalcBattleServerTimeByPassMilliSecond(long passMilliSecond)
 	{
@@ -3168,7 +3166,7 @@ public class Battle
         {
 			uint uiEntityID = msg.entityIDList[i];
 			Singleton<ModelManager>.Instance.AddBuff(uiEntityID, msg.bufferID);
-			// These four buffs grey out the skill button for the main player. The group at 2936
+			// These four buffs grey out the skill button for the main player. The group below
 			// blocks the move button.
 			if (msg.bufferID == 5 || msg.bufferID == 28 || msg.bufferID == 35 || msg.bufferID == 36)
             {
@@ -3236,16 +3234,16 @@ public class Battle
 			// Assigns consecutive food IDs starting at startFoodId, as GenerateFoods does.
 			msg.startFoodId = (foodEntityID = msg.startFoodId) + 1;
 
-			var unit = GetSkillSprayFoodPosition(m_RoomData.random, basePosx, basePosy, baseAngle, angleRange, minR, maxR);
+			var toPos = GetSkillSprayFoodPosition(m_RoomData.random, basePosx, basePosy, baseAngle, angleRange, minR, maxR);
 			// The spray starts at the base point and tweens to the computed target. angle is left
 			// at its default of 0.
-			FoodPositionUnit unit1 = new FoodPositionUnit();
-			unit1.startPosX = basePosx;
-			unit1.startPosY = basePosy;
+			FoodPositionUnit foodPosition = new FoodPositionUnit();
+			foodPosition.startPosX = basePosx;
+			foodPosition.startPosY = basePosy;
 
-			unit1.toPosX = unit.x;
-			unit1.toPosY = unit.y;
-			NewFoodSpray(entityID, foodEntityID, msg.skinId, unit1);
+			foodPosition.toPosX = toPos.x;
+			foodPosition.toPosY = toPos.y;
+			NewFoodSpray(entityID, foodEntityID, msg.skinId, foodPosition);
 		}
 	}
 
@@ -3327,9 +3325,9 @@ public class Battle
 	{
 		// The set keeps each path once, so UnPreLoadAllRes releases each once, while the preload
 		// call itself runs every time.
-		if (!this.m_DictPreloadRes.Contains(resPath))
+		if (!this.m_PreloadResSet.Contains(resPath))
 		{
-			this.m_DictPreloadRes.Add(resPath);
+			this.m_PreloadResSet.Add(resPath);
 		}
 		DriverLuaAPI.PreloadResources(resPath, true, finish);
 	}
@@ -3339,7 +3337,7 @@ public class Battle
 	}
 	private void UnPreLoadAllRes()
 	{
-		HashSet<string>.Enumerator enumerator = this.m_DictPreloadRes.GetEnumerator();
+		HashSet<string>.Enumerator enumerator = this.m_PreloadResSet.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			this.UnPreLoadRes(enumerator.Current);
