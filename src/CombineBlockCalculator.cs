@@ -635,7 +635,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //核心块的左下角朝着右上角蔓延
-        List<CoreYAxisBorder> list1 = new List<CoreYAxisBorder>();
+        List<CoreYAxisBorder> rightBorders = new List<CoreYAxisBorder>();
         for (int i = coreIndexX; i <= findIndexX2; i++)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
@@ -657,10 +657,10 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             }
 
             border.x = i;
-            if (list1.Count > 0)
+            if (rightBorders.Count > 0)
             {
                 //取最小值保证间隔1格的y轴位置是空格的情况下再合并
-                CoreYAxisBorder lastBorder = list1[list1.Count - 1];
+                CoreYAxisBorder lastBorder = rightBorders[rightBorders.Count - 1];
                 if (lastBorder.maxY < border.maxY)
                 {
                     border.maxY = lastBorder.maxY;
@@ -671,7 +671,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 }
             }
             border.rangeY = border.maxY - border.minY;
-            list1.Add(border);
+            rightBorders.Add(border);
             // A range below 1 means the column is one cell tall, so no square of side 2 or more
             // can extend past it.
             if (border.rangeY < 1)
@@ -681,7 +681,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //核心块往左下角蔓延
-        List<CoreYAxisBorder> list2 = new List<CoreYAxisBorder>();
+        List<CoreYAxisBorder> leftBorders = new List<CoreYAxisBorder>();
         for (int i = coreIndexX; i >= findIndexX1; i--)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
@@ -702,10 +702,10 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 border.minY = j;
             }
             border.x = i;
-            if (list2.Count > 0)
+            if (leftBorders.Count > 0)
             {
                 //取最小值保证间隔1格的y轴位置是空格的情况下再合并
-                CoreYAxisBorder lastBorder = list2[list2.Count - 1];
+                CoreYAxisBorder lastBorder = leftBorders[leftBorders.Count - 1];
                 if (lastBorder.maxY < border.maxY)
                 {
                     border.maxY = lastBorder.maxY;
@@ -716,7 +716,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 }
             }
             border.rangeY = border.maxY - border.minY;
-            list2.Add(border);
+            leftBorders.Add(border);
             if (border.rangeY < 1)
             {
                 break;
@@ -724,34 +724,34 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //计算有效右上角方向的面积
-        if (list1.Count > 1 && list2.Count > 1)
+        if (rightBorders.Count > 1 && leftBorders.Count > 1)
         {
             //检测各行之前是否有断开的情况，
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < rightBorders.Count; i++)
             {
-                CoreYAxisBorder border = list1[i];
-                for (int j = 1; j < list2.Count; j++)
+                CoreYAxisBorder rightBorder = rightBorders[i];
+                for (int j = 1; j < leftBorders.Count; j++)
                 {
-                    CoreYAxisBorder border2 = list2[j];
-                    int xRange = border.x - border2.x;
-                    int yTop = Math.Min(border.maxY, border2.maxY);
-                    int yBottom = Math.Max(border.minY, border2.minY);
+                    CoreYAxisBorder leftBorder = leftBorders[j];
+                    int xRange = rightBorder.x - leftBorder.x;
+                    int yTop = Math.Min(rightBorder.maxY, leftBorder.maxY);
+                    int yBottom = Math.Max(rightBorder.minY, leftBorder.minY);
                     int yRange = yTop - yBottom;
                     int newMax = Math.Min(xRange, yRange) + 1;
                     if (max < newMax)
                     {
                         max = newMax;
-                        maxIndexX = border.x;
+                        maxIndexX = rightBorder.x;
                         maxIndexY = yTop;
                     }
                 }
             }
         }
-        else if (list1.Count > list2.Count)
+        else if (rightBorders.Count > leftBorders.Count)
         {
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < rightBorders.Count; i++)
             {
-                CoreYAxisBorder border = list1[i];
+                CoreYAxisBorder border = rightBorders[i];
                 int newMax = Math.Min(border.rangeY, border.x - coreIndexX) + 1;
                 if (max < newMax)
                 {
@@ -763,9 +763,9 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
         else
         {
-            for (int i = 0; i < list2.Count; i++)
+            for (int i = 0; i < leftBorders.Count; i++)
             {
-                CoreYAxisBorder border = list2[i];
+                CoreYAxisBorder border = leftBorders[i];
                 // In this branch the top-right corner is always the origin column, since the
                 // square reaches left from it.
                 int newMax = Math.Min(border.rangeY, coreIndexX - border.x) + 1;
