@@ -1003,7 +1003,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             Vector3 maxPos = unit.position + (unit.scale - Vector3.one) * 0.5f;
             if (isCheckList)
             {
-                if (!task.positionList.Contains((Vector2)maxPos))
+                if (!task.positionList.Contains(maxPos))
                 {
                     var nodeValue = node;
                     node = node.Next;
@@ -1021,7 +1021,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             Vector3 minPos = unit.position - (unit.scale - Vector3.one) * 0.5f;
             if (isCheckList)
             {
-                if (!task.positionList.Contains((Vector2)minPos))
+                if (!task.positionList.Contains(minPos))
                 {
                     var nodeValue = node;
                     node = node.Next;
