@@ -2312,14 +2312,13 @@ public class Model : ResourceLoader
     public void RotateAround(Transform target, Vector3 rotationPoint, Vector3 axis, float angle)
     {
         //计算圆心到目标点的向量
-        Vector3 vector = target.position;
-        Vector3 vector3 = vector - rotationPoint;
+        Vector3 offset = target.position - rotationPoint;
         //绕axis旋转angle后得到的向量
         Quaternion quaternion = Quaternion.AngleAxis(angle, axis);
-        //vector3 向量绕axis旋转得到有一个新的向量
-        vector3 = quaternion * vector3;
+        //offset 向量绕axis旋转得到有一个新的向量
+        offset = quaternion * offset;
         //旋转后的位置=旋转圆心+旋转结束向量
-        target.position = rotationPoint + vector3;
+        target.position = rotationPoint + offset;
 
         //对齐方向也一起旋转
         target.rotation = quaternion * target.rotation;
