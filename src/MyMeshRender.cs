@@ -104,11 +104,11 @@ public class MyMeshRender : MonoBehaviour
         }
 
         // This counts vertices, not quads: four per block written, so 3 blocks give 12.
-        int quadCount = indexOfVerts;
+        int vertexCount = indexOfVerts;
         int indexOfTriangles = 0;
         // Each quad is split into two triangles, 0-1-2 and 2-3-0, matching the corner order
         // bottom-left, top-left, top-right, bottom-right.
-        for (int i = 0; i < quadCount; i += 4)
+        for (int i = 0; i < vertexCount; i += 4)
         {
             m_TrianglesList[indexOfTriangles++] = i;
             m_TrianglesList[indexOfTriangles++] = i + 1;
@@ -121,11 +121,11 @@ public class MyMeshRender : MonoBehaviour
         // When this call writes fewer blocks than the last one, the leftover quads are collapsed into
         // zero-area triangles at vertex 0 with zeroed corners, so they draw nothing. Slots past
         // the last count are still zero from allocation.
-        if (m_LastQuadCount * 4 > quadCount)
+        if (m_LastQuadCount * 4 > vertexCount)
         {
             int boundary = m_LastQuadCount * 4;
 
-            for (int i = quadCount; i < boundary; i += 4)
+            for (int i = vertexCount; i < boundary; i += 4)
             {
                 m_TrianglesList[indexOfTriangles++] = 0;
                 m_TrianglesList[indexOfTriangles++] = 0;
@@ -146,7 +146,7 @@ public class MyMeshRender : MonoBehaviour
             }
         }
 
-        m_LastQuadCount = quadCount / 4;
+        m_LastQuadCount = vertexCount / 4;
 
         if (Filter.mesh == null)
         {
