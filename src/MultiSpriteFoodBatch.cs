@@ -380,10 +380,10 @@ public class MultiSpriteFoodBatch : ResourceLoader
         }
         newTotalQuadCount = vertIndex / 4;
 
-        int vertIndex1 = newTotalQuadCount * 4;
+        int vertexCount = newTotalQuadCount * 4;
         int triangleIndex = 0;
         // Each quad uses indices i, i+1, i+2, i+2, i+3, i. Quad 3 gives 12, 13, 14, 14, 15, 12.
-        for (int i = 0; i < vertIndex1; i += 4)
+        for (int i = 0; i < vertexCount; i += 4)
         {
             m_TrianglesList[triangleIndex++] = i;
             m_TrianglesList[triangleIndex++] = i + 1;
@@ -400,7 +400,7 @@ public class MultiSpriteFoodBatch : ResourceLoader
         {
             //越界的多边形全部置0, 比如回合结束清空的时候
             int resetVertexCount = m_LastQuadCount * 4;
-            for (int i = vertIndex1; i < resetVertexCount; i += 4)
+            for (int i = vertexCount; i < resetVertexCount; i += 4)
             {
                 m_TrianglesList[triangleIndex++] = 0;
                 m_TrianglesList[triangleIndex++] = 0;
