@@ -31,7 +31,7 @@ public class MapManager : MonoBehaviour
         // Builds gridSizeX times gridSizeY objects, 10000 with the defaults.
         for (int i = 0; i < gridSizeX; i++) {
             for (int j = 0; j < gridSizeY; j++) {
-                GameObject go = GameObject.Instantiate(template) as GameObject;
+                GameObject go = GameObject.Instantiate(template);
                 // Setting the parent first makes position and scale below local to it.
                 go.transform.parent = parent;
                 float posX = offsetX + cellSizeX * i;
