@@ -53,67 +53,67 @@ public class ModelManager : Singleton<ModelManager>
             return null;
         }
 
-        ModelUnit newModelModelUnit = new ModelUnit();
+        ModelUnit newModelUnit = new ModelUnit();
         // The unit goes into the dictionary before it is filled in, so later calls with the same
         // ID are refused even if a following step throws.
-        m_DictModelUnit.Add(entity.entityId, newModelModelUnit);
+        m_DictModelUnit.Add(entity.entityId, newModelUnit);
 
-        newModelModelUnit.m_EntityID = entity.entityId;
+        newModelUnit.m_EntityID = entity.entityId;
         // EntityType only separates the main player from other players and picks the parent root
         // in CreateModel. The server's own type is kept separately in m_RealEntityType.
-        newModelModelUnit.m_EntityType = EntityType.Player;
+        newModelUnit.m_EntityType = EntityType.Player;
         // MainPlayerEntityID must be set before the main player's entity arrives, otherwise that
         // unit is created as an ordinary Player.
         if (entity.entityId == Singleton<ModelManager>.Instance.MainPlayerEntityID)
         {
-            newModelModelUnit.m_EntityType = EntityType.MainPlayer;
+            newModelUnit.m_EntityType = EntityType.MainPlayer;
         }
-        newModelModelUnit.m_RealEntityType = (EntityType)entity.entityType;
+        newModelUnit.m_RealEntityType = (EntityType)entity.entityType;
 
-        newModelModelUnit.m_SkinID = entity.skinId;
-        newModelModelUnit.m_RoleName = entity.roleName;
-        newModelModelUnit.m_TeamID = entity.teamID;
-        newModelModelUnit.m_TeamName = entity.teamName;
+        newModelUnit.m_SkinID = entity.skinId;
+        newModelUnit.m_RoleName = entity.roleName;
+        newModelUnit.m_TeamID = entity.teamID;
+        newModelUnit.m_TeamName = entity.teamName;
         Debug.Log("SSSSSSSSSSSSSSSSSSSSSSSSSS: " + entity.baseMoveSpeed);
         // Server values arrive scaled to integers; multiplying by FloatIntRate turns them back
         // into floats.
-        newModelModelUnit.m_BaseMoveSpeed = entity.baseMoveSpeed * SystemConfig.FloatIntRate;         // 基础移动速度
-        newModelModelUnit.m_BaseRotateSpeed = entity.baseRotateSpeed * SystemConfig.FloatIntRate;    // 基础旋转速度
-        newModelModelUnit.m_TurnSmoothTime = entity.turnDuration * SystemConfig.FloatIntRate;        // 转弯平滑参数
-        newModelModelUnit.m_ProtectState = entity.godMode;                                              // 无敌状态
-        newModelModelUnit.m_HaloEffectID = entity.haloEffectID;               // 光环特效
-        newModelModelUnit.m_MoveEffectID = entity.moveEffectID;               // 移动特效
-        newModelModelUnit.m_KillEffectID = entity.killEffectID;               // 击杀特效
-        newModelModelUnit.m_HeroID = entity.heroID;
-        newModelModelUnit.m_Portrait = entity.portrait;
+        newModelUnit.m_BaseMoveSpeed = entity.baseMoveSpeed * SystemConfig.FloatIntRate;         // 基础移动速度
+        newModelUnit.m_BaseRotateSpeed = entity.baseRotateSpeed * SystemConfig.FloatIntRate;    // 基础旋转速度
+        newModelUnit.m_TurnSmoothTime = entity.turnDuration * SystemConfig.FloatIntRate;        // 转弯平滑参数
+        newModelUnit.m_ProtectState = entity.godMode;                                              // 无敌状态
+        newModelUnit.m_HaloEffectID = entity.haloEffectID;               // 光环特效
+        newModelUnit.m_MoveEffectID = entity.moveEffectID;               // 移动特效
+        newModelUnit.m_KillEffectID = entity.killEffectID;               // 击杀特效
+        newModelUnit.m_HeroID = entity.heroID;
+        newModelUnit.m_Portrait = entity.portrait;
         // A hero ID of 0 leaves the skill and identity-effect fields at their defaults. This is
         // reported only for real players, because other entity types have no hero.
-        if (newModelModelUnit.m_HeroID != 0)
+        if (newModelUnit.m_HeroID != 0)
         {
             ConfigManager.HeroConfig heroConfig = ConfigManager.GetHeroConfig(entity.heroID, true);
             if (heroConfig != null)
             {
-                newModelModelUnit.m_SkillID = heroConfig.skillID;
-                newModelModelUnit.m_BattleIdentEffect = (int)heroConfig.battleIdentEffect;
+                newModelUnit.m_SkillID = heroConfig.skillID;
+                newModelUnit.m_BattleIdentEffect = (int)heroConfig.battleIdentEffect;
 
-                if (newModelModelUnit.m_SkillID == 1009)
+                if (newModelUnit.m_SkillID == 1009)
                 {
-                    newModelModelUnit.CreateRangeCircle();
+                    newModelUnit.CreateRangeCircle();
                 }
 
-                if (newModelModelUnit.m_BattleIdentEffect == 0)
+                if (newModelUnit.m_BattleIdentEffect == 0)
                 {
                     Debug.LogErrorFormat("ModelManager.CreateEntityModelUnit:英雄id {0} 标识特效id为0",
-                        newModelModelUnit.m_HeroID);
+                        newModelUnit.m_HeroID);
                 }
             }
         }
         else
         {
-            if (newModelModelUnit.m_RealEntityType == EntityType.Player)
+            if (newModelUnit.m_RealEntityType == EntityType.Player)
             {
                 Debug.LogErrorFormat("ModelManager.CreateEntityModelUnit:entityID {0} 的英雄id为0", 
-                    newModelModelUnit.m_EntityID);
+                    newModelUnit.m_EntityID);
             }
         }
 
@@ -128,9 +128,9 @@ public class ModelManager : Singleton<ModelManager>
             listBlockPosition.AddLast(blockPosition);
         }
 
-        newModelModelUnit.CreateBlocks(listBlockPosition);
+        newModelUnit.CreateBlocks(listBlockPosition);
         
-        return newModelModelUnit;
+        return newModelUnit;
     }
 
     /// <summary>
@@ -146,14 +146,14 @@ public class ModelManager : Singleton<ModelManager>
             return null;
         }
 
-        ModelUnit newModelModelUnit = new ModelUnit();
-        m_DictModelUnit.Add(entityID, newModelModelUnit);
+        ModelUnit newModelUnit = new ModelUnit();
+        m_DictModelUnit.Add(entityID, newModelUnit);
 
-        newModelModelUnit.m_EntityID = entityID;
-        newModelModelUnit.m_EntityType = entityType;
-        newModelModelUnit.m_RealEntityType = realEntityType;
+        newModelUnit.m_EntityID = entityID;
+        newModelUnit.m_EntityType = entityType;
+        newModelUnit.m_RealEntityType = realEntityType;
 
-        return newModelModelUnit;
+        return newModelUnit;
     }
 
     /// <summary>
