@@ -262,11 +262,11 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 
                 //转到从左下角坐标开始
                 Vector3 realPos = task.coreBlockInfo.position + (task.coreBlockInfo.scale - Vector3.one) * 0.5f;
-                int posRangeValueX = (int)task.coreBlockInfo.scale.x;
+                int coreSize = (int)task.coreBlockInfo.scale.x;
                 int coreMaxIndexX = (int)(realPos.x - minPosX);
                 int coreMaxIndexY = (int)(realPos.y - minPosY);
-                int coreMinIndexX = coreMaxIndexX - posRangeValueX + 1;
-                int coreMinIndexY = coreMaxIndexY - posRangeValueX + 1;
+                int coreMinIndexX = coreMaxIndexX - coreSize + 1;
+                int coreMinIndexY = coreMaxIndexY - coreSize + 1;
 
                 //删除当前的中心方块
                 DeleteBlock(task.coreBlockInfo, ref task.lastListBlockInfo);
