@@ -608,15 +608,15 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         maxIndexY = coreIndexY;
 
         //中心轴线往左右两边扩展
-        int findIndexX1 = coreIndexX;
-        int findIndexX2 = coreIndexX;
+        int rowMinIndexX = coreIndexX;
+        int rowMaxIndexX = coreIndexX;
         for (int i = coreIndexX; i < width; i++)
         {
             if (matrix[i, coreIndexY] == 0)
             {
                 break;
             }
-            findIndexX2 = i;
+            rowMaxIndexX = i;
         }
         for (int i = coreIndexX; i >= 0; i--)
         {
@@ -624,19 +624,19 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             {
                 break;
             }
-            findIndexX1 = i;
+            rowMinIndexX = i;
         }
 
         // If the filled run through the origin row is a single cell, there is no room for a square
         // of side 2 or more, and the result stays max = 1 at the origin.
-        if (findIndexX1 == findIndexX2)
+        if (rowMinIndexX == rowMaxIndexX)
         {
             return;
         }
 
         //核心块的左下角朝着右上角蔓延
         List<CoreYAxisBorder> rightBorders = new List<CoreYAxisBorder>();
-        for (int i = coreIndexX; i <= findIndexX2; i++)
+        for (int i = coreIndexX; i <= rowMaxIndexX; i++)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
             for (int j = coreIndexY; j < height; j++)
@@ -682,7 +682,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 
         //核心块往左下角蔓延
         List<CoreYAxisBorder> leftBorders = new List<CoreYAxisBorder>();
-        for (int i = coreIndexX; i >= findIndexX1; i--)
+        for (int i = coreIndexX; i >= rowMinIndexX; i--)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
             for (int j = coreIndexY; j < height; j++)
