@@ -1037,8 +1037,8 @@ public class Model : ResourceLoader
                     // reaches the animation threshold. Without a block info it stays hidden.
                     if (MaxBlockInfo != null)
                     {
-                        int blockNum = (int)MaxBlockInfo.scale.x;
-                        if (blockNum < m_AnimationConfig.animationThreshold)
+                        int blockSize = (int)MaxBlockInfo.scale.x;
+                        if (blockSize < m_AnimationConfig.animationThreshold)
                         {
                             go.SetActive(false);
                         }
