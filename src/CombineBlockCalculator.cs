@@ -262,11 +262,11 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
 
                 //转到从左下角坐标开始
                 Vector3 realPos = task.coreBlockInfo.position + (task.coreBlockInfo.scale - Vector3.one) * 0.5f;
-                int posRangeValueX = (int)task.coreBlockInfo.scale.x;
+                int coreSize = (int)task.coreBlockInfo.scale.x;
                 int coreMaxIndexX = (int)(realPos.x - minPosX);
                 int coreMaxIndexY = (int)(realPos.y - minPosY);
-                int coreMinIndexX = coreMaxIndexX - posRangeValueX + 1;
-                int coreMinIndexY = coreMaxIndexY - posRangeValueX + 1;
+                int coreMinIndexX = coreMaxIndexX - coreSize + 1;
+                int coreMinIndexY = coreMaxIndexY - coreSize + 1;
 
                 //删除当前的中心方块
                 DeleteBlock(task.coreBlockInfo, ref task.lastListBlockInfo);
@@ -608,15 +608,15 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         maxIndexY = coreIndexY;
 
         //中心轴线往左右两边扩展
-        int findIndexX1 = coreIndexX;
-        int findIndexX2 = coreIndexX;
+        int rowMinIndexX = coreIndexX;
+        int rowMaxIndexX = coreIndexX;
         for (int i = coreIndexX; i < width; i++)
         {
             if (matrix[i, coreIndexY] == 0)
             {
                 break;
             }
-            findIndexX2 = i;
+            rowMaxIndexX = i;
         }
         for (int i = coreIndexX; i >= 0; i--)
         {
@@ -624,19 +624,19 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             {
                 break;
             }
-            findIndexX1 = i;
+            rowMinIndexX = i;
         }
 
         // If the filled run through the origin row is a single cell, there is no room for a square
         // of side 2 or more, and the result stays max = 1 at the origin.
-        if (findIndexX1 == findIndexX2)
+        if (rowMinIndexX == rowMaxIndexX)
         {
             return;
         }
 
         //核心块的左下角朝着右上角蔓延
-        List<CoreYAxisBorder> list1 = new List<CoreYAxisBorder>();
-        for (int i = coreIndexX; i <= findIndexX2; i++)
+        List<CoreYAxisBorder> rightBorders = new List<CoreYAxisBorder>();
+        for (int i = coreIndexX; i <= rowMaxIndexX; i++)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
             for (int j = coreIndexY; j < height; j++)
@@ -657,10 +657,10 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             }
 
             border.x = i;
-            if (list1.Count > 0)
+            if (rightBorders.Count > 0)
             {
                 //取最小值保证间隔1格的y轴位置是空格的情况下再合并
-                CoreYAxisBorder lastBorder = list1[list1.Count - 1];
+                CoreYAxisBorder lastBorder = rightBorders[rightBorders.Count - 1];
                 if (lastBorder.maxY < border.maxY)
                 {
                     border.maxY = lastBorder.maxY;
@@ -671,7 +671,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 }
             }
             border.rangeY = border.maxY - border.minY;
-            list1.Add(border);
+            rightBorders.Add(border);
             // A range below 1 means the column is one cell tall, so no square of side 2 or more
             // can extend past it.
             if (border.rangeY < 1)
@@ -681,8 +681,8 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //核心块往左下角蔓延
-        List<CoreYAxisBorder> list2 = new List<CoreYAxisBorder>();
-        for (int i = coreIndexX; i >= findIndexX1; i--)
+        List<CoreYAxisBorder> leftBorders = new List<CoreYAxisBorder>();
+        for (int i = coreIndexX; i >= rowMinIndexX; i--)
         {
             CoreYAxisBorder border = new CoreYAxisBorder();
             for (int j = coreIndexY; j < height; j++)
@@ -702,10 +702,10 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 border.minY = j;
             }
             border.x = i;
-            if (list2.Count > 0)
+            if (leftBorders.Count > 0)
             {
                 //取最小值保证间隔1格的y轴位置是空格的情况下再合并
-                CoreYAxisBorder lastBorder = list2[list2.Count - 1];
+                CoreYAxisBorder lastBorder = leftBorders[leftBorders.Count - 1];
                 if (lastBorder.maxY < border.maxY)
                 {
                     border.maxY = lastBorder.maxY;
@@ -716,7 +716,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
                 }
             }
             border.rangeY = border.maxY - border.minY;
-            list2.Add(border);
+            leftBorders.Add(border);
             if (border.rangeY < 1)
             {
                 break;
@@ -724,34 +724,34 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
 
         //计算有效右上角方向的面积
-        if (list1.Count > 1 && list2.Count > 1)
+        if (rightBorders.Count > 1 && leftBorders.Count > 1)
         {
             //检测各行之前是否有断开的情况，
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < rightBorders.Count; i++)
             {
-                CoreYAxisBorder border = list1[i];
-                for (int j = 1; j < list2.Count; j++)
+                CoreYAxisBorder rightBorder = rightBorders[i];
+                for (int j = 1; j < leftBorders.Count; j++)
                 {
-                    CoreYAxisBorder border2 = list2[j];
-                    int xRange = border.x - border2.x;
-                    int yTop = Math.Min(border.maxY, border2.maxY);
-                    int yBottom = Math.Max(border.minY, border2.minY);
+                    CoreYAxisBorder leftBorder = leftBorders[j];
+                    int xRange = rightBorder.x - leftBorder.x;
+                    int yTop = Math.Min(rightBorder.maxY, leftBorder.maxY);
+                    int yBottom = Math.Max(rightBorder.minY, leftBorder.minY);
                     int yRange = yTop - yBottom;
                     int newMax = Math.Min(xRange, yRange) + 1;
                     if (max < newMax)
                     {
                         max = newMax;
-                        maxIndexX = border.x;
+                        maxIndexX = rightBorder.x;
                         maxIndexY = yTop;
                     }
                 }
             }
         }
-        else if (list1.Count > list2.Count)
+        else if (rightBorders.Count > leftBorders.Count)
         {
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < rightBorders.Count; i++)
             {
-                CoreYAxisBorder border = list1[i];
+                CoreYAxisBorder border = rightBorders[i];
                 int newMax = Math.Min(border.rangeY, border.x - coreIndexX) + 1;
                 if (max < newMax)
                 {
@@ -763,9 +763,9 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
         }
         else
         {
-            for (int i = 0; i < list2.Count; i++)
+            for (int i = 0; i < leftBorders.Count; i++)
             {
-                CoreYAxisBorder border = list2[i];
+                CoreYAxisBorder border = leftBorders[i];
                 // In this branch the top-right corner is always the origin column, since the
                 // square reaches left from it.
                 int newMax = Math.Min(border.rangeY, coreIndexX - border.x) + 1;
@@ -1003,7 +1003,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             Vector3 maxPos = unit.position + (unit.scale - Vector3.one) * 0.5f;
             if (isCheckList)
             {
-                if (!task.positionList.Contains((Vector2)maxPos))
+                if (!task.positionList.Contains(maxPos))
                 {
                     var nodeValue = node;
                     node = node.Next;
@@ -1021,7 +1021,7 @@ public class CombineBlockCalculator : Singleton<CombineBlockCalculator>
             Vector3 minPos = unit.position - (unit.scale - Vector3.one) * 0.5f;
             if (isCheckList)
             {
-                if (!task.positionList.Contains((Vector2)minPos))
+                if (!task.positionList.Contains(minPos))
                 {
                     var nodeValue = node;
                     node = node.Next;
