@@ -2857,7 +2857,7 @@ public class Battle
 		{
 			MemoryStream memoryStream = new MemoryStream(data);
 			MSG.SC_Entity_Leave_Fov msg = Serializer.Deserialize<MSG.SC_Entity_Leave_Fov>(memoryStream);
-			Singleton<ModelManager>.Instance.LevelCameraView(msg.entityId);
+			Singleton<ModelManager>.Instance.LeaveCameraView(msg.entityId);
 		}
 		catch (Exception e)
 		{

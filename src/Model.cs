@@ -205,7 +205,7 @@ public class Model : ResourceLoader
         if (m_IsInCameraView)
             EnterCameraView();
         else
-            LevelCameraView();
+            LeaveCameraView();
 
         if (m_EntityType == EntityType.MainPlayer ||
             m_EntityType == EntityType.Player)
@@ -524,7 +524,7 @@ public class Model : ResourceLoader
         ShowPlayerName();
     }
 
-    public void LevelCameraView()
+    public void LeaveCameraView()
     {
         MyUnityTool.SetLayer(gameObject, Setting.LYAER_HIDDEN, true);
 

@@ -719,7 +719,7 @@ public class ModelManager : Singleton<ModelManager>
 
     /// <summary>
     /// The main player is rejected here, so its m_IsInCameraView is never changed through this
-    /// method or LevelCameraView.
+    /// method or LeaveCameraView.
     /// </summary>
     public void EnterCameraView(uint entityID)
     {
@@ -740,11 +740,11 @@ public class ModelManager : Singleton<ModelManager>
         }
     }
 
-    public void LevelCameraView(uint entityID)
+    public void LeaveCameraView(uint entityID)
     {
         if (entityID == MainPlayerEntityID)
         {
-            Debug.LogErrorFormat("ModelManager.LevelCameraView: entityID {0} is main player", entityID);
+            Debug.LogErrorFormat("ModelManager.LeaveCameraView: entityID {0} is main player", entityID);
             return;
         }
 
@@ -754,7 +754,7 @@ public class ModelManager : Singleton<ModelManager>
             unit.m_IsInCameraView = false;
             if (unit.m_Model != null)
             {
-                unit.m_Model.LevelCameraView();
+                unit.m_Model.LeaveCameraView();
             }
         }
     }
