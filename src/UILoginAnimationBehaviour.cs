@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// ClickTimeInterval seconds are dropped before OnClick runs.
 /// </summary>
 [CustomLuaClass]
-public partial class UILoginAnimationBehaviour : UILuaControlHandle
+public class UILoginAnimationBehaviour : UILuaControlHandle
 {
 	[DoNotToLua]
 	public bool animationForward = true;

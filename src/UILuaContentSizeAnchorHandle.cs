@@ -5,7 +5,7 @@ using Framework;
 
 [CustomLuaClass]
 [RequireComponent(typeof(ContentSizeAnchor))]
-public partial class UILuaContentSizeAnchorHandle : UILuaControlHandle {
+public class UILuaContentSizeAnchorHandle : UILuaControlHandle {
 
     private ContentSizeAnchor _control;
     private ContentSizeAnchor Control

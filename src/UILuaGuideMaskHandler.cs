@@ -6,7 +6,7 @@ using UnityEngine;
 /// through to that component.
 /// </summary>
 [CustomLuaClass]
-public partial class UILuaGuideMaskHandler : Framework.UILuaControlHandle
+public class UILuaGuideMaskHandler : Framework.UILuaControlHandle
 {
     private FlexibleCutoutMask _control;
 
