@@ -1106,8 +1106,8 @@ public class Battle
 			{
 				// The position is extrapolated from the server start state to now, so an entity
 				// that appears mid-move is placed where it should be.
-				Vector2 vector = (Vector2)Singleton<ModelManager>.Instance.CalcPosition(entity.entityId, (float)entity.startPosX * SystemConfig.FloatIntRate, (float)entity.startPosY * SystemConfig.FloatIntRate, (float)entity.startSpeedX * SystemConfig.FloatIntRate, (float)entity.startSpeedY * SystemConfig.FloatIntRate, (float)entity.targetSpeedX * SystemConfig.FloatIntRate, (float)entity.targetSpeedY * SystemConfig.FloatIntRate, entity.moveTime);
-				Singleton<ModelManager>.Instance.SetModelPosition(entity.entityId, vector.x, vector.y, 0L, false);
+				Vector2 position = Singleton<ModelManager>.Instance.CalcPosition(entity.entityId, (float)entity.startPosX * SystemConfig.FloatIntRate, (float)entity.startPosY * SystemConfig.FloatIntRate, (float)entity.startSpeedX * SystemConfig.FloatIntRate, (float)entity.startSpeedY * SystemConfig.FloatIntRate, (float)entity.targetSpeedX * SystemConfig.FloatIntRate, (float)entity.targetSpeedY * SystemConfig.FloatIntRate, entity.moveTime);
+				Singleton<ModelManager>.Instance.SetModelPosition(entity.entityId, position.x, position.y, 0L, false);
 				Singleton<ModelManager>.Instance.SetModelRotation(entity.entityId, (float)entity.startAngle * SystemConfig.FloatIntRate, 0L, false);
 				model.SetPositionMovementVelocity((float)entity.startPosX * SystemConfig.FloatIntRate, (float)entity.startPosY * SystemConfig.FloatIntRate, (float)entity.startSpeedX * SystemConfig.FloatIntRate, (float)entity.startSpeedY * SystemConfig.FloatIntRate, (float)entity.targetSpeedX * SystemConfig.FloatIntRate, (float)entity.targetSpeedY * SystemConfig.FloatIntRate, entity.moveTime, true);
 				model.SetRotationVelocity((float)entity.rotate * SystemConfig.FloatIntRate);
@@ -1339,9 +1339,9 @@ public class Battle
 					mainPlayerModel.m_StartMoveVelocity,
 					mainPlayerModel.m_TaregMoveVelocity
 				}));
-				Vector3 vector = new Vector3((float)msg.posX * SystemConfig.FloatIntRate, (float)msg.posY * SystemConfig.FloatIntRate) - mainPlayerModel.transform.position;
-				vector.z = 0f;
-				stringBuilder.AppendLine(string.Format("客户端服务器位置相差:{0}", vector.ToString("f3")));
+				Vector3 offset = new Vector3((float)msg.posX * SystemConfig.FloatIntRate, (float)msg.posY * SystemConfig.FloatIntRate) - mainPlayerModel.transform.position;
+				offset.z = 0f;
+				stringBuilder.AppendLine(string.Format("客户端服务器位置相差:{0}", offset.ToString("f3")));
 				stringBuilder.AppendLine();
 				UnityEngine.Debug.LogErrorFormat(stringBuilder.ToString(), new object[0]);
 			}
@@ -2011,10 +2011,10 @@ public class Battle
 				for (int k = 0; k < steelGearList.Count; k++)
 				{
 					Model model = steelGearList[k];
-					Vector2 vector = (Vector2)model.transform.position;
-					vector.x /= (float)this.m_RoomData.mapWidth;
-					vector.y /= (float)this.m_RoomData.mapHeight;
-					UIBattleManager.Instance.SetMiniMapSteelGearPos(steelGearCount++, vector.x, vector.y);
+					Vector2 mapPosition = model.transform.position;
+					mapPosition.x /= (float)this.m_RoomData.mapWidth;
+					mapPosition.y /= (float)this.m_RoomData.mapHeight;
+					UIBattleManager.Instance.SetMiniMapSteelGearPos(steelGearCount++, mapPosition.x, mapPosition.y);
 				}
 				if (this.m_SteelGearCount > steelGearCount)
 				{
